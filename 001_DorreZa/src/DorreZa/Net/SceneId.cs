@@ -1,0 +1,8 @@
+using UnityEngine;
+namespace DorreZa.Net
+{
+    public class SceneId
+    {
+        public int sceneId { get; set; }
+    }
+}

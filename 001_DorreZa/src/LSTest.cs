@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class LSTest : NewMono
+{
+
+	// Use this for initialization
+	void Awake ()
+	{
+	}
+}
