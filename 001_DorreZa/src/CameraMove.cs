@@ -3,7 +3,6 @@ using System.Collections;
 using DorreZa.Net;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using DorreZa.Model;
 using DorreZa;
 using DorreZa.Core.View;
 

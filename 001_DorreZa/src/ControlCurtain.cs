@@ -1,6 +1,4 @@
-using Net;
 using UnityEngine;
-using WLMQTT;
 using DorreZa.Net;
 using DorreZa.Utils;
 

@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using DorreZa;
 using DorreZa.Message;
-using WLMQTT;
 using DorreZa.Core;
 using DorreZa.Net;
-using DorreZa.Respone;
 using DorreZa.Utils;
 using DorreZa.Core.View;
 

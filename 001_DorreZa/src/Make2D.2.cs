@@ -164,13 +164,13 @@ public partial class Make2D : MonoBehaviour
                     {
                         string[] pointTwoNames = LineTools.GetLineTwoPointNames(lineDic[rayLineKey].name);
 
-                        RectTransform rect1 = pointDic[pointTwoNames[0]].GetComponent<RectTransform>();
-                        RectTransform rect2 = pointDic[pointTwoNames[1]].GetComponent<RectTransform>();
+                        RectTransform rectP1 = pointDic[pointTwoNames[0]].GetComponent<RectTransform>();
+                        RectTransform rectP2 = pointDic[pointTwoNames[1]].GetComponent<RectTransform>();
 
                         // The wall's ends and the touch position are saved at drag start. They are
                         // the base for the offset drag in EditorDragLine.
-                        dragLineP1 = rect1.anchoredPosition;
-                        dragLineP2 = rect2.anchoredPosition;
+                        dragLineP1 = rectP1.anchoredPosition;
+                        dragLineP2 = rectP2.anchoredPosition;
 
                         dragLineStart = ScreenToUGUI(Input.mousePosition);
 

@@ -2,16 +2,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DorreZa.Core.View;
-using WuLian;
 using DorreZa;
-using DorreZa.Light;
 using DorreZa.Utils;
 using DorreZa.Message;
 using DorreZa.Core;
-using DorreZa.Doos;
-using DorreZa.Reality;
 using DorreZa.Net;
 using DorreZa.DW;
+using DW = DorreZa.DW;
 
 public partial class Make2D : MonoBehaviour
 {

@@ -7,14 +7,9 @@ using System.Linq;
 using Vectrosity;
 using DorreZa.Core.View;
 using DorreZa.Core;
-using Sharp.Xmpp.Extensions;
-using BooleanRT;
 using DorreZa.DW;
 using DorreZa.Net;
 using DorreZa.Utils;
-using DorreZa.Net.WebAPI;
-using DorreZa.DB.Sqlite3.Dao;
-using DorreZa.Core.Services;
 public partial class Make2D : MonoBehaviour
 {
     public void Wall_Up()
@@ -108,11 +103,11 @@ public partial class Make2D : MonoBehaviour
 
                     if (go[i].tag == "furniture")
                     {
-                        Singleton<ControlView>.Instance.SetType(ControlView.Type.Furniture);
+                        Singleton<ControlView>.Instance.SetType(0);
                     }
                     else if (go[i].tag == "device")
                     {
-                        Singleton<ControlView>.Instance.SetType(ControlView.Type.Device);
+                        Singleton<ControlView>.Instance.SetType(1);
                     }
                     return;
                 }
@@ -157,7 +152,7 @@ public partial class Make2D : MonoBehaviour
                     }
                     else
                     {
-                        UGUIMesh2 ugm = null;
+                        ImageMesh ugm = null;
                         if ((ugm = GetCurMesh(ScreenToUGUI(Input.mousePosition))) != null)
                         {
                             lastMeshName = curMeshName;
@@ -173,7 +168,7 @@ public partial class Make2D : MonoBehaviour
                                 string strs = ugm.name.Substring(9);
                                 meshIndex = int.Parse(strs);
                                 Singleton<ControlView>.Instance.OpenView();
-                                Singleton<ControlView>.Instance.SetType(ControlView.Type.Room);
+                                Singleton<ControlView>.Instance.SetType(2);
                             }
                         }
                         else

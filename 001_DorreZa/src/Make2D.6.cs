@@ -10,7 +10,6 @@ using UnityEngine.SceneManagement;
 
 public partial class Make2D : MonoBehaviour
 {
-    private List<BaseLine> meshLineList;
 
     /// <summary>
     /// 删除线

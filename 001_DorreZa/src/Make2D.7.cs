@@ -6,9 +6,6 @@ using UnityEngine.UI;
 using System.Linq;
 using DorreZa.DW;
 using DorreZa.Net;
-using DorreZa.DAO;
-using QRCode;
-using DorreZa.Xml;
 
 public partial class Make2D : MonoBehaviour {
 

@@ -40,7 +40,10 @@ public partial class Make2D : MonoBehaviour {
 		Door,
 		None,
 		SetScale,
-		Furniture
+		Furniture,
+		Room,
+		All,
+		MakeRoom
 	}
 
 	public void UpdateItem()

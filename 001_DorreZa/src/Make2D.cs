@@ -4,40 +4,15 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Vectrosity;
 using System.Collections.Generic;
-using QRCode;
-using LogUtils;
 using DorreZa;
 using DorreZa.Core;
 using DorreZa.Net;
 using DorreZa.Core.View;
-using DorreZa.Global;
 using DorreZa.Message;
-using DorreZa.Core.Module;
 using DorreZa.Utils;
 
 public partial class Make2D : MonoBehaviour
 {
-    public enum DrawType
-    {
-        Rect,
-        Wall,
-        Door,
-        Furniture,
-        SetScale
-    }
-
-    public enum WallState
-    {
-        Octogon,
-        Free,
-        None
-    }
-    public enum MState
-    {
-        Draw = 0,
-        Adjust,
-        Move,
-    }
     public DrawType drawType;
     public DrawType last_drawType;
     WallState m_WallState;
@@ -45,7 +20,7 @@ public partial class Make2D : MonoBehaviour
     public static Make2D m_Instance;
     public GameObject BtnDel;
     public bool isText;
-    public MState m_State = MState.Draw;
+    public MState m_State = MState.Stand;
     [SerializeField]
     private GraphicRaycaster m_GraphicRaycaster;      //新版射线检测UI组件。
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Xml.Serialization;
-using DorreZa.Core.Configuration;
 using DorreZa.Core.Enums;
 
 /// <summary>

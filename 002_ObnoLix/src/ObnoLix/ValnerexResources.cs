@@ -221,7 +221,7 @@ namespace ObnoLix
             {
                 // An empty header collection is sent, so this request carries no cmd or Type
                 // header.
-                string back = ValnerexResources.JsonPost_cloudinit(json, new System.Net.WebHeaderCollection(), ASV_URL);
+                string back = ValnerexResources.JsonPost_Cloudinit(json, new System.Net.WebHeaderCollection(), ASV_URL);
                 Debug.Log(back);
                 JObject jb = (JObject)JsonConvert.DeserializeObject(back);
                 return int.Parse(jb["version"].ToString());

@@ -100,7 +100,7 @@ namespace ObnoLix
             header.Add("Type", "SL");
             try
             {
-                string s = Valnerex_DATA.JsonPost_cloudinit(json, header, ASD_URL);
+                string s = Valnerex_DATA.JsonPost_Cloudinit(json, header, ASD_URL);
                 // "Complete" only means no exception was thrown. The server reply is not checked.
                 return "Complete";
             }
@@ -126,7 +126,7 @@ namespace ObnoLix
             header.Add("Type", "DOWN");
             try
             {
-                string str = Valnerex_DATA.JsonPost_cloudinit(jo, header, ASD_URL);
+                string str = Valnerex_DATA.JsonPost_Cloudinit(jo, header, ASD_URL);
                 // Deserializes the reply straight into EACHLINELINE_. A reply in the nested
                 // "describe" form, or one with a null list, throws and is caught below.
                 EACHLINELINE_ eeL = (EACHLINELINE_)JsonConvert.DeserializeObject(str, typeof(EACHLINELINE_));

@@ -12,7 +12,7 @@ namespace ObnoLix
     /// </summary>
     public class Valnerex_DATA: Valnerex_Error
     {
-        protected const string WL_URL = "http://203.0.113.10:8080/";
+        protected static readonly string WL_URL = Environment.GetEnvironmentVariable("VALNEREX_SERVER") ?? "http://203.0.113.10:8080/";
 
         protected const string APPV2_SERVLET_DESIGNAPP = "AppV3/servlet/DesignApp";
         protected const string APPV2_SERVLET_VERSION = "AppV3/servlet/Version";
@@ -24,8 +24,8 @@ namespace ObnoLix
         protected const string VALNEREX_SERVLET_EQUIP = "valnerex/servlet/equip";
         protected const string VALNEREX_SERVLET_RESPONSEDATASERVLET = "valnerex/servlet/ResponseDataServlet";
         
-        protected string MODEL_URL = "http://203.0.113.10:8080/resources/Model";
-        protected string IMAGE_URL = "http://203.0.113.10:8080/resources/Image";
+        protected static string MODEL_URL = WL_URL + RESOURCES_MODEL;
+        protected static string IMAGE_URL = WL_URL + RESOURCES_IMAGE;
         protected static string ASD_URL = WL_URL + APPV2_SERVLET_DESIGNAPP;
         protected static string ASV_URL = WL_URL + APPV2_SERVLET_VERSION;
         protected static string ASS_URL = WL_URL + APPV2_SERVLET_DEVICES;

@@ -15,7 +15,7 @@ namespace ObnoLix
         /// <summary>
         /// 云端接口服务器地址
         /// </summary>
-        string BASE_URL = "http://v2.cloud-service.example:52181";
+        string BASE_URL = Environment.GetEnvironmentVariable("VALNEREX_CLOUD") ?? "http://v2.cloud-service.example:52181";
 
         string AMScloud = "/AMS/cloud";
         string OMScloud = "/OMS/cloud";

@@ -37,7 +37,7 @@ namespace DorreZa.Net
 
         static WebServiceTools()
         {
-            WL_URL = "http://app.service.example:35013/";
+            WL_URL = Environment.GetEnvironmentVariable("DORREZA_SERVER") ?? "http://app.service.example:35013/";
             SERVLET_DESIGNAPP = "AppProject/servlet/DesignApp";
             SERVLET_VERSION = "AppProject/servlet/Version";
             SERVLET_DEVICES = "DeviceSystem/servlet/Devices";

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using DorreZa.Core.Base;
 using DorreZa.Core;
 using UnityEngine;
 using DorreZa.Character;

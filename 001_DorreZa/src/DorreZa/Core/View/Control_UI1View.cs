@@ -4,7 +4,6 @@ using DorreZa.Character;
 using DorreZa;
 using DorreZa.Net;
 using DorreZa.Message;
-using DorreZa.Scene;
 using DorreZa.Utils;
 
 namespace DorreZa.Core.View

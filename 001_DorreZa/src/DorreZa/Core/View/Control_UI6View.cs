@@ -2,12 +2,10 @@ using UnityEngine;
 using DorreZa.Core;
 using DorreZa.Utils;
 using DorreZa.Core.Model;
-using DorreZa.Core.Model.UI;
 using DorreZa.Message;
 using System;
 using DorreZa.Net;
 using DorreZa.Character;
-using QRCode;
 
 namespace DorreZa.Core.View
 {

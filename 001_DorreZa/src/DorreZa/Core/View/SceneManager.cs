@@ -3,7 +3,6 @@ using DorreZa.Message;
 using UnityEngine;
 using System.Collections;
 using UnityEngine.SceneManagement;
-using DorreZa.Utility;
 
 namespace DorreZa.Core.View
 {

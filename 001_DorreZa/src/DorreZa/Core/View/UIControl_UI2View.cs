@@ -1,8 +1,5 @@
 using UnityEngine;
-using DorreZa.Common.Tools;
-using DorreZa.Core.Model.UI;
 using DorreZa.Net;
-using DorreZa.UI;
 using DorreZa.Core.View;
 using DorreZa.Utils;
 namespace DorreZa.Core.View

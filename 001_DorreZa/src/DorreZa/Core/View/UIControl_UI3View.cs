@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using DorreZa.Common.Tools;
-using DorreZa.Core.Model.UI;
 using DorreZa.Net;
-using DorreZa.UI;
 using DorreZa.Core.View;
 using DorreZa.Utils;
 namespace DorreZa.Core.View

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using DorreZa.Message;
 using DorreZa.Net;
-using QRCode;
-using BooleanRT;
 
 namespace DorreZa.Core.View
 {

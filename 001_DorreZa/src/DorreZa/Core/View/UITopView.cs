@@ -1,7 +1,6 @@
 using UnityEngine;
 using DorreZa.Core.Model;
 using DorreZa.Utils;
-using DorreZa.Torverio.Model.CusMessage;
 using DorreZa.Message;
 
 namespace DorreZa.Core.View

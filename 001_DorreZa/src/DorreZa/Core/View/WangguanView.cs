@@ -1,6 +1,5 @@
 using UnityEngine;
 using DorreZa.Net;
-using UnityEngine.Networking;
 using DorreZa.Message;
 
 namespace DorreZa.Core.View

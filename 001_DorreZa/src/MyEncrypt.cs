@@ -1,0 +1,25 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+/// <summary>
+/// Encrypts text written by IOTools.WriteEncryptStringToFile: AES with a key made from the device id,
+/// the random IV in front of the cipher bytes, all as Base64.
+/// </summary>
+public static class MyEncrypt
+{
+    public static string Encrypt(string text)
+    {
+        using (Aes aes = Aes.Create())
+        {
+            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(IOTools.GetDeviceID()));
+            aes.GenerateIV();
+            byte[] plain = Encoding.UTF8.GetBytes(text);
+            byte[] cipher = aes.EncryptCbc(plain, aes.IV);
+            byte[] all = new byte[aes.IV.Length + cipher.Length];
+            Buffer.BlockCopy(aes.IV, 0, all, 0, aes.IV.Length);
+            Buffer.BlockCopy(cipher, 0, all, aes.IV.Length, cipher.Length);
+            return Convert.ToBase64String(all);
+        }
+    }
+}
