@@ -55,11 +55,12 @@ public class LineTools
     }
 
     /// <summary>
-    /// The two points at distance dis either side of pos, across the direction at angle (radians).
+    /// The two points at distance dis either side of pos, across the direction at angle (radians,
+    /// turning clockwise from +x, as Make2D's CalcAngle gives it).
     /// </summary>
     public static Vector2[] GetVerticalPos(Vector2 pos, float dis, float angle)
     {
-        Vector2 normal = new Vector2(-Mathf.Sin(angle), Mathf.Cos(angle)) * dis;
+        Vector2 normal = new Vector2(Mathf.Sin(angle), Mathf.Cos(angle)) * dis;
         return new Vector2[] { pos + normal, pos - normal };
     }
 
