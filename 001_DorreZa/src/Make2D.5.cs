@@ -604,7 +604,7 @@ public partial class Make2D : MonoBehaviour
     }
     public void BtnDelete()
     {
-        if (drawType == DrawType.Room)
+        if (drawType == DrawType.Rect)
         {
             m_State = Make2D.MState.Delete;
         }

@@ -296,11 +296,11 @@ public partial class Make2D : MonoBehaviour {
                     break;
             }
         }
-        else if (drawType == DrawType.All)
+        else if (drawType == DrawType.Rect)
         {//安装布置
             switch (m_State)
             {
-                // In layout edit mode points are styled before lines. The lines are also redrawn
+                // In rectangle edit mode points are styled before lines. The lines are also redrawn
                 // here, which wall edit mode does not do.
                 case MState.Editor:
                     //更新point

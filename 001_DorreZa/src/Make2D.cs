@@ -234,6 +234,7 @@ public partial class Make2D : MonoBehaviour
         pointDic = new Dictionary<string, GameObject>();
         lineDic = new Dictionary<string, VectorLine>();
         ItemDic = new Dictionary<int, GameObject>();
+        LoadSetting();
         Init();
         // The load flags are cleared before LoadData so that Update cannot start the 3D hand-over
         // until both loading stages have set them again.
@@ -242,11 +243,16 @@ public partial class Make2D : MonoBehaviour
             BlackBoard.isLoadEnd = false;
             BlackBoard.isLoadEnd2 = false;
             LoadData();
+            BlackBoard.isLoadData = false;
         }
         // BFS and DrawMesh run after LoadData so that rooms are found from the loaded walls; with
-        // no saved data they run on an empty plan.
+        // no saved data they run on an empty plan. The devices and then the furniture follow,
+        // each stage setting its flag.
         BFS();
         DrawMesh();
+        LoadDevice();
+        BlackBoard.isLoadEnd = true;
+        LoadItem();
     }
 
     void Init()

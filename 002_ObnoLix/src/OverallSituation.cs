@@ -128,7 +128,8 @@ public class OverallSituation : MonoBehaviour {
 		string IDpassword = json["IDpassword"].ToString();
 		
 		OverallSituation.ROOM_LO = ValnerexMember.ROOM_MemberLogin(IDName, IDpassword);
-		Debug.Log("Thread_WL_login:"+OverallSituation.ROOM_LO.Debug + "    :" + OverallSituation.ROOM_LO.ROOM_LOGIN.Count);
+		// ROOM_LOGIN stays null after a refused login.
+		Debug.Log("Thread_WL_login:"+OverallSituation.ROOM_LO.Debug + "    :" + OverallSituation.ROOM_LO.ROOM_LOGIN?.Count);
 
 	}
 
@@ -239,9 +240,9 @@ public class OverallSituation : MonoBehaviour {
 	public static void WL_DOWNLOADDATA(string IdName, string ScenesName,  Type type)
 	{
 		// Set before Start because the worker reads TYPE itself when it calls GetScenesData; the
-		// type is not part of the packed arguments.
+		// type is not part of the packed arguments. null marks a download still pending.
 		OverallSituation.TYPE = type;
-		OverallSituation.ROOM_UNBINDBD = null;
+		OverallSituation.DOWNLOAD_DATA = null;
 		JObject json = new JObject();
 		json.Add ("IdName",IdName);
 		json.Add ("ScenesName", ScenesName);

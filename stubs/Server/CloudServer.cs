@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 
 namespace CloudStandIn
 {
-    public sealed class CloudServer : IDisposable
+    public sealed partial class CloudServer : IDisposable
     {
         public readonly CloudState State;
         public readonly Routes Routes = new Routes();
@@ -38,6 +38,10 @@ namespace CloudStandIn
             foreach (string servlet in Servlets)
                 Routes.Servlet(servlet);
             VersionApi.Register(this);
+            AccountsApi.Register(this);
+            RoomsApi.Register(this);
+            ObnoLixApi.Register(this);
+            PartnerCloud.Register(this);
         }
 
         public int Port { get; private set; }

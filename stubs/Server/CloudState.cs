@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace CloudStandIn
 {
-    public sealed class CloudState
+    public sealed partial class CloudState
     {
         public List<GatewayRecord> Gateways = new List<GatewayRecord>();
 

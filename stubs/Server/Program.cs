@@ -1,5 +1,6 @@
 // Stand-in for the app's cloud, its MQTT broker and the home gateways, as a console program:
 //   Server [--port N] [--mqtt-port N]      (0 or missing: a free port)
+//          [--partner-id ID] [--partner-password PW]   (what the partner cloud's cloudinit accepts)
 // prints the base URL and the settings the client reads, then serves until standard input closes or Ctrl+C.
 using System;
 using System.Collections.Generic;
@@ -14,21 +15,28 @@ namespace CloudStandIn
         {
             int port = 0;
             int mqttPort = 0;
+            string partnerId = null, partnerPassword = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--port" && i + 1 < args.Length)
                     port = int.Parse(args[++i]);
                 else if (args[i] == "--mqtt-port" && i + 1 < args.Length)
                     mqttPort = int.Parse(args[++i]);
+                else if (args[i] == "--partner-id" && i + 1 < args.Length)
+                    partnerId = args[++i];
+                else if (args[i] == "--partner-password" && i + 1 < args.Length)
+                    partnerPassword = args[++i];
                 else
                 {
-                    Console.Error.WriteLine("usage: Server [--port N] [--mqtt-port N]");
+                    Console.Error.WriteLine("usage: Server [--port N] [--mqtt-port N] [--partner-id ID] [--partner-password PW]");
                     return 2;
                 }
             }
 
             using (CloudServer server = new CloudServer())
             {
+                server.PartnerId = partnerId ?? server.PartnerId;
+                server.PartnerPassword = partnerPassword ?? server.PartnerPassword;
                 server.Start(port, mqttPort);
                 Console.WriteLine("Cloud stand-in at " + server.BaseUrl + ", MQTT broker at " + server.MqttAddress);
                 Console.WriteLine("Settings for the client:");

@@ -1,8 +1,10 @@
 // Stand-in for UIInput (NGUI store asset): a text field holding its value and showing it on its label. Submitting (the OnSubmit
-// message, as the keyboard's done key) runs onSubmit with UIInput.current set to this field.
+// message, as the keyboard's done key) runs onSubmit with UIInput.current set to this field. Like the fields of NGUI's prefabs,
+// it takes touches through a collider of its own; a disabled collider makes it read-only.
 using System.Collections.Generic;
 using UnityEngine;
 
+[RequireComponent(typeof(BoxCollider))]
 public class UIInput : MonoBehaviour
 {
     public static UIInput current;

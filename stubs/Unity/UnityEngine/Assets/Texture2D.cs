@@ -1,8 +1,9 @@
 // Stand-in for UnityEngine.Texture2D (Unity engine): a placeholder image holding its size (read from the PNG/JPEG
-// header when made from downloaded bytes); pixels are not decoded, so every pixel reads as blank (clear).
+// header when made from downloaded bytes); pixels are not decoded, so every pixel reads as blank (clear), except in the
+// frames of the device camera stand-in, which hold the pixels of the picture it reads (bottom row first).
 namespace UnityEngine
 {
-    public class Texture2D : Texture
+    public partial class Texture2D : Texture
     {
         // Size of the engine's own placeholder textures: blank art, and data that is not an image.
         internal const int BlankSize = 4;
@@ -19,9 +20,23 @@ namespace UnityEngine
         {
         }
 
+        // width * height pixels, row by row from the bottom; null for a blank texture.
+        internal Color32[] pixels;
+
+        internal Texture2D(int width, int height, Color32[] pixels)
+            : this(width, height)
+        {
+            this.pixels = pixels;
+        }
+
+        // Coordinates outside the texture are clamped to its edge.
         public Color GetPixel(int x, int y)
         {
-            return Color.clear;
+            if (pixels == null)
+                return Color.clear;
+            x = x < 0 ? 0 : x >= m_Width ? m_Width - 1 : x;
+            y = y < 0 ? 0 : y >= m_Height ? m_Height - 1 : y;
+            return pixels[y * m_Width + x];
         }
 
         // The texture WWW.texture gives for downloaded bytes.

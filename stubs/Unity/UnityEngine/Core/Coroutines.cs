@@ -51,6 +51,24 @@ namespace UnityEngine
     // Waits while keepWaiting is true; it is an IEnumerator too, so it can be stepped like a nested routine.
     public abstract class CustomYieldInstruction : IEnumerator
     {
+        static readonly List<CustomYieldInstruction> live = new List<CustomYieldInstruction>();
+
+        protected CustomYieldInstruction()
+        {
+            lock (live)
+                live.Add(this);
+        }
+
+        // How many made so far still wait (EngineLoop.WaitingCount); finished ones are dropped.
+        internal static int CountWaiting()
+        {
+            lock (live)
+            {
+                live.RemoveAll(y => !y.keepWaiting);
+                return live.Count;
+            }
+        }
+
         public abstract bool keepWaiting { get; }
 
         public object Current

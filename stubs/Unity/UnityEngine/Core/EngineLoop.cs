@@ -57,6 +57,12 @@ namespace UnityEngine
             }
         }
 
+        // Operations still under way in the background (web requests): the player runs frames at real pace while there are some.
+        public static int WaitingCount
+        {
+            get { return CustomYieldInstruction.CountWaiting(); }
+        }
+
         // The scene's top-level objects (those kept across loads too), active or not, in creation order.
         public static GameObject[] SceneRoots()
         {

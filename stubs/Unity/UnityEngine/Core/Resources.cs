@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources (Unity engine): assets by path. Nothing is on disk: a GameObject is a prefab (an asset, not in
 // the scene) named after the path's last segment, carrying the program's script named "UI" + that name, or that name, when one
-// exists; other asset types are blank placeholders. The same path gives the same asset.
+// exists, plus the scripts the player names for that path (prefabs whose scripts are not named after them), then completed by the
+// player's dressPrefab if set; other asset types are blank placeholders. The same path gives the same asset.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -10,6 +11,12 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        // Set by the player: the further scripts the prefab at a path carries (null or none for most).
+        public static Func<string, Type[]> prefabScripts;
+
+        // Set by the player: completes a new prefab (path, prefab) with contents the program expects and no rule can infer.
+        public static Action<string, GameObject> dressPrefab;
 
         public static T Load<T>(string path) where T : Object
         {
@@ -24,7 +31,7 @@ namespace UnityEngine
                 return asset;
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject) || type == typeof(Object))
-                asset = Prefab(name);
+                asset = Prefab(path, name);
             else
                 asset = Placeholder(type, name);
             loaded[key] = asset;
@@ -37,13 +44,19 @@ namespace UnityEngine
             return new T[0];
         }
 
-        static GameObject Prefab(string name)
+        static GameObject Prefab(string path, string name)
         {
             GameObject go = new GameObject(name);
             go.assetRoot = true;
             Type script = ScriptType("UI" + name) ?? ScriptType(name);
             if (script != null)
                 go.AddComponent(script);
+            Type[] more = prefabScripts != null ? prefabScripts(path) : null;
+            if (more != null)
+                foreach (Type t in more)
+                    go.AddComponent(t);
+            if (dressPrefab != null)
+                dressPrefab(path, go);
             return go;
         }
 

@@ -1,6 +1,7 @@
 // Stand-in for Unity's object serialisation (Unity engine): what the engine does when it loads a component from a prefab or scene
-// (SerializedFields: null object references get new child objects, as prefabs are not written) and when it copies a hierarchy for
-// Instantiate (Cloner: serialised fields copied, references into the copied hierarchy pointed at the copies).
+// (SerializedFields: null object references get new child objects, as prefabs are not written; arrays of them get several, lists
+// of them start empty, strings are never null) and when it copies a hierarchy for Instantiate (Cloner: serialised fields copied, references into the
+// copied hierarchy pointed at the copies).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +28,8 @@ namespace UnityEngine
             return t.Assembly == typeof(Object).Assembly;
         }
 
-        // The program's components only: a null serialised reference gets a new child named after the field, carrying its type.
+        // The program's components only: a null serialised reference gets a new child named after the field, carrying its type;
+        // a null array of references gets an array of such children, a null list of them an empty list; a null string is "".
         internal static void Fill(Component c)
         {
             Type type = c.GetType();
@@ -38,17 +40,45 @@ namespace UnityEngine
             {
                 for (Type t = type; t != null && !IsStandIn(t); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(Declared))
-                        if (IsSerialized(f) && typeof(Object).IsAssignableFrom(f.FieldType) && (f.GetValue(c) as Object) == null)
+                    {
+                        if (!IsSerialized(f))
+                            continue;
+                        Type ft = f.FieldType;
+                        if (typeof(Object).IsAssignableFrom(ft) && (f.GetValue(c) as Object) == null)
                         {
-                            Object made = Make(c, f.Name, f.FieldType);
+                            Object made = Make(c, f.Name, ft);
                             if (made != null)
                                 f.SetValue(c, made);
                         }
+                        else if (ft.IsArray && ft.GetArrayRank() == 1 && typeof(Object).IsAssignableFrom(ft.GetElementType()) && f.GetValue(c) == null)
+                            f.SetValue(c, MakeArray(c, f.Name, ft.GetElementType()));
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0]) && f.GetValue(c) == null)
+                            f.SetValue(c, Activator.CreateInstance(ft));
+                        else if (ft == typeof(string) && f.GetValue(c) == null)
+                            f.SetValue(c, "");
+                    }
             }
             finally
             {
                 filling.Remove(type);
             }
+        }
+
+        // A serialised array is never null: it gets ArrayLength elements ("name 0", "name 1"...), as long as the longest the program
+        // indexes by a fixed count (the 16 floor colours); it stays null when no element can be made.
+        const int ArrayLength = 16;
+
+        static Array MakeArray(Component holder, string fieldName, Type elementType)
+        {
+            Array items = Array.CreateInstance(elementType, ArrayLength);
+            for (int i = 0; i < ArrayLength; i++)
+            {
+                Object made = Make(holder, fieldName + " " + i, elementType);
+                if (made == null)
+                    return null;
+                items.SetValue(made, i);
+            }
+            return items;
         }
 
         static Object Make(Component holder, string fieldName, Type type)

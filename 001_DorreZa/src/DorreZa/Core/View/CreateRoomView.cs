@@ -83,6 +83,7 @@ namespace DorreZa.Core.View
             mView.SetDelectButtonOnClick(onClickDeleteButton);
             mView.SetVideoButtonOnClick(onClickVideoButton);
             UpdateRoom();
+            GetGwData();
         }
 
         protected override void HandleAfterOpenView() { }
@@ -319,8 +320,9 @@ namespace DorreZa.Core.View
             {
                 successCallBack = (GatewayData backObj) =>
                 {
-                    // Replaced only on success; a failed request keeps the previous list.
-                    GwDataList = backObj.Device;
+                    // Replaced only on success; a failed request keeps the previous list. The device
+                    // tab of the room that is opened reads GwView's.
+                    Singleton<GwView>.Instance.GwDataList = GwDataList = backObj.Device;
                 },
                 failedCallBack = (errorCode) =>
                 {

@@ -23,6 +23,7 @@ namespace DorreZa.Core.View
         void OpenViewData(Data data);
 
         void CloseView(bool showPrevFullUI = true);
+        void CancelUpdateHandler();
 
         void Destroy();
     }

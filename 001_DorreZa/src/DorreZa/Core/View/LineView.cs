@@ -46,6 +46,7 @@ namespace DorreZa.Core.View
             mView.SetBtnSettingOnPress(OnPressSetting);
             mView.SetBtn3DOnPress(OnPress3D);
             mView.SetBtnSaveOnPress(OnPressSave);
+            mView.SetButtonUploadOnPress(OnPressSave);
             mView.SetBtnPlusOnPress(OnPressPlus);
             mView.SetSetting_BtnClosePress(OnPressSettingClose);
             mView.SetSetting_BtnFuZhuOnClick(OnClickFuZhu);
@@ -177,21 +178,19 @@ namespace DorreZa.Core.View
         }
 
         /// <summary>
-        /// Make2D's Update starts Go3D once the room state is "3D" and both loading stages are over, which they are for
-        /// the plan in the editor.
+        /// Make2D's Update starts Go3D once the room state is "3D" and both loading stages of the plan are over.
         /// </summary>
         private void OnPress3D(GameObject go, bool press)
         {
             if (OnToolbarPress(press))
             {
                 BlackBoard.ROOM_STATE = "3D";
-                BlackBoard.isLoadEnd = true;
-                BlackBoard.isLoadEnd2 = true;
             }
         }
 
         /// <summary>
-        /// Saves the plan and the gateways of its devices to the room in the cloud; a new room gets its id there.
+        /// Saves the plan and the gateways of its devices to the room in the cloud (a new room gets its id there), then
+        /// the room's picture: the screen at the end of the frame.
         /// </summary>
         private void OnPressSave(GameObject go, bool press)
         {
@@ -199,19 +198,39 @@ namespace DorreZa.Core.View
             {
                 return;
             }
+            int roleId = PlayerPrefs.GetInt(TempData.roleId);
             Make2D.m_Instance.Save_gwID();
-            new SetRoomData(PlayerPrefs.GetInt(TempData.roleId), BlackBoard.SceneId, BlackBoard.device_gwIds, BlackBoard.ROOM_STATE, Make2D.m_Instance.SaveEveryDataString())
+            new SetRoomData(roleId, BlackBoard.SceneId, BlackBoard.device_gwIds, BlackBoard.ROOM_STATE, Make2D.m_Instance.SaveEveryDataString())
             {
                 successCallBack = (SceneId backObj) =>
                 {
                     BlackBoard.SceneId = backObj.sceneId;
                     Singleton<TipView>.Instance.Show(MsgUtils.GetSuccess("ResolveUp", string.Empty), 2.0f);
+                    mCoroutineManager.StartCoroutine(UploadPicture(roleId, backObj.sceneId), true);
                 },
-                failedCallBack = (webServiceErrorCode error) =>
-                {
-                    Singleton<TipView>.Instance.Show(MsgUtils.GetError(((int)error).ToString()), 2.0f);
-                }
+                failedCallBack = ShowError
             }.StartServiceDelegte();
+        }
+
+        IEnumerator UploadPicture(int roleId, int sceneId)
+        {
+            yield return new WaitForEndOfFrame();
+            Texture2D picture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
+            picture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            picture.Apply();
+            new SetRoomTex(roleId, sceneId, picture.EncodeToPNG())
+            {
+                successCallBack = (bool backObj) =>
+                {
+                    Singleton<TipView>.Instance.Show(MsgUtils.GetSuccess("ScenesMap", string.Empty), 2.0f);
+                },
+                failedCallBack = ShowError
+            }.StartServiceDelegte();
+        }
+
+        private void ShowError(webServiceErrorCode error)
+        {
+            Singleton<TipView>.Instance.Show(MsgUtils.GetError(((int)error).ToString()), 2.0f);
         }
 
         /// <summary>
@@ -235,7 +254,8 @@ namespace DorreZa.Core.View
         #region 设置
 
         /// <summary>
-        /// The settings panel opens with the kept settings; touches stay with the UI while it is open.
+        /// The settings panel opens with the editor's settings (kept ones are loaded when the editor starts); touches
+        /// stay with the UI while it is open.
         /// </summary>
         private void OnPressSetting(GameObject go, bool press)
         {
@@ -254,7 +274,6 @@ namespace DorreZa.Core.View
                 return;
             }
             isSettingOpen = true;
-            Make2D.m_Instance.LoadSetting();
             mView.input1.value = Make2D.m_Instance.lineThickness.ToString();
             mView.input2.value = Make2D.m_Instance.wallHeight.ToString();
             mView.SetSettingBtnSelected(true);

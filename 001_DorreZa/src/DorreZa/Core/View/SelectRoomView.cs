@@ -80,6 +80,7 @@ namespace DorreZa.Core.View
             mView.SetZidingyiButtonOnClick(onClickZidingyiButton);
             mView.SetYuzhiButtonOnDoubleClick(onDoubleClickYuzhiButton);
             mView.SetZidingyiButtonOnDoubleClick(onDoubleClickZidingyiButton);
+            GetGwData();
         }
 
         protected override void HandleAfterOpenView() { }
@@ -212,7 +213,7 @@ namespace DorreZa.Core.View
             {
                 successCallBack = (GatewayData backObj) =>
                 {
-                    GwDataList = backObj.Device;
+                    Singleton<GwView>.Instance.GwDataList = GwDataList = backObj.Device;
                 },
                 failedCallBack = (errorCode) =>
                 {

@@ -38,6 +38,13 @@ namespace DorreZa.Core.View
                 go.transform.SetParent(transform, false);
                 layers[layer] = go.transform;
             }
+            // No waiting view exists: the text of a refused request (MsgUtils.GetError of its result code) shows as a tip.
+            UIMessageManager.AddListener(UIMessageType.UI_WaitingView_WebRequest_Failed, OnRequestFailed);
+        }
+
+        private void OnRequestFailed(MobaMessage msg)
+        {
+            Singleton<TipView>.Instance.Show((string)msg.Param, 2);
         }
 
         /// <summary>
@@ -48,7 +55,7 @@ namespace DorreZa.Core.View
             switch (scene)
             {
                 case SceneIndex.Login:
-                    return new IView[] { Singleton<TopView>.Instance, Singleton<CreateAccountView>.Instance };
+                    return new IView[] { Singleton<LoginView>.Instance, Singleton<TopView>.Instance, Singleton<CreateAccountView>.Instance };
                 case SceneIndex.Room:
                     return new IView[] { Singleton<TopView>.Instance, Singleton<CreateRoomView>.Instance };
                 case SceneIndex.Home:
@@ -96,10 +103,13 @@ namespace DorreZa.Core.View
         }
 
         /// <summary>
-        /// Opens the views the scene starts with, then hands over to the end phase.
+        /// Once the scene has loaded (the frame after LoadScene, so that what the views start, such as their requests'
+        /// objects, belongs to the new scene and is not destroyed with the old one), opens the views the scene starts
+        /// with, then hands over to the end phase.
         /// </summary>
         public IEnumerator LoadSceneViewsStart_Coroutine(SceneIndex scene)
         {
+            yield return null;
             foreach (IView view in SceneViews(scene))
             {
                 view.OpenView();
@@ -141,7 +151,8 @@ namespace DorreZa.Core.View
 
         /// <summary>
         /// An opened view goes above the others of its layer (TopZ views stay on top); a full-screen one hides the other
-        /// full-screen views.
+        /// full-screen views, which stop taking messages until they are shown again (so a back button is handled by the
+        /// view in front only).
         /// </summary>
         internal void ShowView(IView view)
         {
@@ -161,6 +172,7 @@ namespace DorreZa.Core.View
                     if (other.gameObject != null)
                     {
                         other.gameObject.SetActive(false);
+                        other.CancelUpdateHandler();
                     }
                 }
                 fullViews.Add(view);

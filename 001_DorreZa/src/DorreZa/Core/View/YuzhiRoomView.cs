@@ -76,6 +76,7 @@ namespace DorreZa.Core.View
 			mView = gameObject.GetComponent<UIYuzhiRoomView>();
 			roleId = PlayerPrefs.GetInt(TempData.roleId);
 			UpdateRoom();
+			GetGwData();
 		}
 
 		protected override void HandleAfterOpenView ()
@@ -190,7 +191,7 @@ namespace DorreZa.Core.View
 			{
 				successCallBack = delegate(GatewayData backObj)
 				{
-					GwDataList = backObj.Device;
+					Singleton<GwView>.Instance.GwDataList = GwDataList = backObj.Device;
 				},
 				failedCallBack = delegate(webServiceErrorCode error)
 				{

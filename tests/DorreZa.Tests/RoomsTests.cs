@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using CloudStandIn;
+using Player;
+using Xunit;
+
+namespace DorreZa.Tests
+{
+    // The room list after logging in, rename and delete, opening a room into the 2D editor, a new room (custom or preset), the
+    // video button: each through the player against the cloud stand-in.
+    [Collection("Player")]
+    public class RoomsTests
+    {
+        // A 400 x 300 room (12 ㎡) as the 2D editor saves it.
+        const string Rect = "{\"pointMax\":4,\"savePoint\":{\"P0\":{\"x\":-200.0,\"y\":-150.0},\"P1\":{\"x\":200.0,\"y\":-150.0},"
+            + "\"P2\":{\"x\":200.0,\"y\":150.0},\"P3\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P0,P1\":8.0,\"P1,P2\":8.0,\"P2,P3\":8.0,"
+            + "\"P3,P0\":8.0},\"saveItem\":[],\"saveDevice\":[],\"saveMesh\":[{\"angel\":0.0,\"scale\":0.0,\"style\":4,"
+            + "\"path\":[\"P0\",\"P1\",\"P2\",\"P3\"]}],\"lock2D\":false}";
+
+        // A PNG's signature and header: 200 x 150.
+        static readonly byte[] Thumbnail = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H',
+            (byte)'D', (byte)'R', 0, 0, 0, 200, 0, 0, 0, 150, 8, 6, 0, 0, 0 };
+
+        // A server with the account "tester1" (gateway A1B2C3D40001 bound) and its rooms, and a player that logs in by itself
+        // (remembered password) and shows the room list; before is done to the server before the player starts.
+        sealed class Session : IDisposable
+        {
+            public readonly CloudServer Server = new CloudServer();
+            public readonly Account Account;
+            public readonly Func<string, string> Player;
+            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
+
+            public Session(params string[] rooms) : this(rooms, null)
+            {
+            }
+
+            public Session(string[] rooms, Action<Session> before)
+            {
+                Server.Start(0);
+                Account = Server.State.AddAccount("tester1", "secret1");
+                Assert.Null(Server.State.Bind(Account, "A1B2C3D40001", "123456", ""));
+                for (int i = 0; i < rooms.Length; i++)
+                    Server.State.Rooms.Add(new RoomRecord
+                    {
+                        roleId = Account.roleId, sceneId = Server.State.NextSceneId++, ScenesName = rooms[i],
+                        Time = "2024-01-0" + (i + 1) + " 10:00:00", gwId = new List<string> { "A1B2C3D40001" }, EveryData = Rect
+                    });
+                if (before != null)
+                    before(this);
+                foreach (KeyValuePair<string, string> setting in Server.Environment)
+                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
+                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
+                Directory.CreateDirectory(data);
+                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
+                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
+                Player = PlayerHost.StartFresh();
+                WaitForList();
+            }
+
+            // The room list once it has come; the first item's selection takes its tween's time.
+            public void WaitForList()
+            {
+                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
+                Player("wait 1.5");
+            }
+
+            // The tree once it shows text (or no longer does), looked at every few frames for up to 20 s of real time: replies
+            // from the server take real time, which game time does not follow.
+            public string WaitFor(string text, bool gone = false)
+            {
+                string tree = Player("tree");
+                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
+                    tree = Player("wait 0.2") + Player("tree");
+                Assert.True(tree.Contains(text) != gone, tree);
+                return tree;
+            }
+
+            public void Until(Func<bool> condition)
+            {
+                for (DateTime end = DateTime.Now.AddSeconds(20); !condition() && DateTime.Now < end; )
+                    Player("wait 0.2");
+                Assert.True(condition());
+            }
+
+            public string Run(params string[] commands)
+            {
+                string output = "";
+                foreach (string command in commands)
+                    output += Player(command);
+                return output + Player("tree");
+            }
+
+            public RoomRecord Room(string name)
+            {
+                return Server.State.Rooms.Find(r => r.ScenesName == name);
+            }
+
+            public void Dispose()
+            {
+                Player("quit");
+                foreach (KeyValuePair<string, string> setting in Server.Environment)
+                    Environment.SetEnvironmentVariable(setting.Key, null);
+                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
+                Server.Dispose();
+                Directory.Delete(data, true);
+            }
+        }
+
+        // A room item as the tree shows it: named by its place in the list (0 is the create item), its name field and time.
+        static string Item(int index, string name, string time)
+        {
+            return "        " + index + " [UIRoomItem, UICenterOnClick, UIEventListener]\n          " + index + " [BoxCollider, UIInput] value=\""
+                + name + "\"\n            Label [UILabel] text=\"" + name + "\"\n          roomTime [UILabel] text=\"" + time + "\"\n";
+        }
+
+        [Fact]
+        public void RoomListShowsTheRoomsAndTheCreateItemAndATapSelectsBeforeItActs()
+        {
+            // The second room's thumbnail, uploaded as the client does it (SetRoomTex).
+            Action<Session> upload = session =>
+            {
+                HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, session.Server.BaseUrl + "AppProject/servlet/Photo");
+                request.Content = new ByteArrayContent(Thumbnail);
+                request.Headers.Add("cmd", "upmap");
+                request.Headers.Add("Type", "ScenesMap");
+                request.Headers.Add("roleId", session.Account.roleId.ToString());
+                request.Headers.Add("sceneId", session.Room("卧室").sceneId.ToString());
+                using (HttpClient http = new HttpClient())
+                    Assert.Equal("0", http.Send(request).Headers.GetValues("STATUS").Single());
+            };
+            using (Session s = new Session(new[] { "客厅", "卧室" }, upload))
+            {
+                string tree = s.Run();
+                Assert.Contains(Item(0, "", ""), tree);
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
+                Assert.Contains(Item(2, "卧室", "2024-01-02 10:00:00"), tree);
+
+                // The first room starts selected; a tap on another only selects it, the next tap opens it.
+                tree = s.Run("click itemRoot/2", "wait 1");
+                Assert.Contains("CreateRoomView [UICreateRoomView]", tree);
+                s.Run("click itemRoot/2");
+                tree = s.WaitFor("CreateRoomView", true);
+                Assert.Contains("LoadView [UILoadView]", tree);
+            }
+        }
+
+        [Fact]
+        public void RenameAndDeleteChangeTheListAndTheCloud()
+        {
+            using (Session s = new Session("客厅", "卧室", "书房"))
+            {
+                s.Run("input itemRoot/1/1 \"主卧\"");
+                s.Until(() => s.Room("主卧") != null);
+                string tree = s.WaitFor("TipView", true);
+                Assert.Contains(Item(1, "主卧", "2024-01-01 10:00:00"), tree);
+                Assert.Null(s.Room("客厅"));
+
+                // The selected room (the first) goes; the others move up.
+                s.Run("click delectButton");
+                tree = s.WaitFor(Item(1, "卧室", "2024-01-02 10:00:00"));
+                Assert.Contains(Item(2, "书房", "2024-01-03 10:00:00"), tree);
+                Assert.DoesNotContain("主卧", tree);
+                Assert.DoesNotContain(" 3 [UIRoomItem", tree);
+                Assert.Null(s.Room("主卧"));
+                Assert.Equal(2, s.Server.State.Rooms.Count);
+            }
+        }
+
+        [Fact]
+        public void RenameAndDeleteRefusalsKeepTheListAsItWas()
+        {
+            using (Session s = new Session("客厅", "卧室", "书房"))
+            {
+                // A name another room has: the cloud answers 601, its text shows and the field goes back.
+                s.Run("input itemRoot/1/1 \"卧室\"");
+                string tree = s.WaitFor("TipText [UILabel] text=\"修改的场景名已存在\"");
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
+
+                // Blank, or the same name give a tip and send nothing.
+                tree = s.Run("input itemRoot/1/1 \"  \"");
+                Assert.Contains("TipText [UILabel] text=\"不能输入空的场景名！\"", tree);
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
+                tree = s.Run("input itemRoot/1/1 \" 客厅 \"");
+                Assert.Contains("TipText [UILabel] text=\"修改的场景名和原场景名一致！\"", tree);
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
+
+                // A room gone from the cloud (deleted elsewhere): 602 for a rename and for a delete; the list stays.
+                s.Server.State.Rooms.Remove(s.Room("书房"));
+                s.Run("input itemRoot/3/3 \"客房\"");
+                tree = s.WaitFor("TipText [UILabel] text=\"旧场景名不存在\"");
+                Assert.Contains(Item(3, "书房", "2024-01-03 10:00:00"), tree);
+                s.WaitFor("TipView", true);
+                s.Run("click itemRoot/3", "wait 1.5", "click delectButton");
+                tree = s.WaitFor("TipText [UILabel] text=\"旧场景名不存在\"");
+                Assert.Contains(Item(3, "书房", "2024-01-03 10:00:00"), tree);
+
+                // The create item has no room to delete.
+                tree = s.Run("click itemRoot/0", "wait 1.5", "click delectButton", "wait 1");
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
+                Assert.Equal(2, s.Server.State.Rooms.Count);
+            }
+        }
+
+        [Fact]
+        public void OpeningARoomLoadsItsPlanIntoThe2DEditor()
+        {
+            using (Session s = new Session("客厅"))
+            {
+                s.Run("click itemRoot/1");
+                string tree = s.WaitFor("LoadView [UILoadView]");
+                Assert.Contains("Loading...\"\n      bg2d\n", tree);
+                s.WaitFor("LineView [UILineView]");
+                tree = s.WaitFor("LabelArea [UILabel] text=\"12.00㎡\"");
+                foreach (string point in new[] { "P0", "P1", "P2", "P3" })
+                    Assert.Contains(" " + point + " [Image, PointControl]", tree);
+                Assert.Contains(" P3,P0 [Line]", tree);
+
+                // The account's gateways came with the room list: the catalogue's device tab opens on the room's gateway.
+                s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
+                tree = s.WaitFor("GwView [UIGwView]");
+                Assert.Contains("gwLabel [UILabel] text=\"当前网关:\"\n", tree);
+            }
+        }
+
+        [Fact]
+        public void ANewRoomStartsEmptyOrFromAPresetPlan()
+        {
+            using (Session s = new Session())
+            {
+                // With no rooms the create item is selected: a tap goes on to choosing how the room starts; back returns.
+                s.Run("click itemRoot/0");
+                string tree = s.WaitFor("SelectRoomView [UISelectRoomView]");
+                tree = s.Run("click backButton", "wait 0.5");
+                Assert.Contains("CreateRoomView [UICreateRoomView]", tree);
+                Assert.DoesNotContain("SelectRoomView", tree);
+
+                // Preset: the categories ("popular" first, all plans) and the plans sorted by type, pictures from the image bundle.
+                s.WaitForList();
+                s.Run("click itemRoot/0", "wait 0.5", "click buttonYuzhi", "click buttonYuzhi");
+                tree = s.WaitFor("YuzhiRoomView [UIYuzhiRoomView]");
+                tree = s.WaitFor("roomName [UILabel] text=\"两室户型A\"");
+                Assert.Contains("buttonText [UILabel] text=\"热门户型\"\n          toggle [UIToggle] value=on", tree);
+                Assert.Contains("buttonText [UILabel] text=\"一室\"\n          toggle [UIToggle] value=off", tree);
+                Assert.True(tree.IndexOf("text=\"一室户型A\"") < tree.IndexOf("text=\"一室户型B\"")
+                    && tree.IndexOf("text=\"一室户型B\"") < tree.IndexOf("text=\"两室户型A\""), tree);
+                Assert.DoesNotContain("TipView", tree);
+                tree = s.Run("click buttonRoot/2");
+                Assert.Contains("text=\"两室户型A\"", tree);
+                Assert.DoesNotContain("text=\"一室户型A\"", tree);
+                tree = s.Run("click backButton", "wait 0.5");
+                Assert.Contains("SelectRoomView [UISelectRoomView]", tree);
+                Assert.DoesNotContain("YuzhiRoomView", tree);
+
+                // The next button opens the chosen kind (preset); a plan downloads into the 2D editor.
+                s.Run("click nextButton");
+                s.WaitFor("roomName [UILabel] text=\"两室户型A\"");
+                s.Run("click roomRoot/2");
+                tree = s.WaitFor("LabelArea [UILabel] text=\"18.00㎡\"");
+                Assert.Contains(" P1,P4 [Line]", tree);
+                Assert.Contains(" P5 [Image, PointControl]", tree);
+            }
+            using (Session s = new Session("客厅"))
+            {
+                // Custom: two taps start an empty plan in the 2D editor.
+                s.Run("click itemRoot/0", "wait 1.5", "click itemRoot/0", "wait 0.5", "click buttonZidingyi", "click buttonZidingyi");
+                string tree = s.WaitFor("LineView [UILineView]");
+                tree = s.WaitFor("LabelArea [UILabel] text=\"0.00㎡\"");
+                Assert.DoesNotContain(" P0 [Image, PointControl]", tree);
+
+                // A new room has no gateway yet: the device tab lists the account's to choose from.
+                s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
+                tree = s.WaitFor("gwId [UILabel] text=\"A1B2C3D40001\"");
+                Assert.Contains("gwLabel [UILabel] text=\"当前网关:未选择\"", tree);
+            }
+        }
+
+        [Fact]
+        public void TheVideoButtonPlaysTheMovie()
+        {
+            using (Session s = new Session("客厅"))
+            {
+                TextWriter error = Console.Error;
+                StringWriter log = new StringWriter();
+                Console.SetError(log);
+                try
+                {
+                    s.Run("click videoButton");
+                }
+                finally
+                {
+                    Console.SetError(error);
+                }
+                Assert.Contains("Handheld.PlayFullScreenMovie: test.mp4 (Full)", log.ToString());
+            }
+        }
+    }
+}
