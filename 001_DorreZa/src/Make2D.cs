@@ -253,6 +253,8 @@ public partial class Make2D : MonoBehaviour
         LoadDevice();
         BlackBoard.isLoadEnd = true;
         LoadItem();
+        // The devices' live state follows the room's gateways.
+        mqtt.StartMqtt(BlackBoard.device_gwIds);
     }
 
     void Init()

@@ -18,6 +18,7 @@ using DorreZa.Character;
 /// On the main thread the state goes into the device data (DeviceAttr.DeviceData) and the views are
 /// told: UI_Mqtt "d"+id (names and ports), UI_Mqtt "g"+gwID when the online status came (online
 /// state) and UI_Mqtt_3DControlUI id (the device's endpoints).
+/// Make2D.Start follows the room's gateways (BlackBoard.device_gwIds); with none it stays closed.
 /// </summary>
 public class mqtt : MonoBehaviour
 {
@@ -32,6 +33,10 @@ public class mqtt : MonoBehaviour
     {
         CloseMqtt();
         gwIds = ids;
+        if (ids == null || ids.Count == 0)
+        {
+            return;
+        }
         if (receiver == null)
         {
             GameObject go = new GameObject("mqtt");
@@ -140,13 +145,14 @@ public class mqtt : MonoBehaviour
         {
             device.status = update.status;
         }
-        if (update.deviceName != null)
-        {
-            device.deviceName = update.deviceName;
-        }
         if (update.deviceType != null)
         {
             device.deviceType = update.deviceType;
+        }
+        if (update.deviceName != null)
+        {
+            // An unnamed device shows its type's name, as the device tab names it when its list comes.
+            device.deviceName = update.deviceName != "" ? update.deviceName : DorreZa.Core.Singleton<DorreZa.Core.View.GwView>.Instance.setTypeName(device.deviceType);
         }
         if (update.data != null)
         {

@@ -239,6 +239,14 @@ namespace Player
                 line.Append(" [").Append(string.Join(", ", types)).Append(']');
             if (t is RectTransform rect && rect.anchoredPosition != Vector2.zero)
                 line.Append(" at=(").Append(Number(rect.anchoredPosition.x)).Append(',').Append(Number(rect.anchoredPosition.y)).Append(')');
+            // The 3D objects of a scene (not the UI): where they are and how they are turned.
+            if (!(t is RectTransform) && t.root.GetComponent<DorreZa.Utils.GlobalObject>() == null)
+            {
+                if (t.localPosition != Vector3.zero)
+                    line.Append(" pos=").Append(Triple(t.localPosition));
+                if (t.localEulerAngles != Vector3.zero)
+                    line.Append(" rot=").Append(Triple(t.localEulerAngles));
+            }
             Vector3 scale = t.localScale;
             if (scale != Vector3.one)
                 line.Append(" scale=").Append(scale.x == scale.y && scale.y == scale.z ? Number(scale.x)
@@ -251,8 +259,10 @@ namespace Player
                 line.Append(" text=").Append(Quote(uiText.text));
             UITexture texture = go.GetComponent<UITexture>();
             if (texture != null)
-                line.Append(" texture=").Append(texture.mainTexture == null ? "none"
-                    : texture.mainTexture.name + " " + texture.mainTexture.width + "x" + texture.mainTexture.height);
+                line.Append(" texture=").Append(TextureText(texture.mainTexture));
+            UnityEngine.UI.RawImage rawImage = go.GetComponent<UnityEngine.UI.RawImage>();
+            if (rawImage != null)
+                line.Append(" texture=").Append(TextureText(rawImage.texture));
             UIInput field = go.GetComponent<UIInput>();
             if (field != null)
                 line.Append(" value=").Append(Quote(field.value));
@@ -265,6 +275,22 @@ namespace Player
             output.WriteLine(line.ToString());
             for (int i = 0; i < t.childCount; i++)
                 PrintTree(t.GetChild(i), depth + 1);
+        }
+
+        static string Triple(Vector3 v)
+        {
+            return "(" + Unsigned(Number(v.x)) + "," + Unsigned(Number(v.y)) + "," + Unsigned(Number(v.z)) + ")";
+        }
+
+        // No "-0" for what rounds to nothing.
+        static string Unsigned(string number)
+        {
+            return number == "-0" ? "0" : number;
+        }
+
+        static string TextureText(Texture texture)
+        {
+            return texture == null ? "none" : texture.name + " " + texture.width + "x" + texture.height;
         }
 
         // Whole numbers as such, others to two places.

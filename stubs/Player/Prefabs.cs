@@ -19,11 +19,29 @@ namespace Player
             { "Prefab/UI/Room/Toggle", new[] { typeof(UIHuXingButton) } },
             // The QR scanner: its script is MyQRCode, not named after it.
             { "Prefab/QRCode/QRCode", new[] { typeof(MyQRCode) } },
+            // The 3D control panels: their scripts are UIControl_UI1View..UIControl_UI6View, not named after them.
+            { "Prefab/UI/3DControl/UI_1", new[] { typeof(UIControl_UI1View) } },
+            { "Prefab/UI/3DControl/UI_2", new[] { typeof(UIControl_UI2View) } },
+            { "Prefab/UI/3DControl/UI_3", new[] { typeof(UIControl_UI3View) } },
+            { "Prefab/UI/3DControl/UI_4", new[] { typeof(UIControl_UI4View) } },
+            { "Prefab/UI/3DControl/UI_5", new[] { typeof(UIControl_UI5View) } },
+            { "Prefab/UI/3DControl/UI_6", new[] { typeof(UIControl_UI6View) } },
+            // A category tab of the furniture catalogue is a toggle.
+            { "Prefab/UI/Scene/FurnitureToggleButton", new[] { typeof(UIToggle) } },
         };
 
         // What a prefab holds that no rule can infer, done to the new prefab.
         static readonly Dictionary<string, Action<GameObject>> contents = new Dictionary<string, Action<GameObject>>
         {
+            // The 3D view's panels (Panels3D tells what each holds).
+            { "Prefab/UI/3DControl/Control3DView", Panels3D.NguiLayer },
+            { "Prefab/UI/3DControl/SelectControlUIView", Panels3D.Chooser },
+            { "Prefab/UI/3DControl/UI_1", Panels3D.OnOff },
+            { "Prefab/UI/3DControl/UI_2", Panels3D.Dial },
+            { "Prefab/UI/3DControl/UI_3", Panels3D.Colour },
+            { "Prefab/UI/3DControl/UI_4", Panels3D.Dial },
+            { "Prefab/UI/3DControl/UI_5", Panels3D.Keypad },
+            { "Prefab/UI/3DControl/UI_6", Panels3D.OnOff },
             // The 2D editor's toolbar: the drawing tools and the settings button show their state by their sprite; the
             // settings panel starts closed.
             { "Prefab/UI/Scene/LineView", view =>
@@ -61,15 +79,113 @@ namespace Player
                     Child(view, "tabButton1").name = "1";
                     Child(view, "tabButton2").name = "2";
                 } },
-            // The device tab's type tabs likewise (GwView parses the name).
+            // The device tab's type tabs likewise (GwView parses the name); they are one radio group, "all" (0) on at first.
             { "Prefab/UI/Scene/GwView", view =>
                 {
                     for (int i = 0; i < view.transform.childCount; i++)
                     {
                         Transform child = view.transform.GetChild(i);
                         if (child.name.StartsWith("toggleButtons "))
+                        {
                             child.name = child.name.Substring("toggleButtons ".Length);
+                            child.GetComponent<UIToggle>().group = 9;
+                        }
                     }
+                    Child(view, "0").GetComponent<UIToggle>().value = true;
+                } },
+            // A device of the device tab is itself the toggle that selects it, on its own collider.
+            { "Prefab/UI/Scene/DeviceButton", tile =>
+                {
+                    UIDeviceButton button = tile.GetComponent<UIDeviceButton>();
+                    foreach (string field in new[] { "button", "boxCollider" })
+                        UnityEngine.Object.DestroyImmediate(Child(tile, field));
+                    typeof(UIDeviceButton).GetField("button", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(button, tile.AddComponent<UIToggle>());
+                    typeof(UIDeviceButton).GetField("boxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(button, tile.AddComponent<BoxCollider>());
+                } },
+            // The furniture catalogue: its items three to a row in a list scrolling up and down, whose panel's moves pick the
+            // category tab.
+            { "Prefab/UI/Scene/FurnitureView", view =>
+                {
+                    Child(view, "fRoot").GetComponent<UIGrid>().maxPerLine = 3;
+                    UIScrollView list = Child(view, "fSv").GetComponent<UIScrollView>();
+                    list.movement = UIScrollView.Movement.Vertical;
+                    UnityEngine.Object.DestroyImmediate(Child(view, "panel"));
+                    Field(view.GetComponent<UIFurnitureView>(), "panel", list.GetComponent<UIPanel>());
+                } },
+            // The catalogue's category tabs: one of them is on.
+            { "Prefab/UI/Scene/FurnitureToggleButton", tab => tab.GetComponent<UIToggle>().group = 20 },
+            // A catalogue item takes touches on its own collider (a blank cell's is off).
+            { "Prefab/UI/Scene/FurnitureButton", item =>
+                {
+                    UnityEngine.Object.DestroyImmediate(Child(item, "boxcollider"));
+                    Field(item.GetComponent<UIFurnitureButton>(), "boxcollider", item.AddComponent<BoxCollider>());
+                } },
+            // The selection's panel: the furniture buttons on Layer1, the device buttons on Layer2, the floor button on Layer3
+            // (one layer shows at a time).
+            { "Prefab/UI/Scene/ControlView", view =>
+                {
+                    string[][] layers =
+                    {
+                        new[] { "BtnInfo", "BtnCopy", "BtnDelete", "BtnLock", "SpriteLock" },
+                        new[] { "BtnDeviceInfo", "BtnDeviceDel", "BtnDeviceLock", "SpriteDeviceLock" },
+                        new[] { "BtnFloorInfo" },
+                    };
+                    for (int i = 0; i < layers.Length; i++)
+                        foreach (string button in layers[i])
+                            Child(view, button).transform.SetParent(Child(view, "Layer" + (i + 1)).transform, false);
+                } },
+            // A device's details: each port's row "Device1".."Device4" (found by the number after its first six letters) holds
+            // the port's name field (named by the port's index) and the unlink button with its label; rows start hidden. A
+            // skin of the skin list shows its picture.
+            { "Prefab/UI/Scene/DeviceInfoView", view =>
+                {
+                    for (int i = 0; i < 16; i++)
+                    {
+                        GameObject row = Child(view, "DeviceObjs " + i);
+                        row.name = "Device" + (i + 1);
+                        row.SetActive(false);
+                        GameObject port = Child(view, "PortNames " + i), button = Child(view, "DeviceBtns " + i);
+                        port.transform.SetParent(row.transform, false);
+                        port.name = i.ToString();
+                        button.transform.SetParent(row.transform, false);
+                        button.name = "DeviceBtn";
+                        Child(view, "DeviceBtnNames " + i).transform.SetParent(button.transform, false);
+                    }
+                    Child(view, "skinPrefab").AddComponent<UITexture>();
+                } },
+            // A placed item's panel: its two port slots (a lamp's power and light ports, an appliance's power port) are
+            // Layer3's Device1 and Device2, each with its device's name and its unlink button (the slot's number is the end of
+            // the button's parent's name), the button with its label.
+            { "Prefab/UI/Scene/FurnitureInfoView", view =>
+                {
+                    const int slots = 2;
+                    GameObject[] devices = new GameObject[slots];
+                    UILabel[] names = new UILabel[slots];
+                    UILabel[] buttonNames = new UILabel[slots];
+                    Transform[] buttons = new Transform[slots];
+                    for (int i = 0; i < slots; i++)
+                    {
+                        devices[i] = Child(view, "Devices " + i);
+                        names[i] = Child(view, "DeviceNames " + i).GetComponent<UILabel>();
+                        buttons[i] = Child(view, "DeviceBtns " + i).transform;
+                        buttonNames[i] = Child(view, "DeviceBtnNames " + i).GetComponent<UILabel>();
+                        devices[i].name = "Device" + (i + 1);
+                        devices[i].transform.SetParent(Child(view, "Layer3").transform, false);
+                        names[i].name = "DeviceName";
+                        names[i].transform.SetParent(devices[i].transform, false);
+                        buttons[i].name = "DeviceBtn";
+                        buttons[i].SetParent(devices[i].transform, false);
+                        buttonNames[i].name = "Label";
+                        buttonNames[i].transform.SetParent(buttons[i], false);
+                    }
+                    for (int i = view.transform.childCount - 1; i >= 0; i--)
+                        if (view.transform.GetChild(i).name.StartsWith("Device"))
+                            UnityEngine.Object.DestroyImmediate(view.transform.GetChild(i).gameObject);
+                    UIFurnitureInfoView info = view.GetComponent<UIFurnitureInfoView>();
+                    Field(info, "Devices", devices);
+                    Field(info, "DeviceNames", names);
+                    Field(info, "DeviceBtnNames", buttonNames);
+                    Field(info, "DeviceBtns", buttons);
                 } },
             // A gateway of the settings' list is its own toggle: SettingView finds the row and its id from the toggle's object.
             { "Prefab/UI/Setting/GatewayItem", row =>
@@ -86,6 +202,11 @@ namespace Player
                 if (parent.transform.GetChild(i).name == name)
                     return parent.transform.GetChild(i).gameObject;
             return null;
+        }
+
+        static void Field(object target, string name, object value)
+        {
+            target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).SetValue(target, value);
         }
 
         public static void Install()

@@ -35,7 +35,7 @@ namespace Player
                     HomeScene.Build();
                     break;
                 case 4:
-                    Home3D();
+                    Home3DScene.Build();
                     break;
             }
         }
@@ -70,21 +70,6 @@ namespace Player
             go.transform.position = new Vector3(0f, 1f, -10f);
             go.AddComponent<Camera>();
             return go;
-        }
-
-        // The 3D view: Make3D moves its CameraRoot, which carries the main camera; ControlListener follows the devices' state.
-        static void Home3D()
-        {
-            GameObject make3D = new GameObject("Make3D");
-            make3D.SetActive(false);
-            make3D.AddComponent<Make3D>();
-            GameObject camera = MainCamera();
-            camera.AddComponent<CameraMove>();
-            for (int i = 0; i < make3D.transform.childCount; i++)
-                if (make3D.transform.GetChild(i).name == "CameraRoot")
-                    camera.transform.SetParent(make3D.transform.GetChild(i), false);
-            make3D.SetActive(true);
-            new GameObject("ControlListener").AddComponent<ControlListener>();
         }
     }
 }

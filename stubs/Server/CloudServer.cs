@@ -40,7 +40,10 @@ namespace CloudStandIn
             VersionApi.Register(this);
             AccountsApi.Register(this);
             RoomsApi.Register(this);
+            DevicesApi.Register(this);
             ObnoLixApi.Register(this);
+            CatalogueApi.Register(this);
+            ControlApi.Register(this);
             PartnerCloud.Register(this);
         }
 

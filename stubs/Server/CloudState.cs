@@ -67,9 +67,11 @@ namespace CloudStandIn
         // "1" online.
         public string status { get; set; }
         public List<DeviceRecord> device_childs { get; set; } = new List<DeviceRecord>();
+        // Devices in pairing mode near the gateway: the next one joins when the gateway is told to let a device join.
+        public List<DeviceRecord> waiting { get; set; } = new List<DeviceRecord>();
     }
 
-    public sealed class DeviceRecord
+    public sealed partial class DeviceRecord
     {
         public string device_childId { get; set; }
         // A device type code of the client's ControlUtils/GwView ("11" light switch, "12" curtain, "90" touch switch, ...).

@@ -109,11 +109,13 @@ namespace DorreZa.Tests
             }
         }
 
-        // A room item as the tree shows it: named by its place in the list (0 is the create item), its name field and time.
-        static string Item(int index, string name, string time)
+        // A room item as the tree shows it: named by its place in the list (0 is the create item), its name field and time, and
+        // when given its picture.
+        static string Item(int index, string name, string time, string texture = null)
         {
             return "        " + index + " [UIRoomItem, UICenterOnClick, UIEventListener]\n          " + index + " [BoxCollider, UIInput] value=\""
-                + name + "\"\n            Label [UILabel] text=\"" + name + "\"\n          roomTime [UILabel] text=\"" + time + "\"\n";
+                + name + "\"\n            Label [UILabel] text=\"" + name + "\"\n          roomTime [UILabel] text=\"" + time + "\"\n"
+                + (texture == null ? "" : "          roomTex [UITexture] texture=" + texture + "\n");
         }
 
         [Fact]
@@ -133,10 +135,11 @@ namespace DorreZa.Tests
             };
             using (Session s = new Session(new[] { "客厅", "卧室" }, upload))
             {
-                string tree = s.Run();
-                Assert.Contains(Item(0, "", ""), tree);
-                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00"), tree);
-                Assert.Contains(Item(2, "卧室", "2024-01-02 10:00:00"), tree);
+                // The create item and a room without a thumbnail show the blank default; the other's picture is fetched.
+                string tree = s.WaitFor("texture= 200x150");
+                Assert.Contains(Item(0, "", "", "CreateRoom 0x0"), tree);
+                Assert.Contains(Item(1, "客厅", "2024-01-01 10:00:00", "CreateRoom 0x0"), tree);
+                Assert.Contains(Item(2, "卧室", "2024-01-02 10:00:00", " 200x150"), tree);
 
                 // The first room starts selected; a tap on another only selects it, the next tap opens it.
                 tree = s.Run("click itemRoot/2", "wait 1");
@@ -246,6 +249,7 @@ namespace DorreZa.Tests
                 Assert.Contains("buttonText [UILabel] text=\"一室\"\n          toggle [UIToggle] value=off", tree);
                 Assert.True(tree.IndexOf("text=\"一室户型A\"") < tree.IndexOf("text=\"一室户型B\"")
                     && tree.IndexOf("text=\"一室户型B\"") < tree.IndexOf("text=\"两室户型A\""), tree);
+                Assert.Contains("roomName [UILabel] text=\"一室户型A\"\n          roomTex [UITexture] texture=一室户型A 4x4", tree);
                 Assert.DoesNotContain("TipView", tree);
                 tree = s.Run("click buttonRoot/2");
                 Assert.Contains("text=\"两室户型A\"", tree);

@@ -229,7 +229,7 @@ namespace CloudStandIn
             EndpointRecord endpoint = device == null ? null : device.data.Find(e => e.ep == ep);
             if (endpoint == null || device.status != "1")
                 return NoDevice;
-            endpoint.epData = Apply(device.deviceType, endpoint.epData, epData);
+            endpoint.epData = ControlApi.Report(device, epData) ?? Apply(device.deviceType, endpoint.epData, epData);
             Report(server, gw, device);
             return null;
         }

@@ -161,6 +161,9 @@ namespace DorreZa.Utils
 
 
                     break;
+                //照明开关: it reports the "0"/"1" it is sent (GetButtonOnEpdata/GetButtonOffEpdata); with no case its state
+                //always read as off.
+                case "11":
                 //揭示单元
                 case "16":
                     if (data == "0")

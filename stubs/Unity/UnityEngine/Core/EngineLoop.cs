@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (Unity engine): the entry the player calls once a frame. It advances Time, applies a pending
-// scene load, runs Start, Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines and the deferred destroys. Lifecycle methods are
-// found by reflection on the script's own type chain, whatever their visibility. Also the application-wide messages (pause, quit).
+// scene load, runs Start, the trigger contacts (Physics), Update, coroutines, LateUpdate, OnGUI, end-of-frame coroutines and the
+// deferred destroys. Lifecycle methods are found by reflection on the script's own type chain, whatever their visibility. Also the
+// application-wide messages (pause, quit).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -34,6 +35,7 @@ namespace UnityEngine
                         mb.started = true;
                         Call(mb, "Start");
                     }
+                Physics.SendTriggerContacts();
                 foreach (MonoBehaviour mb in Snapshot())
                     if (mb.started && mb.enableNotified && !mb.destroyed)
                         Call(mb, "Update");

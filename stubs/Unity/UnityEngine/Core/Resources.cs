@@ -60,7 +60,8 @@ namespace UnityEngine
             return go;
         }
 
-        static Type ScriptType(string name)
+        // The program's MonoBehaviour of that name (stand-in types are not searched), or null.
+        internal static Type ScriptType(string name)
         {
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {

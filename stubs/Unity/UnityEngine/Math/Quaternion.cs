@@ -60,7 +60,8 @@ namespace UnityEngine
                 double m22 = 1.0 - 2.0 * (x * x + y * y);
                 double m00 = 1.0 - 2.0 * (y * y + z * z);
                 double sx = Math.Max(-1.0, Math.Min(1.0, -m12));
-                double ax = Math.Asin(sx);
+                // From both its sine and cosine: near +-90 degrees an arcsine alone loses the angle to the float components.
+                double ax = Math.Atan2(sx, Math.Sqrt(m02 * m02 + m22 * m22));
                 double ay, az;
                 if (Math.Abs(sx) < 0.999999)
                 {

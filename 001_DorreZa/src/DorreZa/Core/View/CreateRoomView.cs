@@ -84,6 +84,7 @@ namespace DorreZa.Core.View
             mView.SetVideoButtonOnClick(onClickVideoButton);
             UpdateRoom();
             GetGwData();
+            GetFurnitureData();
         }
 
         protected override void HandleAfterOpenView() { }
@@ -323,6 +324,77 @@ namespace DorreZa.Core.View
                     // Replaced only on success; a failed request keeps the previous list. The device
                     // tab of the room that is opened reads GwView's.
                     Singleton<GwView>.Instance.GwDataList = GwDataList = backObj.Device;
+                    GetDeviceData(backObj.Device);
+                },
+                failedCallBack = (errorCode) =>
+                {
+                }
+            }.StartServiceDelegte();
+        }
+
+        /// <summary>
+        /// The furniture catalogue for the rooms opened from here: its categories and items for the catalogue view, the
+        /// items by model name (DeviceAttr.FurnitureData) for the plans.
+        /// </summary>
+        private void GetFurnitureData()
+        {
+            new GetFurnitureType()
+            {
+                successCallBack = (FurnitureTypeData backObj) =>
+                {
+                    Singleton<FurnitureView>.Instance.toggleList = backObj.HRM_FA;
+                },
+                failedCallBack = (errorCode) =>
+                {
+                }
+            }.StartServiceDelegte();
+            new GetFurniture()
+            {
+                successCallBack = (FurnitureData backObj) =>
+                {
+                    Singleton<FurnitureView>.Instance.DataList = backObj.RM;
+                    new DorreZa.Character.DeviceAttr(backObj.RM).UpdateFurnitureData();
+                },
+                failedCallBack = (errorCode) =>
+                {
+                }
+            }.StartServiceDelegte();
+        }
+
+        /// <summary>
+        /// The device models by type (DeviceAttr.DeviceAttrs) and the devices of the account's gateways (DeviceAttr.DeviceData,
+        /// stamped with their gateway as the device tab does) for the rooms opened from here: a saved room places its devices
+        /// as it loads.
+        /// </summary>
+        private void GetDeviceData(List<GatewayList> gateways)
+        {
+            new GetDeviceAttrs()
+            {
+                successCallBack = (DeviceAttrs backObj) =>
+                {
+                    new DorreZa.Character.DeviceAttr(backObj.Goods_Device).UpdateDeviceAttrs();
+                },
+                failedCallBack = (errorCode) =>
+                {
+                }
+            }.StartServiceDelegte();
+            if (gateways == null || gateways.Count == 0)
+            {
+                return;
+            }
+            new GetDevice(gateways.ConvertAll(g => g.deviceId))
+            {
+                successCallBack = (DeviceDatas backObj) =>
+                {
+                    foreach (DeviceData gw in backObj.DeviceInfo)
+                    {
+                        foreach (Device_childs device in gw.device_childs)
+                        {
+                            device.gwID = gw.gwID;
+                            device.data.ForEach(ep => { ep.gwID = gw.gwID; ep.device_childId = device.device_childId; });
+                        }
+                        new DorreZa.Character.DeviceAttr(gw.device_childs).UpdateDeviceData();
+                    }
                 },
                 failedCallBack = (errorCode) =>
                 {
