@@ -53,7 +53,9 @@ public class ControlListener : MonoBehaviour {
                                 {
                                     //根据对应的4个状态信号，变动窗帘
                                     ControlCurtain con = Make3D.m_Instance.controlItemList[i].GetComponent<ControlCurtain>();
-                                    if (con != null)
+                                    // No number for a report GetEpData does not decode (type 65, an 80/81 report not
+                                    // starting 00/01): the curtain stays as it is rather than float.Parse(null) throwing.
+                                    if (con != null && resolveEpData._string != null)
                                     {
                                         Debug.LogWarning("resolveEpData._string==>"+resolveEpData._string);
                                         con.TweenPlay(float.Parse(resolveEpData._string));

@@ -812,12 +812,11 @@ public partial class Make2D : MonoBehaviour {
                     {
                         Furniture f2 = go.GetComponent<Furniture>();
 
-                        // Links are matched by ep alone, with no check of gwID or child id. Any
-                        // furniture whose port or indicator has the same ep as any port of this
-                        // device is unlinked.
+                        // Links are matched by child id and ep: any furniture whose port or
+                        // indicator is on a port of this device is unlinked.
                         for (int i = 0; i < f.portDataList.Count; i++)
                         {
-                            if (f2.itemData.portData != null &&
+                            if (f2.itemData.portData != null && f2.itemData.portData.device_childId == f.portDataList[i].device_childId &&
                                 f2.itemData.portData.ep == f.portDataList[i].ep)
                             {
                                 // The link is cleared in both the item data and the port image's
@@ -829,7 +828,7 @@ public partial class Make2D : MonoBehaviour {
                                 f2.powerImages[0].GetComponent<FurniturePort>().portData = null;
                             }
 
-                            if (f2.itemData.powerLightData != null &&
+                            if (f2.itemData.powerLightData != null && f2.itemData.powerLightData.device_childId == f.portDataList[i].device_childId &&
                                 f2.itemData.powerLightData.ep == f.portDataList[i].ep)
                             {
                                 f2.itemData.powerLightData = null;
@@ -840,6 +839,8 @@ public partial class Make2D : MonoBehaviour {
                         }
                     }
                 }
+                // The deleted device's link lines go with it.
+                CleanLinkLineList();
             }
             else {
                 //判断该电器是否为指示灯，再消除该指示灯的提示图片

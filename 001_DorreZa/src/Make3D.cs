@@ -296,7 +296,9 @@ public class Make3D : MonoBehaviour {
 						if (deviceData.deviceType == "65" || deviceData.deviceType == "80" || deviceData.deviceType == "81") {
 						//窗帘
 							ControlCurtain controlCurtain = m_Instance.controlItemList [i].GetComponent<ControlCurtain> ();
-							if (controlCurtain != null) {
+							// No number for a report GetEpData does not decode (type 65, an 80/81 report not
+							// starting 00/01): the curtain stays as it is rather than float.Parse(null) throwing.
+							if (controlCurtain != null && resolveEpData._string != null) {
 								controlCurtain.TweenPlay (float.Parse (resolveEpData._string));
 							}
 						} else {

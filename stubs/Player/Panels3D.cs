@@ -1,9 +1,9 @@
 // Stand-in for the 3D view's panel prefabs (Unity engine assets, Prefab/UI/3DControl): what they hold that no rule can infer,
 // done to the new prefab from Prefabs' table. As every NGUI prefab they lie on the NGUI layer (Make3D tells a touch on the UI
 // from one on the house by it). An on/off pair is two toggles named ButtonOn and ButtonOff, each its own button; a dial is a
-// box the finger turns round its centre; the colour picker a round texture tagged "shader" (its texture a blank placeholder);
-// the lock's keypad twelve keys named by what they type ("0".."9"; "11" clears, "12" deletes); the chooser's two icons are the
-// buttons Button1 and Button2.
+// box the finger turns round its centre, a slider a track below it; the colour picker a round texture tagged "shader" (its
+// texture a blank placeholder); the lock's keypad twelve keys named by what they type ("0".."9"; "11" clears, "12" deletes);
+// the chooser's two icons are the buttons Button1 and Button2.
 using System;
 using System.Reflection;
 using DorreZa.Core.View;
@@ -29,6 +29,16 @@ namespace Player
         {
             OnOff(view);
             Field<GameObject>(Script(view), "button").AddComponent<BoxCollider>();
+        }
+
+        // The dial, and under it the colour temperature's slider: a track 1.5 wide (UI units), its thumb on a collider.
+        public static void DialAndSlider(GameObject view)
+        {
+            Dial(view);
+            Component slider = Field<Component>(Script(view), "slider");
+            slider.transform.localPosition = new Vector3(0f, -0.75f, 0f);
+            slider.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 0.1f, 0.1f);
+            NguiLayer(view);
         }
 
         public static void Colour(GameObject view)

@@ -39,7 +39,7 @@ namespace Player
             { "Prefab/UI/3DControl/UI_1", Panels3D.OnOff },
             { "Prefab/UI/3DControl/UI_2", Panels3D.Dial },
             { "Prefab/UI/3DControl/UI_3", Panels3D.Colour },
-            { "Prefab/UI/3DControl/UI_4", Panels3D.Dial },
+            { "Prefab/UI/3DControl/UI_4", Panels3D.DialAndSlider },
             { "Prefab/UI/3DControl/UI_5", Panels3D.Keypad },
             { "Prefab/UI/3DControl/UI_6", Panels3D.OnOff },
             // The 2D editor's toolbar: the drawing tools and the settings button show their state by their sprite; the
@@ -79,9 +79,12 @@ namespace Player
                     Child(view, "tabButton1").name = "1";
                     Child(view, "tabButton2").name = "2";
                 } },
-            // The device tab's type tabs likewise (GwView parses the name); they are one radio group, "all" (0) on at first.
+            // The device tab's type tabs likewise (GwView parses the name); they are one radio group, "all" (0) on at first. The
+            // list of gateways to choose from is in its panel; the chosen gateway's pop-up list shows once one is chosen.
             { "Prefab/UI/Scene/GwView", view =>
                 {
+                    Child(view, "gwRoot").transform.SetParent(Child(view, "gwListObj").transform, false);
+                    Child(view, "currentGw").SetActive(false);
                     for (int i = 0; i < view.transform.childCount; i++)
                     {
                         Transform child = view.transform.GetChild(i);

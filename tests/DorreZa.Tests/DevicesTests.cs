@@ -39,7 +39,7 @@ namespace DorreZa.Tests
         const string Switch = "{\"deviceID\":\"D40001000101\",\"Pos2D\":{\"x\":175.0,\"y\":20.0},\"isLock\":false,\"gwID\":\"" + Gw
             + "\",\"configid\":\"11\",\"angle\":90.0,\"show\":true}";
 
-        // A server with the account "tester1" (gateway A1B2C3D40001 bound unless not asked) and its room "客厅" on that gateway,
+        // A server with the account "tester1" (the first gateways of gateways.json bound, A1B2C3D40001 first) and its room "客厅" on it,
         // and a player that logs in by itself and opens the room in the 2D editor.
         sealed class Session : IDisposable
         {
@@ -47,12 +47,12 @@ namespace DorreZa.Tests
             public readonly Func<string, string> Player;
             readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
 
-            public Session(string plan = null, bool bound = true)
+            public Session(string plan = null, int gateways = 1)
             {
                 Server.Start(0);
                 Account account = Server.State.AddAccount("tester1", "secret1");
-                if (bound)
-                    Assert.Null(Server.State.Bind(account, Gw, "123456", ""));
+                foreach (GatewayRecord gw in Server.State.Gateways.Take(gateways))
+                    Assert.Null(Server.State.Bind(account, gw.gwID, gw.password, ""));
                 Server.State.Rooms.Add(new RoomRecord
                 {
                     roleId = account.roleId, sceneId = Server.State.NextSceneId++, ScenesName = "客厅", Time = "2024-01-01 10:00:00",
@@ -169,16 +169,16 @@ namespace DorreZa.Tests
         }
 
         [Fact]
-        public void DeviceTabListsTheRoomGatewaysDevicesByCategoryWithTheOfflineFilterSearchAndRefresh()
+        public void DeviceTabListsAGatewaysDevicesByCategoryWithTheOfflineFilterSearchAndRefresh()
         {
-            using (Session s = new Session(bound: false))
+            using (Session s = new Session(gateways: 0))
             {
                 // No gateway bound to the account: the tab stays on the furniture and tells why.
                 string tree = s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
                 Assert.Contains("TipText [UILabel] text=\"未检测到有网关！请到我的账号里绑定网关！\"", tree);
                 Assert.DoesNotContain("GwView", tree);
             }
-            using (Session s = new Session())
+            using (Session s = new Session(gateways: 2))
             {
                 // The room's gateway at once, its devices sorted by category (the switch has none, then the lights' category 1).
                 string tree = s.DeviceTab();
@@ -200,6 +200,11 @@ namespace DorreZa.Tests
                 Assert.Equal(new[] { "走廊开关", "LED炫彩灯", "无线智能调色温调光LED灯" }, Tiles(tree));
                 Assert.Equal(new[] { "走廊开关", "LED炫彩灯", "无线智能调色温调光LED灯", "调光开关 offline" },
                     Tiles(s.Run("click lixianDeviceButton")));
+
+                // Another of the account's gateways, chosen in the pop-up list: its devices, the offline one shown and marked.
+                s.Run("click currentGw", "click A1B2C3D40002");
+                tree = s.WaitFor("text=\"指纹门锁\"");
+                Assert.Equal(new[] { "照明开关 offline", "指纹门锁", "温湿度检测器" }, Tiles(tree));
             }
         }
 
