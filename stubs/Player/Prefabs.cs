@@ -190,6 +190,14 @@ namespace Player
                     Field(info, "DeviceBtnNames", buttonNames);
                     Field(info, "DeviceBtns", buttons);
                 } },
+            // The QR scanner's back button calls MyQRCode.OnClickBack, as its click is wired in the prefab.
+            { "Prefab/QRCode/QRCode", qr =>
+                {
+                    GameObject back = new GameObject("backButton");
+                    back.transform.SetParent(qr.transform, false);
+                    back.AddComponent<BoxCollider>();
+                    back.AddComponent<ClickSends>().message = "OnClickBack";
+                } },
             // A gateway of the settings' list is its own toggle: SettingView finds the row and its id from the toggle's object.
             { "Prefab/UI/Setting/GatewayItem", row =>
                 {
@@ -198,6 +206,17 @@ namespace Player
                         .SetValue(row.GetComponent<UIGatewayItem>(), row.AddComponent<UIToggle>());
                 } },
         };
+
+        // A click wired in a prefab to a method of the script on the button's parent.
+        public class ClickSends : MonoBehaviour
+        {
+            public string message;
+
+            void OnClick()
+            {
+                transform.parent.gameObject.SendMessage(message, SendMessageOptions.RequireReceiver);
+            }
+        }
 
         static GameObject Child(GameObject parent, string name)
         {

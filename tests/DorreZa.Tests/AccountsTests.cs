@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using CloudStandIn;
-using Player;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -14,71 +12,30 @@ namespace DorreZa.Tests
     {
         // A server (with the account "tester1" / "secret1" when asked, gateway A1B2C3D40001 bound) and a player past its first
         // run (no guide), started on the Login scene, or logged in by itself when the password is remembered.
-        sealed class Session : IDisposable
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             public Session(bool account = false, bool remembered = false)
+                : base(FirstRunDone + (remembered ? "i\troleId\t1\n" + Remembered : ""))
             {
-                Server.Start(0);
                 if (account)
-                    Assert.Null(Server.State.Bind(Server.State.AddAccount("tester1", "secret1"), "A1B2C3D40001", "123456", ""));
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"), "i\tfirstLogin\t1\n" + (remembered
-                    ? "i\troleId\t1\ns\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\n" : ""));
+                    AddAccount(1);
                 Start();
             }
 
             // A new start of the program (same data folder, same server), until its first scene shows.
             public string Start()
             {
-                if (Player != null)
-                    Player("quit");
-                Player = PlayerHost.StartFresh();
+                StartPlayer();
                 return WaitFor("TopView [UITopView]");
-            }
-
-            // The tree once it shows text (or no longer does), looked at every few frames for up to 20 s of real time.
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                Assert.DoesNotContain("error:", output);
-                return Player("tree");
             }
 
             // The saved settings (PlayerPrefs), "name=value\n" each, from their file (type, name and value a line).
             public string Prefs()
             {
                 string prefs = "";
-                foreach (string line in File.ReadAllLines(Path.Combine(data, "PlayerPrefs.txt")))
+                foreach (string line in File.ReadAllLines(Path.Combine(Data, "PlayerPrefs.txt")))
                     prefs += Uri.UnescapeDataString(line.Split('\t')[1]) + "=" + Uri.UnescapeDataString(line.Split('\t')[2]) + "\n";
                 return prefs;
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
             }
         }
 

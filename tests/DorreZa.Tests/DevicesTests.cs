@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using CloudStandIn;
 using Newtonsoft.Json.Linq;
-using Player;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -41,32 +40,15 @@ namespace DorreZa.Tests
 
         // A server with the account "tester1" (the first gateways of gateways.json bound, A1B2C3D40001 first) and its room "客厅" on it,
         // and a player that logs in by itself and opens the room in the 2D editor.
-        sealed class Session : IDisposable
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public readonly Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             public Session(string plan = null, int gateways = 1)
             {
-                Server.Start(0);
-                Account account = Server.State.AddAccount("tester1", "secret1");
-                foreach (GatewayRecord gw in Server.State.Gateways.Take(gateways))
-                    Assert.Null(Server.State.Bind(account, gw.gwID, gw.password, ""));
-                Server.State.Rooms.Add(new RoomRecord
-                {
-                    roleId = account.roleId, sceneId = Server.State.NextSceneId++, ScenesName = "客厅", Time = "2024-01-01 10:00:00",
-                    Layer = "2D", gwId = new List<string> { Gw }, EveryData = plan ?? Plan()
-                });
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
-                Player = PlayerHost.StartFresh();
-                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                Run("wait 1.5", "click itemRoot/1");
+                AddAccount(gateways);
+                AddRoom("客厅", plan ?? Plan(), "2D", Gw);
+                StartPlayer();
+                WaitForList();
+                Run("click itemRoot/1");
                 WaitFor("LabelArea [UILabel] text=\"12.00㎡\"");
             }
 
@@ -75,38 +57,6 @@ namespace DorreZa.Tests
             {
                 Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
                 return WaitFor("dRoot [UIGrid]\n            0 [UIDeviceButton");
-            }
-
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
-            }
-
-            public void Until(Func<bool> condition)
-            {
-                for (DateTime end = DateTime.Now.AddSeconds(20); !Locked(condition) && DateTime.Now < end; )
-                    Player("wait 0.2");
-                Assert.True(Locked(condition));
-            }
-
-            // Read under the server's lock, as its requests change the state under it.
-            public T Locked<T>(Func<T> read)
-            {
-                lock (Server.State)
-                    return read();
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                Assert.DoesNotContain("error:", output);
-                return Player("tree");
             }
 
             // A finger put down, moved through the points and lifted at the last.
@@ -122,26 +72,6 @@ namespace DorreZa.Tests
             public DeviceRecord Device(string id)
             {
                 return Locked(() => Server.State.FindGateway(Gw).device_childs.Find(d => d.device_childId == id));
-            }
-
-            // The room's plan as the cloud has it after the toolbar's save.
-            public JObject SavedPlan()
-            {
-                RoomRecord room = Server.State.Rooms[0];
-                Locked(() => room.EveryData = null);
-                Run("click buttonSave");
-                Until(() => room.EveryData != null);
-                return JObject.Parse(room.EveryData);
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
             }
         }
 

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using CloudStandIn;
 using DorreZa.Net;
 using Newtonsoft.Json.Linq;
-using Player;
 using UnityEngine;
 using Xunit;
 
@@ -21,24 +19,12 @@ namespace DorreZa.Tests
     [Collection("Player")]
     public class Editor2DTests
     {
-        sealed class Session : IDisposable
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public readonly Account Account;
-            public Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             // Logged in (remembered password) and in the 2D editor of a new custom room.
             public Session()
             {
-                Server.Start(0);
-                Account = Server.State.AddAccount("tester1", "secret1");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
+                AddAccount(0);
                 Start();
                 NewRoom();
             }
@@ -46,9 +32,8 @@ namespace DorreZa.Tests
             // The app started (again) on the same data.
             public void Start()
             {
-                Player = PlayerHost.StartFresh();
-                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                Player("wait 1.5");
+                StartPlayer();
+                WaitForList();
             }
 
             // The create item: a tap selects it when a room is selected, the next goes on.
@@ -58,24 +43,6 @@ namespace DorreZa.Tests
                     Run("click itemRoot/0", "wait 0.5");
                 Run("click buttonZidingyi", "click buttonZidingyi");
                 WaitFor("Make2D [Make2D]");
-            }
-
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                Assert.DoesNotContain("error:", output);
-                return output + Player("tree");
             }
 
             // A finger put down at the first point, held for a long press, moved through the others and lifted at the last.
@@ -90,31 +57,6 @@ namespace DorreZa.Tests
             public string Tap(int x, int y)
             {
                 return Run("touch down " + x + " " + y, "touch up " + x + " " + y);
-            }
-
-            // The room's plan as the cloud has it after a save (button Save or Upload).
-            public JObject SavedPlan(string button = "buttonSave")
-            {
-                RoomRecord room = Server.State.Rooms.LastOrDefault();
-                if (room != null)
-                    room.EveryData = null;
-                Run("click " + button);
-                for (DateTime end = DateTime.Now.AddSeconds(20); (room = Server.State.Rooms.LastOrDefault()) == null || room.EveryData == null; )
-                {
-                    Assert.True(DateTime.Now < end, "no save came");
-                    Player("wait 0.2");
-                }
-                return JObject.Parse(room.EveryData);
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
             }
         }
 
@@ -349,7 +291,6 @@ namespace DorreZa.Tests
                 Assert.DoesNotContain("Area(Clone)", tree);
                 Assert.All(((JObject)s.SavedPlan()["saveLine"]).Properties(), wall => Assert.Equal(20f, (float)wall.Value));
 
-                s.Player("quit");
                 s.Start();
                 s.NewRoom();
                 tree = s.Run("click BtnSetting");
@@ -415,8 +356,8 @@ namespace DorreZa.Tests
                 // A room whose view is 3D loads its plan in the editor, which hands it on as soon as it is loaded.
                 s.Server.State.Rooms.Single().Layer = "3D";
                 s.Run("click Btn_X");
-                s.WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                s.Run("wait 1.5", "click itemRoot/1");
+                s.WaitForList();
+                s.Run("click itemRoot/1");
                 tree = s.WaitFor("LoadView [UILoadView]");
                 Assert.Contains("bg3d", tree);
                 tree = s.WaitFor("Home3DView [UIHome3DView]");

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using CloudStandIn;
 using Newtonsoft.Json.Linq;
-using Player;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -18,45 +15,16 @@ namespace DorreZa.Tests
     [Collection("Player")]
     public class FurnitureTests
     {
-        sealed class Session : IDisposable
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public readonly Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             // Logged in (remembered password) and in the 2D editor of a new custom room.
             public Session()
             {
-                Server.Start(0);
-                Assert.Null(Server.State.Bind(Server.State.AddAccount("tester1", "secret1"), "A1B2C3D40001", "123456", ""));
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
-                Player = PlayerHost.StartFresh();
-                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                Run("wait 1.5", "click itemRoot/0", "wait 0.5", "click buttonZidingyi", "click buttonZidingyi");
+                AddAccount(1);
+                StartPlayer();
+                WaitForList();
+                Run("click itemRoot/0", "wait 0.5", "click buttonZidingyi", "click buttonZidingyi");
                 WaitFor("LabelArea [UILabel] text=\"0.00㎡\"");
-            }
-
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                Assert.DoesNotContain("error:", output);
-                return output + Player("tree");
             }
 
             // A 400 x 300 room drawn with the rectangle tool.
@@ -101,31 +69,6 @@ namespace DorreZa.Tests
             public string Tap(int x, int y)
             {
                 return Run("touch down " + x + " " + y, "touch up " + x + " " + y, "wait 0.2");
-            }
-
-            // The plan as the cloud has it after a save.
-            public JObject SavedPlan()
-            {
-                RoomRecord room = Server.State.Rooms.LastOrDefault();
-                if (room != null)
-                    room.EveryData = null;
-                Run("click buttonSave");
-                for (DateTime end = DateTime.Now.AddSeconds(20); (room = Server.State.Rooms.LastOrDefault()) == null || room.EveryData == null; )
-                {
-                    Assert.True(DateTime.Now < end, "no save came");
-                    Player("wait 0.2");
-                }
-                return JObject.Parse(room.EveryData);
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
             }
         }
 
@@ -474,8 +417,8 @@ namespace DorreZa.Tests
                 Assert.Equal("A1B2C3D40001/D40001000101/14", LinkedTo(plan, "tv"));
 
                 s.Run("click BtnBack");
-                s.WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                s.Run("wait 1.5", "click itemRoot/1");
+                s.WaitForList();
+                s.Run("click itemRoot/1");
                 string tree = s.WaitFor("LabelArea [UILabel] text=\"12.00㎡\"");
                 Assert.Equal(new[] { "-100,-60", "-100,100", "0,0", "140,20" }, Placed(tree).Values.OrderBy(p => p));
                 Assert.Contains("Text [Text] text=\"主灯\"", tree);

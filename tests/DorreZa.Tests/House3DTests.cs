@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using CloudStandIn;
-using Player;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -57,36 +55,17 @@ namespace DorreZa.Tests
         }
 
         // A server with the account "tester1" (the two gateways of gateways.json bound) and one room, and a player that logs in
-        // by itself (remembered password) and shows the room list.
-        sealed class Session : IDisposable
+        // by itself (remembered password) and shows the room list; before is done to the server before the player starts.
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public readonly Account Account;
-            public readonly Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             public Session(string plan, string layer, Action<CloudServer> before = null)
             {
-                Server.Start(0);
-                Account = Server.State.AddAccount("tester1", "secret1");
-                Assert.Null(Server.State.Bind(Account, "A1B2C3D40001", "123456", ""));
-                Assert.Null(Server.State.Bind(Account, "A1B2C3D40002", "654321", ""));
-                Server.State.Rooms.Add(new RoomRecord
-                {
-                    roleId = Account.roleId, sceneId = Server.State.NextSceneId++, ScenesName = "客厅", Time = "2024-01-01 10:00:00",
-                    Layer = layer, gwId = new List<string> { "A1B2C3D40001", "A1B2C3D40002" }, EveryData = plan
-                });
+                AddAccount(2);
+                AddRoom("客厅", plan, layer, "A1B2C3D40001", "A1B2C3D40002");
                 if (before != null)
                     before(Server);
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
-                Player = PlayerHost.StartFresh();
-                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                Player("wait 1.5");
+                StartPlayer();
+                WaitForList();
             }
 
             // The room opened: into 3D for a room saved in 3D, once the house is built and the camera placed.
@@ -94,16 +73,6 @@ namespace DorreZa.Tests
             {
                 Run("click itemRoot/1");
                 return WaitFor("Main Camera [Camera] pos=(0,10,0)");
-            }
-
-            // The tree once it shows text (or no longer does), looked at every few frames for up to 20 s of real time.
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
             }
 
             // A short tap at the screen point where the camera, as the house opens, sees a point of the house: the camera rig
@@ -117,32 +86,12 @@ namespace DorreZa.Tests
                 string point = Math.Round((x / (half * 1920 / 1080) + 1) / 2 * 1920) + " " + Math.Round((up / half + 1) / 2 * 1080);
                 return Run("touch down " + point, "touch up " + point, "wait 1");
             }
+        }
 
-            public void Until(Func<bool> condition)
-            {
-                for (DateTime end = DateTime.Now.AddSeconds(20); !condition() && DateTime.Now < end; )
-                    Player("wait 0.2");
-                Assert.True(condition());
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                Assert.DoesNotContain("error:", output);
-                return output + Player("tree");
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
-            }
+        // The report of a device's endpoint in the cloud stand-in.
+        static string Report(Session s, string gwID, string id)
+        {
+            return s.Locked(() => s.Server.State.FindGateway(gwID).device_childs.Find(d => d.device_childId == id).data[0].epData);
         }
 
         [Fact]
@@ -171,22 +120,17 @@ namespace DorreZa.Tests
                 s.Run("click rightButton");
                 tree = s.WaitFor("LabelArea [UILabel] text=\"12.00㎡\"");
                 Assert.DoesNotContain("Make3D", tree);
-                Assert.Equal("2D", s.Server.State.Rooms[0].Layer);
+                Assert.Equal("2D", s.Locked(() => s.Server.State.Rooms[0].Layer));
 
                 // "3D" in the editor goes back to the house, with the same plan.
                 s.Run("press Btn3D", "release Btn3D");
-                tree = s.WaitFor("Make3D [Make3D]");
+                tree = s.WaitFor("Main Camera [Camera] pos=(0,10,0)");
                 Assert.Contains("Wall_P0,P1 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
+                Assert.Contains("D40001000101 [MeshFilter, MeshRenderer] pos=(1.96,4.9,0) rot=(90,270,0)\n", tree);
                 // "X" goes to the room list.
                 s.Run("click Btn_X");
                 s.WaitFor("itemRoot [UIGrid]");
             }
-        }
-
-        // The device of a gateway in the cloud stand-in.
-        static DeviceRecord Device(Session s, string gwID, string id)
-        {
-            return s.Server.State.FindGateway(gwID).device_childs.Find(d => d.device_childId == id);
         }
 
         [Fact]
@@ -244,12 +188,12 @@ namespace DorreZa.Tests
                 // On: the cloud's gateway switches the device and reports it; the panel and the lamp follow.
                 s.Run("click ButtonOn");
                 tree = s.WaitFor("ButtonOn [UIToggle, UIButton, UIEventListener] value=on");
-                Assert.Equal("1", Device(s, "A1B2C3D40001", "D40001000101").data[0].epData);
+                Assert.Equal("1", Report(s, "A1B2C3D40001", "D40001000101"));
                 Assert.Contains("pos=(0,6.2,0) rot=(0,180,0)\n  light [Light]\n  particle [ParticleSystemRenderer, ParticleSystem]\n", tree);
 
                 // In the background the app hears nothing: a change made meanwhile shows once it is back and the device reports.
                 s.Run("pause", "click ButtonOff", "wait 1");
-                Assert.Equal("0", Device(s, "A1B2C3D40001", "D40001000101").data[0].epData);
+                Assert.Equal("0", Report(s, "A1B2C3D40001", "D40001000101"));
                 Assert.Contains("ButtonOn [UIToggle, UIButton, UIEventListener] value=on", s.Run("wait 0.5"));
                 s.Run("resume", "wait 1", "click ButtonOff");
                 tree = s.WaitFor("ButtonOff [UIToggle, UIButton, UIEventListener] value=on");
@@ -284,7 +228,7 @@ namespace DorreZa.Tests
                 // The finger on the dial, up and to the left of its middle by 45 degrees: half the quarter turn, 50.
                 s.Run("touch down 809 690", "press UI_2/button", "wait 0.2", "release UI_2/button", "touch up 809 690");
                 tree = s.WaitFor("percentLable [UILabel] text=\"50\"");
-                Assert.Equal("50", Device(s, "A1B2C3D40001", "D40001000104").data[0].epData);
+                Assert.Equal("50", Report(s, "A1B2C3D40001", "D40001000104"));
                 Assert.Contains("  light [Light]\n", tree);
 
                 // Off, and the lamp goes out.
@@ -312,15 +256,15 @@ namespace DorreZa.Tests
                 tree = s.Run("release UI_3/button", "touch up 1000 600");
                 Assert.DoesNotContain("          point\n", tree);
                 s.WaitFor("  light [Light]\n");
-                Assert.Equal("0100000000", Device(s, "A1B2C3D40001", "D40001000102").data[0].epData);
+                Assert.Equal("0100000000", Report(s, "A1B2C3D40001", "D40001000102"));
 
                 // Colour cycling on, then off.
                 s.Run("click ButtonXuanCai");
                 s.WaitFor("ButtonXuanCai [UIToggle, UIButton, UIEventListener] value=on\n");
-                Assert.Equal("0901", Device(s, "A1B2C3D40001", "D40001000102").data[0].epData);
+                Assert.Equal("0901", Report(s, "A1B2C3D40001", "D40001000102"));
                 s.Run("click ButtonXuanCai");
                 tree = s.WaitFor("ButtonXuanCai [UIToggle, UIButton, UIEventListener] value=off\n");
-                Assert.Equal("0900", Device(s, "A1B2C3D40001", "D40001000102").data[0].epData);
+                Assert.Equal("0900", Report(s, "A1B2C3D40001", "D40001000102"));
             }
         }
 
@@ -339,14 +283,14 @@ namespace DorreZa.Tests
                 // The dial at 45 degrees: brightness 50 (128 of 255), and the light is on.
                 s.Run("touch down 809 690", "press UI_4/button", "wait 0.2", "release UI_4/button", "touch up 809 690");
                 tree = s.WaitFor("liangduPercentLable [UILabel] text=\"50\"");
-                Assert.Equal("0300FF80", Device(s, "A1B2C3D40001", "D40001000103").data[0].epData);
+                Assert.Equal("0300FF80", Report(s, "A1B2C3D40001", "D40001000103"));
                 Assert.Contains("ButtonOn [UIToggle, UIButton, UIEventListener] value=on", tree);
                 Assert.Contains("  light [Light]\n", tree);
 
                 // The finger a quarter along the slider: colour temperature 25 (128 of 510), the brightness kept.
                 s.Run("touch down 758 135", "press UI_4/slider", "release UI_4/slider", "touch up 758 135");
                 tree = s.WaitFor("sewenPercentLable [UILabel] text=\"25\"");
-                Assert.Equal("03008080", Device(s, "A1B2C3D40001", "D40001000103").data[0].epData);
+                Assert.Equal("03008080", Report(s, "A1B2C3D40001", "D40001000103"));
                 Assert.Contains("slider [UISlider, BoxCollider, UIEventListener] value=0.25\n", tree);
                 Assert.Contains("liangduPercentLable [UILabel] text=\"50\"", tree);
             }
@@ -375,12 +319,12 @@ namespace DorreZa.Tests
                 s.Run("click UI_5/11", "click UI_5/4", "click UI_5/3", "click UI_5/2", "click UI_5/1", "click UI_5/lockButton");
                 tree = s.WaitFor("tipsStr [UILabel] text=\"密码验证失败\"");
                 Assert.Contains("passwordStr [BoxCollider, UIInput] value=\"\"", tree);
-                Assert.Equal("145", Device(s, "A1B2C3D40002", "D40002000201").data[0].epData);
+                Assert.Equal("145", Report(s, "A1B2C3D40002", "D40002000201"));
 
                 // Its PIN opens it; the keypad then takes no keys.
                 s.Run("click UI_5/1", "click UI_5/2", "click UI_5/3", "click UI_5/4", "click UI_5/lockButton");
                 s.WaitFor("tipsStr [UILabel] text=\"密码验证成功\"");
-                Assert.Equal("144", Device(s, "A1B2C3D40002", "D40002000201").data[0].epData);
+                Assert.Equal("144", Report(s, "A1B2C3D40002", "D40002000201"));
                 tree = s.Run("click UI_5/5");
                 Assert.Contains("passwordStr [BoxCollider, UIInput] value=\"\"", tree);
             }
@@ -403,13 +347,13 @@ namespace DorreZa.Tests
                 // Open: the motor reports 100 % open and the curtain draws aside (its cloth's width to 0) within a second.
                 s.Run("click ButtonOn");
                 s.WaitFor("ButtonOn [UIToggle, UIButton, UIEventListener] value=on");
-                Assert.Equal("0164", Device(s, "A1B2C3D40001", "D40001000106").data[0].epData);
+                Assert.Equal("0164", Report(s, "A1B2C3D40001", "D40001000106"));
                 s.WaitFor("\n  tsObj [TweenScale] scale=(0,1,1)\n");
 
                 // Closed again.
                 s.Run("click ButtonOff");
                 s.WaitFor("ButtonOff [UIToggle, UIButton, UIEventListener] value=on");
-                Assert.Equal("0000", Device(s, "A1B2C3D40001", "D40001000106").data[0].epData);
+                Assert.Equal("0000", Report(s, "A1B2C3D40001", "D40001000106"));
                 s.WaitFor("\n  tsObj [TweenScale]\n");
             }
         }
@@ -444,7 +388,7 @@ namespace DorreZa.Tests
                 tree = s.Tap(0, 3.6, 1.5);
                 Assert.Contains("UI_6 [UIControl_UI6View]\n          deviceName [UILabel] text=\"窗帘控制器\"\n", tree);
                 s.Run("click ButtonOn");
-                s.Until(() => Device(s, "A1B2C3D40001", "D40001000107").data[0].epData == "");
+                s.Until(() => Report(s, "A1B2C3D40001", "D40001000107") == "");
                 tree = s.Run("wait 1");
                 Assert.Contains("\n  tsObj [TweenScale]\n", tree);
                 Assert.Contains("UI_6 [UIControl_UI6View]\n", tree);

@@ -1,9 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using CloudStandIn;
-using Player;
 using Xunit;
 using ZXing;
 using ZXing.QrCode;
@@ -17,43 +14,30 @@ namespace DorreZa.Tests
     {
         const string GatewayId = "A1B2C3D40001";
 
-        // Logs in (remembered password), opens the gateway settings, presses the QR button with the camera looking at the
-        // picture, and gives the tree once the field is filled or after 2 s of game time.
-        static string Scan(byte[] picture)
+        // Logs in (remembered password), opens the gateway settings (and types text into the gateway-id field when given), presses
+        // the QR button with the camera looking at the picture, and gives check the session and the tree once the field is filled
+        // or after 2 s of game time.
+        static void Scan(byte[] picture, string text, Action<PlayerSession, string> check)
         {
-            string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-            string camera = Path.Combine(data, "camera.ppm");
-            using (CloudServer server = new CloudServer())
+            using (PlayerSession s = new PlayerSession())
             {
-                server.Start(0);
-                server.State.AddAccount("tester1", "secret1");
-                foreach (KeyValuePair<string, string> setting in server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
+                string camera = Path.Combine(s.Data, "camera.ppm");
+                s.AddAccount(0);
                 Environment.SetEnvironmentVariable("DORREZA_CAMERA", camera);
-                Directory.CreateDirectory(data);
                 File.WriteAllBytes(camera, picture);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
                 try
                 {
-                    Func<string, string> player = PlayerHost.StartFresh();
-                    string tree = player("tree");
-                    for (DateTime end = DateTime.Now.AddSeconds(20); !tree.Contains("wangguanButton") && DateTime.Now < end; )
-                        tree = player("wait 0.2") + player("tree");
-                    tree = player("click wangguanButton") + player("wait 1") + player("tree");
+                    s.StartPlayer();
+                    s.WaitFor("wangguanButton");
+                    string tree = s.Run("click wangguanButton", "wait 1");
                     Assert.Contains("gatewayId [BoxCollider, UIInput] value=\"\"", tree);
-                    tree = player("click qrcodeButton") + player("wait 2") + player("tree");
-                    player("quit");
-                    return tree;
+                    if (text != null)
+                        s.Run("input gatewayId " + text);
+                    check(s, s.Run("click qrcodeButton", "wait 2"));
                 }
                 finally
                 {
-                    foreach (KeyValuePair<string, string> setting in server.Environment)
-                        Environment.SetEnvironmentVariable(setting.Key, null);
-                    Environment.SetEnvironmentVariable("DORREZA_DATA", null);
                     Environment.SetEnvironmentVariable("DORREZA_CAMERA", null);
-                    Directory.Delete(data, true);
                 }
             }
         }
@@ -73,21 +57,32 @@ namespace DorreZa.Tests
         [Fact]
         public void AGatewaysCodeFillsTheField()
         {
-            string tree = Scan(QrPicture(GatewayId));
-            Assert.True(tree.Contains("gatewayId [BoxCollider, UIInput] value=\"" + GatewayId + "\""), tree);
-            // The scanner is gone once it has read the code.
-            Assert.DoesNotContain("QRCode(Clone)", tree);
-            Assert.DoesNotContain("qrcodeMask", tree);
+            Scan(QrPicture(GatewayId), null, (s, tree) =>
+            {
+                Assert.True(tree.Contains("gatewayId [BoxCollider, UIInput] value=\"" + GatewayId + "\""), tree);
+                // The scanner is gone once it has read the code.
+                Assert.DoesNotContain("QRCode(Clone)", tree);
+                Assert.DoesNotContain("qrcodeMask", tree);
+            });
         }
 
         [Fact]
-        public void APictureWithoutACodeLeavesTheFieldEmpty()
+        public void APictureWithoutACodeLeavesTheFieldAsItIsAndBackClearsIt()
         {
-            string tree = Scan(Encoding.ASCII.GetBytes("P2\n4 2\n255\n0 255 0 255\n255 0 255 0\n"));
-            Assert.Contains("gatewayId [BoxCollider, UIInput] value=\"\"", tree);
-            // Still scanning.
-            Assert.Contains("QRCode(Clone) [MyQRCode]", tree);
-            Assert.Contains("qrcodeMask", tree);
+            Scan(Encoding.ASCII.GetBytes("P2\n4 2\n255\n0 255 0 255\n255 0 255 0\n"), "A1B2C3", (s, tree) =>
+            {
+                Assert.Contains("gatewayId [BoxCollider, UIInput] value=\"A1B2C3\"", tree);
+                // Still scanning.
+                Assert.Contains("QRCode(Clone) [MyQRCode]", tree);
+                Assert.Contains("qrcodeMask", tree);
+
+                // Back sends an empty text: the field is cleared and the scanner is gone.
+                s.Run("click QRCode(Clone)/backButton");
+                tree = s.Run("wait 1");
+                Assert.Contains("gatewayId [BoxCollider, UIInput] value=\"\"", tree);
+                Assert.DoesNotContain("QRCode(Clone)", tree);
+                Assert.DoesNotContain("qrcodeMask", tree);
+            });
         }
     }
 }

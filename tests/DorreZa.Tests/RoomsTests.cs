@@ -1,10 +1,8 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using CloudStandIn;
-using Player;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -26,86 +24,26 @@ namespace DorreZa.Tests
 
         // A server with the account "tester1" (gateway A1B2C3D40001 bound) and its rooms, and a player that logs in by itself
         // (remembered password) and shows the room list; before is done to the server before the player starts.
-        sealed class Session : IDisposable
+        sealed class Session : PlayerSession
         {
-            public readonly CloudServer Server = new CloudServer();
-            public readonly Account Account;
-            public readonly Func<string, string> Player;
-            readonly string data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
-
             public Session(params string[] rooms) : this(rooms, null)
             {
             }
 
             public Session(string[] rooms, Action<Session> before)
             {
-                Server.Start(0);
-                Account = Server.State.AddAccount("tester1", "secret1");
-                Assert.Null(Server.State.Bind(Account, "A1B2C3D40001", "123456", ""));
-                for (int i = 0; i < rooms.Length; i++)
-                    Server.State.Rooms.Add(new RoomRecord
-                    {
-                        roleId = Account.roleId, sceneId = Server.State.NextSceneId++, ScenesName = rooms[i],
-                        Time = "2024-01-0" + (i + 1) + " 10:00:00", gwId = new List<string> { "A1B2C3D40001" }, EveryData = Rect
-                    });
+                AddAccount(1);
+                foreach (string room in rooms)
+                    AddRoom(room, Rect, "2D", "A1B2C3D40001");
                 if (before != null)
                     before(this);
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, setting.Value);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", data);
-                Directory.CreateDirectory(data);
-                File.WriteAllText(Path.Combine(data, "PlayerPrefs.txt"),
-                    "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\ni\tfirstLogin\t1\n");
-                Player = PlayerHost.StartFresh();
+                StartPlayer();
                 WaitForList();
-            }
-
-            // The room list once it has come; the first item's selection takes its tween's time.
-            public void WaitForList()
-            {
-                WaitFor("itemRoot [UIGrid]\n        0 [UIRoomItem");
-                Player("wait 1.5");
-            }
-
-            // The tree once it shows text (or no longer does), looked at every few frames for up to 20 s of real time: replies
-            // from the server take real time, which game time does not follow.
-            public string WaitFor(string text, bool gone = false)
-            {
-                string tree = Player("tree");
-                for (DateTime end = DateTime.Now.AddSeconds(20); tree.Contains(text) == gone && DateTime.Now < end; )
-                    tree = Player("wait 0.2") + Player("tree");
-                Assert.True(tree.Contains(text) != gone, tree);
-                return tree;
-            }
-
-            public void Until(Func<bool> condition)
-            {
-                for (DateTime end = DateTime.Now.AddSeconds(20); !condition() && DateTime.Now < end; )
-                    Player("wait 0.2");
-                Assert.True(condition());
-            }
-
-            public string Run(params string[] commands)
-            {
-                string output = "";
-                foreach (string command in commands)
-                    output += Player(command);
-                return output + Player("tree");
             }
 
             public RoomRecord Room(string name)
             {
                 return Server.State.Rooms.Find(r => r.ScenesName == name);
-            }
-
-            public void Dispose()
-            {
-                Player("quit");
-                foreach (KeyValuePair<string, string> setting in Server.Environment)
-                    Environment.SetEnvironmentVariable(setting.Key, null);
-                Environment.SetEnvironmentVariable("DORREZA_DATA", null);
-                Server.Dispose();
-                Directory.Delete(data, true);
             }
         }
 

@@ -2,6 +2,7 @@
 // registered, login, modify, Binding, unbind, gwidpassword) and the check of a gateway's id and password before it is bound
 // (Devices cmd=room Type=Binding), against the gateways of gateways.json.
 using System.Collections.Generic;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace CloudStandIn
@@ -209,11 +210,18 @@ namespace CloudStandIn
         // {"Device": [...]}, one entry per gateway bound to the account, in the shape of the client's GatewayList.
         static Reply GatewayList(CloudState state, Account account)
         {
+            return Reply.Json(new JsonObject { ["Device"] = Gateways(state, account) });
+        }
+
+        // The gateways bound to an account, in the shape of the client's GatewayList; with their devices (device_childs) in the
+        // shape of the SDK's Devices when asked.
+        public static JsonArray Gateways(CloudState state, Account account, bool devices = false)
+        {
             JsonArray list = new JsonArray();
             foreach (Binding b in account.Bindings)
             {
                 GatewayRecord gw = state.FindGateway(b.gwID);
-                list.Add(new JsonObject
+                JsonObject entry = new JsonObject
                 {
                     ["deviceId"] = b.gwID,
                     ["houseName"] = b.houseName,
@@ -224,9 +232,12 @@ namespace CloudStandIn
                     ["isAdmin"] = b.isAdmin,
                     ["status"] = gw.status,
                     ["deviceModel"] = gw.deviceModel
-                });
+                };
+                if (devices)
+                    entry["device_childs"] = JsonSerializer.SerializeToNode(gw.device_childs);
+                list.Add(entry);
             }
-            return Reply.Json(new JsonObject { ["Device"] = list });
+            return list;
         }
 
         static int Int(Request request, string name)

@@ -82,7 +82,7 @@ namespace CloudStandIn
                 Account account = state.FindAccount(request.Field("IdName") ?? "");
                 if (account == null)
                     return Reply.Error(AccountsApi.NoGatewayInfo);
-                return Reply.Json(new JsonObject { ["IdName"] = account.IdName, ["Device"] = Gateways(state, account) });
+                return Reply.Json(new JsonObject { ["IdName"] = account.IdName, ["Device"] = AccountsApi.Gateways(state, account, true) });
             });
 
             // A scene is a room of the account, found by its name; the SDK's object is kept whole as the room's data.
@@ -260,30 +260,6 @@ namespace CloudStandIn
             foreach (EndpointRecord e in device.data)
                 server.State.History.Add(new HistoryRecord { gwId = gw.gwID, deviceId = device.device_childId, Data = e.epData, Time = Now() });
             server.Broker.Publish(gw.gwID + "/" + device.device_childId, JsonSerializer.Serialize(device)).GetAwaiter().GetResult();
-        }
-
-        // The gateways bound to an account with their devices, in the shape of the SDK's Devices.
-        public static JsonArray Gateways(CloudState state, Account account)
-        {
-            JsonArray list = new JsonArray();
-            foreach (Binding b in account.Bindings)
-            {
-                GatewayRecord gw = state.FindGateway(b.gwID);
-                list.Add(new JsonObject
-                {
-                    ["deviceId"] = b.gwID,
-                    ["houseName"] = b.houseName,
-                    ["roomName"] = b.roomName,
-                    ["deviceName"] = b.deviceName,
-                    ["deviceAlias"] = b.deviceAlias,
-                    ["mode"] = b.mode,
-                    ["isAdmin"] = b.isAdmin,
-                    ["status"] = gw.status,
-                    ["deviceModel"] = gw.deviceModel,
-                    ["device_childs"] = JsonSerializer.SerializeToNode(gw.device_childs)
-                });
-            }
-            return list;
         }
 
         // An operation of the app's DesignApp answering at the SDK's too, its JSON reply amended when it succeeds.

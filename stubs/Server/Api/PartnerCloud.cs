@@ -71,7 +71,7 @@ namespace CloudStandIn
                 return Status();
             });
 
-            Handle(server, Ams, "getDeviceByUser", (request, account) => Reply.Json(new JsonObject { ["devices"] = ObnoLixApi.Gateways(state, account) }));
+            Handle(server, Ams, "getDeviceByUser", (request, account) => Reply.Json(new JsonObject { ["devices"] = AccountsApi.Gateways(state, account, true) }));
 
             // Control (12): the device's new state comes back.
             Handle(server, Oms, "forward12", (request, account) =>
