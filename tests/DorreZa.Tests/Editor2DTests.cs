@@ -2,12 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using CloudStandIn;
-using DorreZa.Net;
 using Newtonsoft.Json.Linq;
-using UnityEngine;
 using Xunit;
 
 namespace DorreZa.Tests
@@ -363,58 +360,6 @@ namespace DorreZa.Tests
                 tree = s.WaitFor("Home3DView [UIHome3DView]");
                 Assert.DoesNotContain("Make2D", tree);
             }
-        }
-
-        // The rooms Make2D finds (BFS over the walls, then SelectMeshVertex) and their areas in m², for points "P<n>" and walls.
-        static List<string> RoomsAndAreas(Dictionary<int, Vector2> points, params (int a, int b)[] walls)
-        {
-            Make2D make2D = new GameObject("Make2D").AddComponent<Make2D>();
-            Make2D.m_Instance = make2D;
-            foreach (KeyValuePair<int, Vector2> p in points)
-            {
-                GameObject go = new GameObject(LineTools.GetPointName(p.Key));
-                go.AddComponent<RectTransform>().anchoredPosition = p.Value;
-                make2D.pointDic.Add(go.name, go);
-            }
-            foreach ((int a, int b) in walls)
-                make2D.lineDic.Add(LineTools.GetLineName(LineTools.GetPointName(a), LineTools.GetPointName(b)), null);
-            BlackBoard.meshDataList = new List<MeshData>();
-            make2D.BFS();
-            typeof(Make2D).GetMethod("SelectMeshVertex", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(make2D, null);
-            List<string> rooms = BlackBoard.meshDataList.Select(m =>
-                string.Join(",", m.path.OrderBy(k => int.Parse(k.Substring(1)))) + " "
-                + (TriangleSubdivisionForArea.CalculateArea(m.path.Select(k => points[int.Parse(k.Substring(1))]).ToArray()) / 10000).ToString("F2"))
-                .OrderBy(r => r).ToList();
-            foreach (GameObject go in make2D.pointDic.Values)
-                UnityEngine.Object.DestroyImmediate(go);
-            UnityEngine.Object.DestroyImmediate(make2D.gameObject);
-            Make2D.m_Instance = null;
-            return rooms;
-        }
-
-        [Fact]
-        public void RoomRules()
-        {
-            Dictionary<int, Vector2> points = new Dictionary<int, Vector2>
-            {
-                { 1, new Vector2(0, 0) }, { 2, new Vector2(900, 0) }, { 3, new Vector2(900, 700) }, { 4, new Vector2(0, 700) },
-                { 5, new Vector2(300, 200) }, { 6, new Vector2(500, 200) }, { 7, new Vector2(500, 400) }, { 8, new Vector2(300, 400) },
-                { 9, new Vector2(1200, 700) }, { 10, new Vector2(900, 350) },
-            };
-            (int, int)[] outer = { (1, 2), (2, 3), (3, 4), (4, 1) };
-            (int, int)[] inner = { (5, 6), (6, 7), (7, 8), (8, 5) };
-
-            Assert.Equal(new[] { "P1,P2,P3,P4 63.00" }, RoomsAndAreas(points, outer));
-            // A room drawn inside another, touching none of its walls: only the inner one is a room (the outer loop holds it).
-            Assert.Equal(new[] { "P5,P6,P7,P8 4.00" }, RoomsAndAreas(points, outer.Concat(inner).ToArray()));
-            // A wall from a corner that ends in the open closes nothing.
-            Assert.Equal(new[] { "P1,P2,P3,P4 63.00" }, RoomsAndAreas(points, outer.Append((3, 9)).ToArray()));
-            // Walls left open make no room at all.
-            Assert.Empty(RoomsAndAreas(points, (1, 2), (2, 3), (3, 4)));
-            // A wall across a room splits it in two, the areas adding up to the whole.
-            points[11] = new Vector2(0, 350);
-            Assert.Equal(new[] { "P1,P2,P10,P11 31.50", "P3,P4,P10,P11 31.50" },
-                RoomsAndAreas(points, (1, 2), (2, 10), (10, 3), (3, 4), (4, 11), (11, 1), (10, 11)));
         }
     }
 }

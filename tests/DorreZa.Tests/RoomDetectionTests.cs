@@ -72,5 +72,18 @@ namespace DorreZa.Tests
         {
             Assert.Empty(Rooms(TwoSquares, (1, 2), (2, 3), (3, 4)));
         }
+
+        [Fact]
+        public void ARoomInsideAnotherLeavesOnlyTheInnerOneAndAFreeWallAddsNothing()
+        {
+            Dictionary<int, Vector2> points = new Dictionary<int, Vector2>
+            {
+                { 1, new Vector2(0, 0) }, { 2, new Vector2(900, 0) }, { 3, new Vector2(900, 700) }, { 4, new Vector2(0, 700) },
+                { 5, new Vector2(300, 200) }, { 6, new Vector2(500, 200) }, { 7, new Vector2(500, 400) }, { 8, new Vector2(300, 400) },
+                { 9, new Vector2(1200, 700) },
+            };
+            Assert.Equal(new[] { "P5,P6,P7,P8" }, Rooms(points, (1, 2), (2, 3), (3, 4), (4, 1), (5, 6), (6, 7), (7, 8), (8, 5)));
+            Assert.Equal(new[] { "P1,P2,P3,P4" }, Rooms(points, (1, 2), (2, 3), (3, 4), (4, 1), (3, 9)));
+        }
     }
 }
