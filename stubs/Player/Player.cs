@@ -145,16 +145,23 @@ namespace Player
             return true;
         }
 
-        // Typing into the field: its value changes, then the keyboard's done key submits it.
+        // Typing into the field: its value changes, then the keyboard's done key submits it. A slider takes the number typed.
         bool TypeInto(string name, string text)
         {
             GameObject go = Find(name);
             if (go == null)
                 return false;
             UIInput field = go.GetComponent<UIInput>();
+            UISlider slider = go.GetComponent<UISlider>();
+            if (field == null && slider != null)
+            {
+                // A slider dragged to the value typed (0 to 1).
+                slider.value = Parse(text);
+                return true;
+            }
             if (field == null)
             {
-                output.WriteLine("error: " + name + " is not a text field (no UIInput)");
+                output.WriteLine("error: " + name + " is not a text field (no UIInput) or slider (no UISlider)");
                 return false;
             }
             field.value = text;

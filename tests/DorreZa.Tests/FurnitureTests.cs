@@ -156,12 +156,15 @@ namespace DorreZa.Tests
                 tree = s.Run("click fRoot/" + Button(tree, "书桌"), "click fRoot/" + Button(tree, "电视"));
                 Assert.Equal(2, Regex.Matches(tree, @"slider \[UISlider\] value=0.1\n").Count);
                 Assert.Contains("insertButton [UIButton, UIEventListener]\n          insertLabel [UILabel] text=\"添加项目(2)\"", tree);
+                // Dragged to 0.3, a slider counts three.
+                tree = s.Run("input fRoot/" + Button(tree, "书桌") + "/slider 0.3");
+                Assert.Contains("insertLabel [UILabel] text=\"添加项目(4)\"", tree);
                 tree = s.Run("click insertButton", "wait 0.5");
                 Assert.DoesNotContain("DeviceView", tree);
                 Assert.Contains("LineView [UILineView]", tree);
-                Assert.Equal(new[] { "0,0", "0,0" }, Placed(tree).Values);
+                Assert.Equal(new[] { "0,0", "0,0", "0,0", "0,0" }, Placed(tree).Values);
                 JObject plan = s.SavedPlan();
-                Assert.Equal(new[] { "desk", "tv" }, plan["saveItem"].Select(i => (string)i["name"]).OrderBy(n => n));
+                Assert.Equal(new[] { "desk", "desk", "desk", "tv" }, plan["saveItem"].Select(i => (string)i["name"]).OrderBy(n => n));
 
                 // A blank cell takes no tap.
                 tree = s.Run("click buttonPlus", "wait 0.5", "click fRoot/" + shown.IndexOf(""));
