@@ -5,7 +5,6 @@
 // axis looking back at it; ControlListener. Make3D's serialised references are set to these as the scene file would set them.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -55,15 +54,15 @@ namespace Player
             camera.transform.localPosition = new Vector3(0f, 10f, 0f);
             camera.transform.localEulerAngles = new Vector3(90f, 0f, 0f);
 
-            Set(make, "wallPrefab", wall);
-            Set(make, "boxPrefab", hole);
-            Set(make, "IconPrafeb", icon);
-            Set(make, "CameraRoot", rig.transform);
-            Set(make, "wallMaterial", wallMaterial);
-            Set(make, "normalTexture", bump);
+            HomeScene.Set(make, "wallPrefab", wall);
+            HomeScene.Set(make, "boxPrefab", hole);
+            HomeScene.Set(make, "IconPrafeb", icon);
+            HomeScene.Set(make, "CameraRoot", rig.transform);
+            HomeScene.Set(make, "wallMaterial", wallMaterial);
+            HomeScene.Set(make, "normalTexture", bump);
             // Nothing the house builds goes under these.
-            Set(make, "wallRoot", null);
-            Set(make, "floorPrefab", null);
+            HomeScene.Set(make, "wallRoot", null);
+            HomeScene.Set(make, "floorPrefab", null);
             house.SetActive(true);
 
             new GameObject("ControlListener").AddComponent<ControlListener>();
@@ -103,19 +102,6 @@ namespace Player
             mesh.triangles = triangles.ToArray();
             mesh.RecalculateNormals();
             return mesh;
-        }
-
-        // A serialised field set as the scene file sets it; what the engine had made for the empty reference goes.
-        static void Set(Component target, string field, object value)
-        {
-            FieldInfo f = null;
-            for (Type t = target.GetType(); f == null && t != null; t = t.BaseType)
-                f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f.GetValue(target) is Component made && made.transform.parent == target.transform)
-                UnityEngine.Object.DestroyImmediate(made.gameObject);
-            else if (f.GetValue(target) is GameObject madeObject && madeObject.transform.parent == target.transform)
-                UnityEngine.Object.DestroyImmediate(madeObject);
-            f.SetValue(target, value);
         }
     }
 }

@@ -102,8 +102,8 @@ namespace Player
                     UIDeviceButton button = tile.GetComponent<UIDeviceButton>();
                     foreach (string field in new[] { "button", "boxCollider" })
                         UnityEngine.Object.DestroyImmediate(Child(tile, field));
-                    typeof(UIDeviceButton).GetField("button", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(button, tile.AddComponent<UIToggle>());
-                    typeof(UIDeviceButton).GetField("boxCollider", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(button, tile.AddComponent<BoxCollider>());
+                    Field(button, "button", tile.AddComponent<UIToggle>());
+                    Field(button, "boxCollider", tile.AddComponent<BoxCollider>());
                 } },
             // The furniture catalogue: its items three to a row in a list scrolling up and down, whose panel's moves pick the
             // category tab.
@@ -202,8 +202,7 @@ namespace Player
             { "Prefab/UI/Setting/GatewayItem", row =>
                 {
                     UnityEngine.Object.DestroyImmediate(Child(row, "toggle"));
-                    typeof(UIGatewayItem).GetField("toggle", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .SetValue(row.GetComponent<UIGatewayItem>(), row.AddComponent<UIToggle>());
+                    Field(row.GetComponent<UIGatewayItem>(), "toggle", row.AddComponent<UIToggle>());
                 } },
         };
 
