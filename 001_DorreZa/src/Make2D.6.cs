@@ -728,7 +728,7 @@ public partial class Make2D : MonoBehaviour
     public void SaveMeshData()
     {
         // The previous areas are copied before the list is cleared, so each new area can take the
-        // style of the old area it matches. Areas with no match keep style 4.
+        // style, rotation and scale of the old area it matches. Areas with no match keep style 4.
         BlackBoard.lastMeshDataList = new List<MeshData>(BlackBoard.meshDataList);
         BlackBoard.meshDataList.Clear();
         for (int i = 0; i < pointVertext_List.Count; i++)
@@ -740,6 +740,8 @@ public partial class Make2D : MonoBehaviour
             if (temp != null)
             {
                 data.style = temp.style;
+                data.angel = temp.angel;
+                data.scale = temp.scale;
             }
             BlackBoard.meshDataList.Add(data);
         }

@@ -21,10 +21,10 @@ namespace DorreZa.Tests
         // A 400 x 300 room as the 2D editor saves it (screen = plan + (960, 540)), with the furniture and devices given.
         static string Plan(string items = "", string devices = "")
         {
-            return "{\"pointMax\":4,\"savePoint\":{\"P0\":{\"x\":-200.0,\"y\":-150.0},\"P1\":{\"x\":200.0,\"y\":-150.0},"
-                + "\"P2\":{\"x\":200.0,\"y\":150.0},\"P3\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P0,P1\":8.0,\"P1,P2\":8.0,"
-                + "\"P2,P3\":8.0,\"P3,P0\":8.0},\"saveItem\":[" + items + "],\"saveDevice\":[" + devices + "],\"saveMesh\":[{\"angel\":0.0,"
-                + "\"scale\":0.0,\"style\":4,\"path\":[\"P0\",\"P1\",\"P2\",\"P3\"]}],\"lock2D\":false}";
+            return "{\"pointMax\":7,\"savePoint\":{\"P2\":{\"x\":-200.0,\"y\":-150.0},\"P3\":{\"x\":200.0,\"y\":-150.0},"
+                + "\"P4\":{\"x\":200.0,\"y\":150.0},\"P5\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P2,P3\":8.0,\"P3,P4\":8.0,"
+                + "\"P4,P5\":8.0,\"P5,P2\":8.0},\"saveItem\":[" + items + "],\"saveDevice\":[" + devices + "],\"saveMesh\":[{\"angel\":0.0,"
+                + "\"scale\":0.0,\"style\":4,\"path\":[\"P2\",\"P3\",\"P4\",\"P5\"]}],\"lock2D\":false}";
         }
 
         // A desk lamp at (-100, 0), its power port linked to the switch D40001000101 when asked.
@@ -120,7 +120,7 @@ namespace DorreZa.Tests
                 Assert.Equal(4, Tiles(s.Run("click GwView/0")).Count);
 
                 // Search keeps the devices whose name has any character asked for.
-                Assert.Equal(new[] { "无线智能调色温调光LED灯", "调光开关" }, Tiles(s.Run("input serchLabel 调光", "click serchButton")));
+                Assert.Equal(new[] { "照明开关", "LED炫彩灯", "调光开关" }, Tiles(s.Run("input serchLabel 彩开", "click serchButton")));
 
                 // Refresh reads the gateway again: a name given elsewhere, a device gone offline (hidden until the filter is on).
                 s.Locked(() => s.Server.State.FindGateway(Gw).device_childs[0].deviceName = "走廊开关");

@@ -257,6 +257,9 @@ namespace DorreZa.Tests
                 tree = s.WaitFor("FloorInfoView", true);
                 Assert.Contains("LineView [UILineView]", tree);
 
+                // Kept when the floors are drawn again (a corner dragged).
+                s.Tap(1100, 700);
+                s.Run("touch down 1100 700", "touch move 1150 698", "touch move 1200 695", "touch up 1200 695");
                 JObject floor = (JObject)s.SavedPlan()["saveMesh"][0];
                 Assert.Equal(3, (int)floor["style"]);
                 Assert.Equal(45f, (float)floor["angel"]);

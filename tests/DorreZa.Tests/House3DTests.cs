@@ -12,9 +12,9 @@ namespace DorreZa.Tests
     public class House3DTests
     {
         // A 400 x 300 room (12 m2) as the 2D editor saves it, with the furniture given.
-        const string Walls = "\"pointMax\":4,\"savePoint\":{\"P0\":{\"x\":-200.0,\"y\":-150.0},\"P1\":{\"x\":200.0,\"y\":-150.0},"
-            + "\"P2\":{\"x\":200.0,\"y\":150.0},\"P3\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P0,P1\":8.0,\"P1,P2\":8.0,\"P2,P3\":8.0,"
-            + "\"P3,P0\":8.0},\"saveMesh\":[{\"angel\":0.0,\"scale\":0.0,\"style\":4,\"path\":[\"P0\",\"P1\",\"P2\",\"P3\"]}],"
+        const string Walls = "\"pointMax\":7,\"savePoint\":{\"P2\":{\"x\":-200.0,\"y\":-150.0},\"P3\":{\"x\":200.0,\"y\":-150.0},"
+            + "\"P4\":{\"x\":200.0,\"y\":150.0},\"P5\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P2,P3\":8.0,\"P3,P4\":8.0,\"P4,P5\":8.0,"
+            + "\"P5,P2\":8.0},\"saveMesh\":[{\"angel\":0.0,\"scale\":0.0,\"style\":4,\"path\":[\"P2\",\"P3\",\"P4\",\"P5\"]}],"
             + "\"lock2D\":false";
 
         // A piece of furniture of the plan, its port linked to a device's endpoint 14 when a device is given, and the bulb in its
@@ -104,10 +104,10 @@ namespace DorreZa.Tests
             {
                 string tree = s.Open();
                 // The walls (length + thickness, height, thickness), the door's opening cut out of its wall, the floor, the door.
-                Assert.Contains("Wall_P0,P1 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
-                Assert.Contains("Wall_P1,P2 [MeshFilter, MeshRenderer, BoxCollider] pos=(2,5,0) rot=(0,270,0) scale=(3.08,2.8,0.08)\n", tree);
-                Assert.Contains("Wall_P2,P3 [MeshFilter, MeshRenderer, BoxCollider] pos=(0,5,1.5) rot=(0,180,0) scale=(4.08,2.8,0.08)\n", tree);
-                Assert.Contains("Wall_P3,P0 [MeshFilter, MeshRenderer, BoxCollider] pos=(-2,5,0) rot=(0,90,0) scale=(3.08,2.8,0.08)\n", tree);
+                Assert.Contains("Wall_P2,P3 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
+                Assert.Contains("Wall_P3,P4 [MeshFilter, MeshRenderer, BoxCollider] pos=(2,5,0) rot=(0,270,0) scale=(3.08,2.8,0.08)\n", tree);
+                Assert.Contains("Wall_P4,P5 [MeshFilter, MeshRenderer, BoxCollider] pos=(0,5,1.5) rot=(0,180,0) scale=(4.08,2.8,0.08)\n", tree);
+                Assert.Contains("Wall_P5,P2 [MeshFilter, MeshRenderer, BoxCollider] pos=(-2,5,0) rot=(0,90,0) scale=(3.08,2.8,0.08)\n", tree);
                 Assert.Contains("Floor [MeshFilter, MeshRenderer] pos=(0,3.6,0) rot=(90,0,0)\n", tree);
                 Assert.Contains("door_single [MeshFilter, MeshRenderer] pos=(0,3.6,-1.5)\n", tree);
                 // The switch's model at its preset height (130) on the wall.
@@ -125,7 +125,7 @@ namespace DorreZa.Tests
                 // "3D" in the editor goes back to the house, with the same plan.
                 s.Run("press Btn3D", "release Btn3D");
                 tree = s.WaitFor("Main Camera [Camera] pos=(0,10,0)");
-                Assert.Contains("Wall_P0,P1 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
+                Assert.Contains("Wall_P2,P3 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
                 Assert.Contains("D40001000101 [MeshFilter, MeshRenderer] pos=(1.96,4.9,0) rot=(90,270,0)\n", tree);
                 // "X" goes to the room list.
                 s.Run("click Btn_X");

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Text.RegularExpressions;
 using CloudStandIn;
 using Xunit;
 
@@ -13,10 +14,10 @@ namespace DorreZa.Tests
     public class RoomsTests
     {
         // A 400 x 300 room (12 ㎡) as the 2D editor saves it.
-        const string Rect = "{\"pointMax\":4,\"savePoint\":{\"P0\":{\"x\":-200.0,\"y\":-150.0},\"P1\":{\"x\":200.0,\"y\":-150.0},"
-            + "\"P2\":{\"x\":200.0,\"y\":150.0},\"P3\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P0,P1\":8.0,\"P1,P2\":8.0,\"P2,P3\":8.0,"
-            + "\"P3,P0\":8.0},\"saveItem\":[],\"saveDevice\":[],\"saveMesh\":[{\"angel\":0.0,\"scale\":0.0,\"style\":4,"
-            + "\"path\":[\"P0\",\"P1\",\"P2\",\"P3\"]}],\"lock2D\":false}";
+        const string Rect = "{\"pointMax\":7,\"savePoint\":{\"P2\":{\"x\":-200.0,\"y\":-150.0},\"P3\":{\"x\":200.0,\"y\":-150.0},"
+            + "\"P4\":{\"x\":200.0,\"y\":150.0},\"P5\":{\"x\":-200.0,\"y\":150.0}},\"saveLine\":{\"P2,P3\":8.0,\"P3,P4\":8.0,\"P4,P5\":8.0,"
+            + "\"P5,P2\":8.0},\"saveItem\":[],\"saveDevice\":[],\"saveMesh\":[{\"angel\":0.0,\"scale\":0.0,\"style\":4,"
+            + "\"path\":[\"P2\",\"P3\",\"P4\",\"P5\"]}],\"lock2D\":false}";
 
         // A PNG's signature and header: 200 x 150.
         static readonly byte[] Thumbnail = { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H',
@@ -93,19 +94,20 @@ namespace DorreZa.Tests
         {
             using (Session s = new Session("客厅", "卧室", "书房"))
             {
-                s.Run("input itemRoot/1/1 \"主卧\"");
+                // The second room selected, the first renamed: the rename goes to its own room and leaves the selection.
+                s.Run("click itemRoot/2", "wait 1.5", "input itemRoot/1/1 \"主卧\"");
                 s.Until(() => s.Room("主卧") != null);
                 string tree = s.WaitFor("TipView", true);
                 Assert.Contains(Item(1, "主卧", "2024-01-01 10:00:00"), tree);
                 Assert.Null(s.Room("客厅"));
 
-                // The selected room (the first) goes; the others move up.
+                // The selected room goes; the list, rebuilt, keeps the new name.
                 s.Run("click delectButton");
-                tree = s.WaitFor(Item(1, "卧室", "2024-01-02 10:00:00"));
-                Assert.Contains(Item(2, "书房", "2024-01-03 10:00:00"), tree);
-                Assert.DoesNotContain("主卧", tree);
+                tree = s.WaitFor(Item(2, "书房", "2024-01-03 10:00:00"));
+                Assert.Contains(Item(1, "主卧", "2024-01-01 10:00:00"), tree);
+                Assert.DoesNotContain("卧室\"", tree);
                 Assert.DoesNotContain(" 3 [UIRoomItem", tree);
-                Assert.Null(s.Room("主卧"));
+                Assert.Null(s.Room("卧室"));
                 Assert.Equal(2, s.Server.State.Rooms.Count);
             }
         }
@@ -155,9 +157,9 @@ namespace DorreZa.Tests
                 Assert.Contains("Loading...\"\n      bg2d\n", tree);
                 s.WaitFor("LineView [UILineView]");
                 tree = s.WaitFor("LabelArea [UILabel] text=\"12.00㎡\"");
-                foreach (string point in new[] { "P0", "P1", "P2", "P3" })
+                foreach (string point in new[] { "P2", "P3", "P4", "P5" })
                     Assert.Contains(" " + point + " [Image, PointControl]", tree);
-                Assert.Contains(" P3,P0 [Line]", tree);
+                Assert.Contains(" P5,P2 [Line]", tree);
 
                 // The account's gateways came with the room list: the catalogue's device tab opens on the room's gateway.
                 s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
@@ -201,8 +203,12 @@ namespace DorreZa.Tests
                 s.WaitFor("roomName [UILabel] text=\"两室户型A\"");
                 s.Run("click roomRoot/2");
                 tree = s.WaitFor("LabelArea [UILabel] text=\"18.00㎡\"");
-                Assert.Contains(" P1,P4 [Line]", tree);
-                Assert.Contains(" P5 [Image, PointControl]", tree);
+                Assert.Contains(" P3,P6 [Line]", tree);
+                Assert.Contains(" P7 [Image, PointControl]", tree);
+                // A wall started on a corner joins it (P0 and P1 are the wall tool's end markers): one new point, at its end.
+                tree = s.Run("click BtnWall", "touch down 960 390", "wait 0.5", "touch move 960 330", "touch move 960 250", "touch up 960 250");
+                Assert.Contains(" P3,P9 [Line]", tree);
+                Assert.Equal(7, Regex.Matches(tree, @" P\d+ \[Image, PointControl\]").Count);
             }
             using (Session s = new Session("客厅"))
             {
@@ -210,7 +216,7 @@ namespace DorreZa.Tests
                 s.Run("click itemRoot/0", "wait 1.5", "click itemRoot/0", "wait 0.5", "click buttonZidingyi", "click buttonZidingyi");
                 string tree = s.WaitFor("LineView [UILineView]");
                 tree = s.WaitFor("LabelArea [UILabel] text=\"0.00㎡\"");
-                Assert.DoesNotContain(" P0 [Image, PointControl]", tree);
+                Assert.DoesNotContain(" P2 [Image, PointControl]", tree);
 
                 // A new room has no gateway yet: the device tab lists the account's to choose from.
                 s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");

@@ -245,7 +245,7 @@ namespace DorreZa.Core.View
             // The input object carries the same 1-based name as its item. roomList is read with
             // index - 1, while sceneNameDic and roomObjs are read with index as it is.
             int index = int.Parse(UIInput.current.gameObject.name);
-            onclickSceneId = roomList[index - 1].sceneId;
+            int sceneId = roomList[index - 1].sceneId;
             string sceneName = sceneNameDic[index];
             string mSceneName = UIInput.current.value;
             // Blank or whitespace-only names are refused, and the shown text is put back to the
@@ -264,7 +264,7 @@ namespace DorreZa.Core.View
                 UIInput.current.value = sceneName;
                 return;
             }
-            new ModifySceneName(roleId, onclickSceneId, mSceneName)
+            new ModifySceneName(roleId, sceneId, mSceneName)
             {
                 successCallBack = (bool backObj) =>
                 {
@@ -272,6 +272,7 @@ namespace DorreZa.Core.View
                     // use the saved name.
                     roomObjs[index].GetComponent<UIRoomItem>().SetSceneName(mSceneName);
                     sceneNameDic[index] = mSceneName;
+                    roomList[index - 1].ScenesName = mSceneName;
                 },
                 failedCallBack = (errorCode) =>
                 {

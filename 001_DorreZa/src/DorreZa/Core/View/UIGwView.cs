@@ -564,6 +564,7 @@ namespace DorreZa.Core.View
 					// Matches on single characters. A device stays visible when its name contains
 					// any one character of the query, in either case. For example, "ab" matches
 					// "Lamp".
+					bool visible = buttonList[i].gameObject.activeSelf;
 					for(int j = 0; j < serchString.Length; j++)
 					{
 						string serch = serchString[j].ToString();
@@ -577,9 +578,9 @@ namespace DorreZa.Core.View
 						{
 							if(dataList[i].deviceName.Contains(serch.ToLower()) || dataList[i].deviceName.Contains(serch.ToUpper()))
 							{
-								// A match keeps whatever visibility the button already had. Search
+								// A match keeps the visibility the button had before the search. Search
 								// therefore narrows the current tab filter instead of widening it.
-								if(buttonList[i].gameObject.activeSelf)
+								if(visible)
 								{
 									buttonList[i].gameObject.SetActive(true);
 								}
