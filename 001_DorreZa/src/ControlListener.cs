@@ -113,6 +113,10 @@ public class ControlListener : MonoBehaviour {
 
         }
     }
+    void OnDestroy()
+    {
+        DestoryListener();
+    }
     public void DestoryListener()
     {
         // Removal uses a new delegate for the same method, which compares equal to the one added

@@ -841,6 +841,7 @@ public partial class Make2D : MonoBehaviour {
 		{
 			BlackBoard.device_gwIds.Add(kvp.Key);
 		}
+		mqtt.StartMqtt(BlackBoard.device_gwIds);
 	}
 
 	/// <summary>

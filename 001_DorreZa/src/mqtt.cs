@@ -18,7 +18,8 @@ using DorreZa.Character;
 /// On the main thread the state goes into the device data (DeviceAttr.DeviceData) and the views are
 /// told: UI_Mqtt "d"+id (names and ports), UI_Mqtt "g"+gwID when the online status came (online
 /// state) and UI_Mqtt_3DControlUI id (the device's endpoints).
-/// Make2D.Start follows the room's gateways (BlackBoard.device_gwIds); with none it stays closed.
+/// Make2D.Start, and Make2D.Save_gwID when it takes them anew, follow the room's gateways (BlackBoard.device_gwIds); with
+/// none it stays closed.
 /// </summary>
 public class mqtt : MonoBehaviour
 {

@@ -394,6 +394,41 @@ namespace DorreZa.Tests
             }
         }
 
+        // A new room has no gateway until its devices give it one: saved, or going to 3D unsaved (no room in the cloud to keep in
+        // 3D, and no refusal), its devices' state comes live: a name given elsewhere shows in the device tab, a switch's panel in
+        // 3D shows it on and its lamp lights.
+        [Fact]
+        public void ANewRoomsDevicesReportLiveOnceSavedOrGoingTo3D()
+        {
+            using (Session s = new Session())
+            {
+                s.AddDevice("照明开关");
+                s.SavedPlan();
+                s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
+                s.WaitFor("[UIDeviceButton");
+                s.Server.Broker.Publish("A1B2C3D40001/D40001000101", "{\"deviceName\":\"门厅开关\"}").Wait();
+                s.WaitFor("text=\"门厅开关\"");
+            }
+            using (Session s = new Session())
+            {
+                // A ceiling lamp at (-100,0) linked to a switch at (0,0).
+                s.Room();
+                s.Add("吸顶灯");
+                s.Tap(960, 540);
+                s.Drag((960, 540), (900, 540), (860, 540));
+                s.AddDevice("照明开关");
+                s.Tap(960, 540);
+                s.Drag((960, 601), (900, 601), (860, 601));
+                s.Run("press Btn3D", "release Btn3D");
+                Assert.DoesNotContain("TipView", s.WaitFor("Main Camera [Camera] pos=(0,10,0)"));
+                Assert.Empty(s.Locked(() => s.Server.State.Rooms));
+                // The lamp, seen from the room's middle (-0.6, 0.1).
+                House3DTests.Tap(s, -0.4, 6.2, -0.1);
+                s.Run("click ButtonOn");
+                Assert.Contains("  light [Light]\n", s.WaitFor("ButtonOn [UIToggle, UIButton, UIEventListener] value=on"));
+            }
+        }
+
         [Fact]
         public void ASavedRoomKeepsItsFurnitureAndLinksAndOpensWithThem()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using CloudStandIn;
 using Xunit;
 
@@ -75,17 +76,22 @@ namespace DorreZa.Tests
                 return WaitFor("Main Camera [Camera] pos=(0,10,0)");
             }
 
-            // A short tap at the screen point where the camera, as the house opens, sees a point of the house: the camera rig
-            // stands at the room's middle (0, 5, 0), tilted 60 degrees down, the camera 10 away up its axis (60 degree view).
             public string Tap(double x, double y, double z)
             {
-                double cy = 10, cz = -10 * Math.Sin(Math.PI / 3);
-                double dy = y - cy, dz = z - cz;
-                double depth = dy * -0.5 + dz * Math.Cos(Math.PI / 6), up = dy * Math.Cos(Math.PI / 6) + dz * 0.5;
-                double half = depth * Math.Tan(Math.PI / 6);
-                string point = Math.Round((x / (half * 1920 / 1080) + 1) / 2 * 1920) + " " + Math.Round((up / half + 1) / 2 * 1080);
-                return Run("touch down " + point, "touch up " + point, "wait 1");
+                return House3DTests.Tap(this, x, y, z);
             }
+        }
+
+        // A short tap at the screen point where the camera, as the house opens, sees a point of the house: the camera rig
+        // stands at the room's middle (0, 5, 0), tilted 60 degrees down, the camera 10 away up its axis (60 degree view).
+        internal static string Tap(PlayerSession s, double x, double y, double z)
+        {
+            double cy = 10, cz = -10 * Math.Sin(Math.PI / 3);
+            double dy = y - cy, dz = z - cz;
+            double depth = dy * -0.5 + dz * Math.Cos(Math.PI / 6), up = dy * Math.Cos(Math.PI / 6) + dz * 0.5;
+            double half = depth * Math.Tan(Math.PI / 6);
+            string point = Math.Round((x / (half * 1920 / 1080) + 1) / 2 * 1920) + " " + Math.Round((up / half + 1) / 2 * 1080);
+            return s.Run("touch down " + point, "touch up " + point, "wait 1");
         }
 
         // The report of a device's endpoint in the cloud stand-in.
@@ -97,10 +103,11 @@ namespace DorreZa.Tests
         [Fact]
         public void ARoomSavedIn3DOpensAsAHouseAnd2DGoesBackToTheEditorAfterTheConfirmation()
         {
-            // The light switch of gateway 1 on the east wall's inner face, turned to it.
+            // The light switch of gateway 1 on the east wall's inner face, turned to it, and its lamp in the middle.
             string light = "{\"deviceID\":\"D40001000101\",\"Pos2D\":{\"x\":196.0,\"y\":0.0},\"gwID\":\"A1B2C3D40001\",\"configid\":\"11\","
                 + "\"angle\":90.0,\"switchRealPos\":{\"x\":196.0,\"y\":0.0},\"show\":true}";
-            using (Session s = new Session(PlanWith(light, Item("door_single", 0, -150)), "3D"))
+            string lamp = Item("lamp_ceiling", 0, 0, "A1B2C3D40001", "D40001000101", "11");
+            using (Session s = new Session(PlanWith(light, Item("door_single", 0, -150), lamp), "3D"))
             {
                 string tree = s.Open();
                 // The walls (length + thickness, height, thickness), the door's opening cut out of its wall, the floor, the door.
@@ -122,14 +129,33 @@ namespace DorreZa.Tests
                 Assert.DoesNotContain("Make3D", tree);
                 Assert.Equal("2D", s.Locked(() => s.Server.State.Rooms[0].Layer));
 
-                // "3D" in the editor goes back to the house, with the same plan.
-                s.Run("press Btn3D", "release Btn3D");
+                // The house's listener went with it: a device's report reaches the editor's device tab, and nothing throws.
+                TextWriter error = Console.Error;
+                StringWriter log = new StringWriter();
+                Console.SetError(log);
+                try
+                {
+                    s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
+                    s.WaitFor("[UIDeviceButton");
+                    s.Server.Broker.Publish("A1B2C3D40001/D40001000101", "{\"deviceName\":\"门厅开关\"}").Wait();
+                    s.WaitFor("text=\"门厅开关\"");
+                }
+                finally
+                {
+                    Console.SetError(error);
+                }
+                Assert.DoesNotContain("Exception", log.ToString());
+
+                // "3D" in the editor keeps the room in 3D in the cloud and goes back to the house, with the same plan.
+                s.Run("click DeviceView/closeButton", "wait 0.5", "press Btn3D", "release Btn3D");
                 tree = s.WaitFor("Main Camera [Camera] pos=(0,10,0)");
+                Assert.Equal("3D", s.Locked(() => s.Server.State.Rooms[0].Layer));
                 Assert.Contains("Wall_P2,P3 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
                 Assert.Contains("D40001000101 [MeshFilter, MeshRenderer] pos=(1.96,4.9,0) rot=(90,270,0)\n", tree);
-                // "X" goes to the room list.
+                // "X" goes to the room list, where the room opens in 3D again.
                 s.Run("click Btn_X");
-                s.WaitFor("itemRoot [UIGrid]");
+                s.WaitForList();
+                s.Open();
             }
         }
 

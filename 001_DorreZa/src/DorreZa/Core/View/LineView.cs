@@ -178,14 +178,29 @@ namespace DorreZa.Core.View
         }
 
         /// <summary>
-        /// Make2D's Update starts Go3D once the room state is "3D" and both loading stages of the plan are over.
+        /// The devices' live state follows the room's gateways; the cloud keeps the room in 3D (a new room, SceneId 0, is not
+        /// there yet), then Make2D's Update starts Go3D once the room state is "3D" and both loading stages of the plan are over.
         /// </summary>
         private void OnPress3D(GameObject go, bool press)
         {
-            if (OnToolbarPress(press))
+            if (!OnToolbarPress(press))
+            {
+                return;
+            }
+            Make2D.m_Instance.Save_gwID();
+            if (BlackBoard.SceneId == 0)
             {
                 BlackBoard.ROOM_STATE = "3D";
+                return;
             }
+            new SwitchRoom(BlackBoard.SceneId, "3D")
+            {
+                successCallBack = (bool backObj) =>
+                {
+                    BlackBoard.ROOM_STATE = "3D";
+                },
+                failedCallBack = ShowError
+            }.StartServiceDelegte();
         }
 
         /// <summary>
