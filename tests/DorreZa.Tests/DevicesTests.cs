@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text;
@@ -267,10 +266,7 @@ namespace DorreZa.Tests
         {
             using (Session s = new Session())
             {
-                TextWriter error = Console.Error;
-                StringWriter log = new StringWriter();
-                Console.SetError(log);
-                try
+                Assert.DoesNotContain("Exception", s.Log(() =>
                 {
                     s.DeviceTab();
 
@@ -292,12 +288,7 @@ namespace DorreZa.Tests
                     s.Server.Broker.Publish(Gw + "/D40001000102", "{\"deviceName\":\"门厅灯\"}").Wait();
                     tree = s.WaitFor("text=\"门厅灯\"");
                     Assert.Equal(new[] { "照明开关", "门厅灯", "无线智能调色温调光LED灯", "调光开关" }, Tiles(tree));
-                }
-                finally
-                {
-                    Console.SetError(error);
-                }
-                Assert.DoesNotContain("Exception", log.ToString());
+                }));
             }
         }
     }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using CloudStandIn;
 using Xunit;
 
@@ -130,21 +129,13 @@ namespace DorreZa.Tests
                 Assert.Equal("2D", s.Locked(() => s.Server.State.Rooms[0].Layer));
 
                 // The house's listener went with it: a device's report reaches the editor's device tab, and nothing throws.
-                TextWriter error = Console.Error;
-                StringWriter log = new StringWriter();
-                Console.SetError(log);
-                try
+                Assert.DoesNotContain("Exception", s.Log(() =>
                 {
                     s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2");
                     s.WaitFor("[UIDeviceButton");
                     s.Server.Broker.Publish("A1B2C3D40001/D40001000101", "{\"deviceName\":\"门厅开关\"}").Wait();
                     s.WaitFor("text=\"门厅开关\"");
-                }
-                finally
-                {
-                    Console.SetError(error);
-                }
-                Assert.DoesNotContain("Exception", log.ToString());
+                }));
 
                 // "3D" in the editor keeps the room in 3D in the cloud and goes back to the house, with the same plan.
                 s.Run("click DeviceView/closeButton", "wait 0.5", "press Btn3D", "release Btn3D");

@@ -118,6 +118,23 @@ namespace DorreZa.Tests
             return JObject.Parse(room.EveryData);
         }
 
+        // What the program logged (standard error) while the action ran.
+        public string Log(Action action)
+        {
+            TextWriter error = Console.Error;
+            StringWriter log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetError(error);
+            }
+            return log.ToString();
+        }
+
         public void Dispose()
         {
             Player("quit");

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
@@ -230,18 +229,7 @@ namespace DorreZa.Tests
         {
             using (Session s = new Session("客厅"))
             {
-                TextWriter error = Console.Error;
-                StringWriter log = new StringWriter();
-                Console.SetError(log);
-                try
-                {
-                    s.Run("click videoButton");
-                }
-                finally
-                {
-                    Console.SetError(error);
-                }
-                Assert.Contains("Handheld.PlayFullScreenMovie: test.mp4 (Full)", log.ToString());
+                Assert.Contains("Handheld.PlayFullScreenMovie: test.mp4 (Full)", s.Log(() => s.Run("click videoButton")));
             }
         }
     }
