@@ -54,14 +54,14 @@ public class OpenAndClose : MonoBehaviour
 		if (go.name == "Button_on")
 		{
 			OverallSituation.WL_UNIVERSALCONTROL_CLOSE(this.GWID, this.DEVID, this.TYPE, this.EP);
-			this.Button_off.active = false;
-			this.Button_on.active = true;
+			this.Button_off.active = true;
+			this.Button_on.active = false;
 		}
 		else
 		{
 			OverallSituation.WL_UNIVERSALCONTROL_OPEN(this.GWID, this.DEVID, this.TYPE, this.EP);
-			this.Button_off.active = true;
-			this.Button_on.active = false;
+			this.Button_off.active = false;
+			this.Button_on.active = true;
 		}
 	}
 	public void setstatus(string epdata)

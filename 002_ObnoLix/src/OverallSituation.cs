@@ -531,9 +531,9 @@ public class OverallSituation : MonoBehaviour {
 	//查询历史数据
 	public static void WL_HISTORYDATA(string deviceId, string type)
 	{
-		// HD is a struct held in a static field, so this sets the stored value in place.
-		// GetHistoryData later returns status 0 on success and -1 on failure.
-		OverallSituation.HD.status = -1;
+		// HD is a struct held in a static field, so this sets the stored value in place: 1 marks
+		// a query still pending. GetHistoryData later returns status 0 on success and -1 on failure.
+		OverallSituation.HD.status = 1;
 		JObject json = new JObject();
 		json.Add ("deviceId",deviceId);
 		json.Add ("type",type);

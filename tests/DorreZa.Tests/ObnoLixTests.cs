@@ -133,6 +133,13 @@ namespace DorreZa.Tests
                 Frame();
             Assert.Contains("led_white", bundles.Model.Select(m => m.name));
             Assert.Contains("UI_91", bundles.Image.Select(t => t.name));
+            // A second loader, once its thread has looked up the versions, downloads from the same address.
+            bundles = new ValnerexResources("/ALLModelAndroid.assetbundle", "/ALLImageAndroid.assetbundle");
+            Thread.Sleep(1000);
+            facade.StartCoroutine(bundles.LoadModelData());
+            for (int i = 0; i < 300 && !bundles.isDoneModel; i++)
+                Frame();
+            Assert.Contains("led_white", bundles.Model.Select(m => m.name));
             UnityEngine.Object.Destroy(host);
             Frame();
         }
@@ -225,6 +232,7 @@ namespace DorreZa.Tests
             onOff.SetControl(Data("D40001000101", "11", "0"));
             Assert.True(onOff.Button_off.activeSelf);
             onOff.Button_off.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            Assert.True(onOff.Button_on.activeSelf);
             Assert.Equal("1", EpData(Gw, "D40001000101", "1"));
 
             foreach (GameObject go in new[] { camera.gameObject, dimming.gameObject, warmCool.gameObject, colorful.gameObject, ball, onOff.gameObject })
@@ -249,6 +257,8 @@ namespace DorreZa.Tests
             OverallSituation.WL_HISTORYDATA("D00000000000", "11");
             Assert.Equal("查询历史数据信息失败", Until(() => OverallSituation.HD, r => r.debug != null).debug);
             Assert.Equal(2105, WL_Control.DeviceConnector(Gw2, "D40002000203", "11", "14", "1"));
+            Assert.Equal(2, WL_Control.Button_on_onclick(Gw2, "D40002000203", "11", "14"));
+            Assert.Equal(2, WL_Control.Button_off_onclick(Gw, "D40001000101", "99", "14"));
 
             Assert.Equal("非法用户", new ValnerexConnector("nobody").BindDevice(Gw, "123456"));
             string partner = server.PartnerId;

@@ -66,7 +66,8 @@ namespace ObnoLix
         /// <returns>ROOM_REGISTERED 0:失败，1:成功(结构体具体信息)</returns>
         public static ROOM_REGISTERED ROOM_MemberRegistered(string IDName, string IDpassword, string Email, string Del)
         {
-            // Starts as a default struct, so on any failure every field except Debug stays null.
+            // Starts as a default struct, so on any failure every field except Status ("0") and
+            // Debug stays null.
             ROOM_REGISTERED roomRegistered = new ROOM_REGISTERED();
             WebHeaderCollection header = new WebHeaderCollection();
             // The server routes on the cmd and Type headers, so these values choose the operation.
@@ -89,6 +90,7 @@ namespace ObnoLix
             {
                 // If the post itself threw, strBack is still empty and Debug is empty. If only
                 // parsing failed, Debug holds the raw reply text.
+                roomRegistered.Status = "0";
                 roomRegistered.Debug = strBack;
             }
             return roomRegistered;

@@ -47,20 +47,25 @@ namespace ObnoLix
 
         public void SET_VERSION_M(int vm, string urlm)
         {
+            // The URL is set before the version, which the load coroutines wait for.
+            ValnerexResources.MODEL_URL = WL_URL + RESOURCES_MODEL + urlm;
             ValnerexResources.VERSION_MODEL = vm;
-            // Appends to a shared static URL, so calling this twice concatenates both fragments.
-            ValnerexResources.MODEL_URL += urlm;
         }
         public void SET_VERSION_I(int vi, string urli)
         {
+            ValnerexResources.IMAGE_URL = WL_URL + RESOURCES_IMAGE + urli;
             ValnerexResources.VERSION_IMAGE = vi;
-            ValnerexResources.IMAGE_URL += urli;
         }
 
         private void ThreadValnerexResources()
         {
             ALLIMAGENAME = ALLImage;
             ALLMODELNAME = ALLModel;
+            // The URLs are built before the versions are set, as the load coroutines start once a
+            // version is nonzero. The full original name, including any leading character and
+            // suffix, is appended to the base URL, not the trimmed name.
+            MODEL_URL = WL_URL + RESOURCES_MODEL + ALLModel;
+            IMAGE_URL = WL_URL + RESOURCES_IMAGE + ALLImage;
             if (ALLModel.Contains(SRTALLNAME))
             {
                 // Drops the first character and the suffix. For example, "/house.assetbundle" (18
@@ -91,10 +96,6 @@ namespace ObnoLix
                     Debug.Log(ALLIMAGENAME + "图片版本号：" + VERSION_IMAGE);
                 }
             }
-            // The full original name, including any leading character and suffix, is appended to
-            // the URL, not the trimmed name.
-            MODEL_URL += ALLModel;
-            IMAGE_URL += ALLImage;
         }
 
         public List<GameObject> Model

@@ -81,14 +81,12 @@ namespace ObnoLix
                 o.localScale_z = ogo.transform.localScale.z;
                 ob.Add(o);
             }
-            // s12 is built but never put into the request, so object placements are not uploaded.
             string s12 = JsonConvert.SerializeObject(ob);
             JObject sh = new JObject();
             // The line list is stored as a JSON string nested inside another JSON string
             // ("describe"). GetPrecastUnits must unwrap the same layering.
             sh["EACHLINE_"] = s11;
-            // "Obj" is set to the scene name, not to the object data.
-            sh["Obj"] = ScenesName;
+            sh["Obj"] = s12;
             sh["ScenesName"] = ScenesName;
             sh["IdName"] = IdName;
             JObject json = new JObject();

@@ -192,7 +192,7 @@ namespace ObnoLix
             for (int i = 0; i < s.Length; i++)
             {
                 // 将得到的字符串使用十六进制类型格式。格式后的字符是小写的字母，如果使用大写（X）则格式后的字符是大写字符 
-                pwd = pwd + s[i].ToString("x");
+                pwd = pwd + s[i].ToString("x2");
             }
             return pwd;
         }
@@ -483,7 +483,7 @@ namespace ObnoLix
                      if (data[4] == '0') { ret.R_bool = false; ret.R_value = 0; }
                      else {
                          ret.R_bool = true; ret.R_value = 1;
-                         if(data.Length>30)
+                         if(data.Length>33)
                          {
                              string str1 = data.Substring(8, 4);
                              string str2 = data.Substring(12, 4);
@@ -608,7 +608,7 @@ namespace ObnoLix
                     if (data[1] == '9')
                     {
                         if (data[3] == '0') 
-                        { ret.R_bool = false; ret.R_value = 1;        }
+                        { ret.R_bool = false; ret.R_value = 0;        }
                         else
                         {
                             ret.R_bool = true;

@@ -26,8 +26,9 @@ namespace ObnoLix
         /// <returns>0-关    1-开    2-未知</returns>
         public static int Button_off_onclick(string gwID,string devID,string type,string ep)
         {
-            // Each listed type sends exactly one request. An unlisted type sends nothing and still
-            // returns 0.
+            // Each listed type sends exactly one request. An unlisted type sends nothing and
+            // returns 2.
+            int status = -1;
             try
             {
                 // The epData strings are device-specific codes sent unchanged. Button_on_onclick
@@ -35,87 +36,87 @@ namespace ObnoLix
                 switch (type)
                 {
                     case "11":
-                        DeviceConnector(gwID, devID, type, ep, "0");//照明开关
+                        status = DeviceConnector(gwID, devID, type, ep, "0");//照明开关
                         break;
                     case "12":
-                        DeviceConnector(gwID, devID, type, ep, "0");//窗帘
+                        status = DeviceConnector(gwID, devID, type, ep, "0");//窗帘
                         break;
                     case "13":
-                        DeviceConnector(gwID, devID, type, ep, "000");//一路继电器
+                        status = DeviceConnector(gwID, devID, type, ep, "000");//一路继电器
                         break;
                     case "15":
-                        DeviceConnector(gwID, devID, type, ep, "10");//插座
+                        status = DeviceConnector(gwID, devID, type, ep, "10");//插座
                         break;
                     case "16":
-                        DeviceConnector(gwID, devID, type, ep, "0");//二路继电器
+                        status = DeviceConnector(gwID, devID, type, ep, "0");//二路继电器
                         break;
                     case "25"://插座
-                        DeviceConnector(gwID, devID, type, ep, "3");
+                        status = DeviceConnector(gwID, devID, type, ep, "3");
                         break;
                     case "26"://二路继电器
-                        DeviceConnector(gwID, devID, type, ep, "3");
+                        status = DeviceConnector(gwID, devID, type, ep, "3");
                         break;
                     case "27"://双开
-                        DeviceConnector(gwID, devID, type, ep, "4");
+                        status = DeviceConnector(gwID, devID, type, ep, "4");
                         break;
                     case "28"://三开
-                        DeviceConnector(gwID, devID, type, ep, "10");
+                        status = DeviceConnector(gwID, devID, type, ep, "10");
                         break;
                     case "29"://智能窗帘
-                        DeviceConnector(gwID, devID, type, ep, "22");
+                        status = DeviceConnector(gwID, devID, type, ep, "22");
                         break;
                     case "50"://单电器 51-双层窗帘
-                        DeviceConnector(gwID, devID, type, ep, "0");
+                        status = DeviceConnector(gwID, devID, type, ep, "0");
                         break;
                     case "51":
-                        DeviceConnector(gwID, devID, type, ep, "0");
+                        status = DeviceConnector(gwID, devID, type, ep, "0");
                         break;
                     case "61"://单火线开关
-                        DeviceConnector(gwID, devID, type, ep, "0");
+                        status = DeviceConnector(gwID, devID, type, ep, "0");
                         break;
                     case "62"://二按键
-                        DeviceConnector(gwID, devID, type, ep, "0");
+                        status = DeviceConnector(gwID, devID, type, ep, "0");
                         break;
                     case "63"://三按键
-                        DeviceConnector(gwID, devID, type, ep, "0");
+                        status = DeviceConnector(gwID, devID, type, ep, "0");
                         break;
                     case "67"://单火线开关
-                        DeviceConnector(gwID, devID, type, ep, "2");
+                        status = DeviceConnector(gwID, devID, type, ep, "2");
                         break;
                     case "68"://二按键
-                        DeviceConnector(gwID, devID, type, ep, "2");
+                        status = DeviceConnector(gwID, devID, type, ep, "2");
                         break;
                     case "69"://三按键
-                        DeviceConnector(gwID, devID, type, ep, "2");
+                        status = DeviceConnector(gwID, devID, type, ep, "2");
                         break;
                     case "70"://智能红外
-                        DeviceConnector(gwID, devID, type, ep, "12");
+                        status = DeviceConnector(gwID, devID, type, ep, "12");
                         break;
                     case "77"://摄像头
-                        DeviceConnector(gwID, devID, type, ep, "10");
+                        status = DeviceConnector(gwID, devID, type, ep, "10");
                         break;
                     case "78"://声光报警器
-                        DeviceConnector(gwID, devID, type, ep, "00");
+                        status = DeviceConnector(gwID, devID, type, ep, "00");
                         break;
                     case "80"://二路窗帘开关
-                        DeviceConnector(gwID, devID, type, ep, "0000");
+                        status = DeviceConnector(gwID, devID, type, ep, "0000");
                         break;
                     case "81"://二路窗帘开关
-                        DeviceConnector(gwID, devID, type, ep, "0000");
+                        status = DeviceConnector(gwID, devID, type, ep, "0000");
                         break;
                     case "90"://插座
-                        DeviceConnector(gwID, devID, type, ep, "2000");
+                        status = DeviceConnector(gwID, devID, type, ep, "2000");
                         break;
                     case "91"://声光报警器
-                        DeviceConnector(gwID, devID, type, ep, "1000");
+                        status = DeviceConnector(gwID, devID, type, ep, "1000");
                         break;
                     case "E2"://无线应答模块
-                        DeviceConnector(gwID, devID, type, ep, "1211100000000");
+                        status = DeviceConnector(gwID, devID, type, ep, "1211100000000");
                         break;
                 }
-                // The status returned by DeviceConnector is not checked, so 0 means the request
-                // finished without an exception, not that the device reported itself off.
-                return 0; //关
+                // 0 only when the cloud took the command (status 0); a refusal, or no command sent,
+                // gives 2.
+                return status == 0 ? 0 : 2; //关
             }
             catch
             {
@@ -136,92 +137,92 @@ namespace ObnoLix
         {
             // Mirrors Button_off_onclick: one request per listed type, and nothing sent for any
             // other type.
+            int status = -1;
             try
             {
                 switch (type)
                 {
                     case "11":
-                        DeviceConnector(gwID, devID, type, ep, "1");//照明开关 
+                        status = DeviceConnector(gwID, devID, type, ep, "1");//照明开关 
                         break;
                     case "12":
-                        DeviceConnector(gwID, devID, type, ep, "100");//窗帘
+                        status = DeviceConnector(gwID, devID, type, ep, "100");//窗帘
                         break;
                     case "13":
-                        DeviceConnector(gwID, devID, type, ep, "100");
+                        status = DeviceConnector(gwID, devID, type, ep, "100");
                         break;
                     case "15":
-                        DeviceConnector(gwID, devID, type, ep, "11");//插座
+                        status = DeviceConnector(gwID, devID, type, ep, "11");//插座
                         break;
                     case "16":
-                        DeviceConnector(gwID, devID, type, ep, "1");//二路继电器
+                        status = DeviceConnector(gwID, devID, type, ep, "1");//二路继电器
                         break;
                     case "25"://插座
-                        DeviceConnector(gwID, devID, type, ep, "2");
+                        status = DeviceConnector(gwID, devID, type, ep, "2");
                         break;
                     case "26"://二路继电器
-                        DeviceConnector(gwID, devID, type, ep, "4");
+                        status = DeviceConnector(gwID, devID, type, ep, "4");
                         break;
                     case "27"://双开
-                        DeviceConnector(gwID, devID, type, ep, "2");
+                        status = DeviceConnector(gwID, devID, type, ep, "2");
                         break;
                     case "28"://三开
-                        DeviceConnector(gwID, devID, type, ep, "11");
+                        status = DeviceConnector(gwID, devID, type, ep, "11");
                         break;
                     case "29"://智能窗帘
-                        DeviceConnector(gwID, devID, type, ep, "20");
+                        status = DeviceConnector(gwID, devID, type, ep, "20");
                         break;
                     case "50"://单电器 51-双层窗帘
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "51":
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "61"://单火线开关
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "62"://二按键
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "63"://三按键
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "67"://单火线开关
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "68"://二按键
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "69"://三按键
-                        DeviceConnector(gwID, devID, type, ep, "1");
+                        status = DeviceConnector(gwID, devID, type, ep, "1");
                         break;
                     case "70"://智能红外
-                        DeviceConnector(gwID, devID, type, ep, "11");
+                        status = DeviceConnector(gwID, devID, type, ep, "11");
                         break;
                     case "77"://摄像头
-                        DeviceConnector(gwID, devID, type, ep, "11");
+                        status = DeviceConnector(gwID, devID, type, ep, "11");
                         break;
                     case "78"://声光报警器
-                        DeviceConnector(gwID, devID, type, ep, "01");
+                        status = DeviceConnector(gwID, devID, type, ep, "01");
                         break;
                     case "80"://二路窗帘开关
-                        DeviceConnector(gwID, devID, type, ep, "0100");
+                        status = DeviceConnector(gwID, devID, type, ep, "0100");
                         break;
                     case "81"://二路窗帘开关
-                        DeviceConnector(gwID, devID, type, ep, "0100");
+                        status = DeviceConnector(gwID, devID, type, ep, "0100");
                         break;
                     case "90"://插座
-                        DeviceConnector(gwID, devID, type, ep, "2255");
+                        status = DeviceConnector(gwID, devID, type, ep, "2255");
                         break;
                     case "91"://声光报警器
-                        DeviceConnector(gwID, devID, type, ep, "1510");
+                        status = DeviceConnector(gwID, devID, type, ep, "1510");
                         break;
                     case "E2"://无线应答模块
-                        DeviceConnector(gwID, devID, type, ep, "1111100000000");
+                        status = DeviceConnector(gwID, devID, type, ep, "1111100000000");
                         break;
                 }
-                // As in the off case, 1 means the request went through without an exception, not
-                // that the device reported itself on.
-                return 1;//开
+                // As in the off case, 1 only when the cloud took the command.
+                return status == 0 ? 1 : 2;//开
             }
             catch
             {

@@ -429,7 +429,7 @@ namespace ObnoLix
         public string forward21(string userid, string gwID, string devID)
         {
             JObject submitData = new JObject();
-            submitData["cmd"] = "cmd";
+            submitData["cmd"] = "21";
             submitData["gwID"] = gwID;
             submitData["mode"] = "3";
             submitData["devID"] = devID;
@@ -464,7 +464,7 @@ namespace ObnoLix
         public string Security(string userid, string gwID, string devID, string type, string epType, string ep, string epStatus)
         {
             JObject submitData = new JObject();
-            submitData["cmd"] = "cmd";
+            submitData["cmd"] = "21";
             submitData["gwID"] = gwID;
             submitData["mode"] = "0";
             submitData["devID"] = devID;
@@ -519,7 +519,7 @@ namespace ObnoLix
                 JObject status = (JObject)JsonConvert.DeserializeObject(result);
                 result = (string)status["status"];
             }
-            return string.Empty;
+            return result;
 
         }
 

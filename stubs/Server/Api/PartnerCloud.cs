@@ -133,7 +133,8 @@ namespace CloudStandIn
             });
         }
 
-        // A call that needs a token from cloudinit and a user (userId in the body, or the userid header of the forward calls).
+        // A call that needs a token from cloudinit and a user (userId in the body, or the userid header of the forward calls); a
+        // forward call's body carries the gateway's command code, the number in its name.
         static void Handle(CloudServer server, string path, string cmd, Func<Request, Account, Reply> handler)
         {
             server.Routes.Handle(path, cmd, null, request =>
@@ -141,6 +142,8 @@ namespace CloudStandIn
                 if (!server.State.Tokens.Contains(request.Headers["token"] ?? ""))
                     return Reply.Error(TokenExpired);
                 Account account = server.State.FindAccount(request.Field("userId") ?? request.Headers["userid"] ?? "");
+                if (account != null && path == Oms && "forward" + request.Field("cmd") != cmd)
+                    return Reply.Error(Routes.UnknownOperation);
                 return account == null ? Reply.Error(AccountsApi.IllegalUser) : handler(request, account);
             });
         }

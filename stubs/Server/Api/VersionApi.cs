@@ -37,7 +37,8 @@ namespace CloudStandIn
 
         static Reply Bundle(Request request, System.Collections.Generic.IEnumerable<string> assets)
         {
-            if (!request.Path.EndsWith(".assetbundle"))
+            // A bundle file in its folder (resources/Model/NAME.assetbundle), nothing below it.
+            if (!request.Path.EndsWith(".assetbundle") || request.Path.Split('/').Length != 3)
                 return Reply.NotFound();
             return Reply.Bytes(CloudState.Bundle(assets), "application/octet-stream");
         }
