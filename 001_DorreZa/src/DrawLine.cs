@@ -8,8 +8,8 @@ using Vectrosity;
 public class DrawLine : MonoBehaviour
 {
     /// <summary>
-    /// Only the None state starts a new rectangle; the other states are accepted by every switch
-    /// below but do nothing.
+    /// Only the None state starts a new rectangle; the other states do nothing until the button is
+    /// released, which returns to None.
     /// </summary>
     public DrawState drawState=DrawState.None;
     public enum DrawState
@@ -113,6 +113,7 @@ public class DrawLine : MonoBehaviour
                             if (index >= 0)
                             {
                                 drawState = DrawState.SelectLine;
+                                break;
                             }
                         }
                         else
@@ -185,8 +186,10 @@ public class DrawLine : MonoBehaviour
                     }
                     break;
                 case DrawState.SelectPoint:
+                    drawState = DrawState.None;
                     break;
                 case DrawState.SelectLine:
+                    drawState = DrawState.None;
                     break;
                 default:
                     break;
@@ -260,9 +263,9 @@ public class DrawLine : MonoBehaviour
                     lineManager.lines[i].points2[0] = point;
                     lineManager.lines[i].points2[lineManager.lines[i].points2.Count - 1] = point;
                     Transform trans = ctrlObjList[0].transform;
-                    // The control objects at both ends of ctrlObjList get the viewport position of
+                    // The control objects at both ends of ctrlObjList get the world position of
                     // point.
-                    Vector3 pos = m_Camera.ScreenToViewportPoint(point);
+                    Vector3 pos = m_Camera.ScreenToWorldPoint(point);
                     ctrlObjList[ctrlObjList.Count - 1].transform.position = pos;
                     trans.position = pos;
                 }

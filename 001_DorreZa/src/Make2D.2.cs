@@ -801,13 +801,13 @@ public partial class Make2D : MonoBehaviour
                         string oneKey = string.Empty;
                         string twoKey = string.Empty;
 
-                        CheckRay(pointsName[0], rays);
+                        oneKey = CheckRay(pointsName[0], rays);
 
                         Vector2 end = pointDic[pointsName[1]].GetComponent<RectTransform>().anchoredPosition;
 
                         rays = CheckGuiRaycastObjects_List(UGUIToScreen(end));
 
-                        CheckRay(pointsName[1], rays);
+                        twoKey = CheckRay(pointsName[1], rays);
 
                         lastSelectPointKey = string.Empty;
 
@@ -844,6 +844,7 @@ public partial class Make2D : MonoBehaviour
                     }
                     else
                     {
+                        canShow = false;
                         m_State = MState.Stand;
                     }
                     break;

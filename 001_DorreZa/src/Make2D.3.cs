@@ -248,6 +248,7 @@ public partial class Make2D : MonoBehaviour
 						}
 
 						furnitureObj.deviceData.angle = angle;
+						furnitureRect.localEulerAngles = new Vector3 (furnitureRect.localEulerAngles.x, furnitureRect.localEulerAngles.y, angle);
 						// Of the two candidate positions on either side of the wall, the one
 						// nearer the touch wins. Ties go to index 0.
 						if (Vector2.Distance (drawPoints [0], ScreenToUGUI (pos)) <= Vector2.Distance (drawPoints [1], ScreenToUGUI (pos))) {

@@ -314,6 +314,7 @@ public partial class Make2D : MonoBehaviour
                     // merge.
                     if (!lineDic.ContainsKey(rayLineKey))
                     {
+                        canShow = false;
                         m_WallState = WallState.Wall_Stand;
                         UpdateLineAndPoint();
                         return;
@@ -325,11 +326,13 @@ public partial class Make2D : MonoBehaviour
                     string p11 = string.Empty, p12 = string.Empty;
                     if (CheckRay(key1[0], list2) != string.Empty)
                     {
+                        p11 = CheckRay(key1[0], list2);
                     }
                     Vector2 pos3 = pointDic[key1[1]].GetComponent<RectTransform>().anchoredPosition;
                     list2 = CheckGuiRaycastObjects_List(UGUIToScreen(pos3));
                     if (CheckRay(key1[1], list2) != string.Empty)
                     {
+                        p12 = CheckRay(key1[1], list2);
                     }
                     lastSelectPointKey = string.Empty;
                     if (p11 != string.Empty)

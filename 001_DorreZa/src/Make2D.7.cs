@@ -28,16 +28,18 @@ public partial class Make2D : MonoBehaviour {
                             f.powerImages[1].gameObject.SetActive(true);
                         }
 
-                        // The lit sprite is set only when the indicator is linked. An unlinked
-                        // indicator is shown with whatever sprite it already has.
+                        // The lit sprite shows a linked indicator, the unlit one an unlinked one.
                         if (f.powerImages[1].GetComponent<FurniturePort>().portData != null)
                         {
                             f.powerImages[1].sprite = power_light_Sprites[1];
                         }
+                        else
+                        {
+                            f.powerImages[1].sprite = power_light_Sprites[0];
+                        }
                     }
                     else {
-                        // Hiding does not reset the sprite. The next show either sets the lit
-                        // sprite again or leaves the current one.
+                        // Hiding does not reset the sprite. The next show sets it again.
                         if (f.powerImages[1].gameObject.activeSelf)
                         {
                             f.powerImages[1].gameObject.SetActive(false);
@@ -782,6 +784,8 @@ public partial class Make2D : MonoBehaviour {
 
             image.gameObject.AddComponent<Furniture>();
             image.GetComponent<Furniture>().itemData = new ItemData(0, deviceID, pos);
+            image.GetComponent<Furniture>().deviceData = data;
+            image.GetComponent<Furniture>().portDataList = temp.data;
 
             // The placeholder still takes an ItemDic slot and an itemIndex, but its GameObject
             // name is not set to the key.
@@ -799,7 +803,7 @@ public partial class Make2D : MonoBehaviour {
         {
             Furniture f = ItemDic[key].GetComponent<Furniture>();
             // The tag set by CreatImage decides the branch. Both "device" items and placeholders
-            // take it, and a placeholder has no portDataList.
+            // take it, and a placeholder holds its device's portDataList too.
             if (f.tag == "device")
             {
 
@@ -847,8 +851,7 @@ public partial class Make2D : MonoBehaviour {
                 if (f.itemData.powerLightData != null) {
                     foreach (KeyValuePair<int, GameObject> item in ItemDic)
                     {
-                        // Any device with an empty portDataList, such as a placeholder, would fail
-                        // at index 0 below.
+                        // Any device with an empty portDataList would fail at index 0 below.
                         if (item.Value.tag == "device") {
                             Furniture f_m = item.Value.GetComponent<Furniture>();
                             // Only the first port of each device is compared; the lamp's indicator

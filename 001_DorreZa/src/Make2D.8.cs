@@ -194,8 +194,7 @@ public partial class Make2D : MonoBehaviour {
 		else if (f.tag == "device")
 		{
 			F_Point = f.deviceData.Pos2D;
-			// Device boxes are not rotated here, unlike furniture, which uses its stored angle.
-			Angle = 0;
+			Angle = f.deviceData.angle;
 		}
 		float x = 0;
 		float y = 0;

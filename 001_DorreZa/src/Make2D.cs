@@ -489,9 +489,8 @@ public partial class Make2D : MonoBehaviour
             Vector2 p1 = finger1.position;
             Vector2 p2 = finger2.position;
 
-            // Both mouse-button checks stand for both fingers lifting; only then does the pinch
-            // end and the previous mode come back.
-            if (Input.GetMouseButtonUp(0) && Input.GetMouseButtonUp(1))
+            // Only when both fingers lift does the pinch end and the previous mode come back.
+            if (finger1.phase == TouchPhase.Ended && finger2.phase == TouchPhase.Ended)
             {
                 baseDis = 0;
                 drawType = last_drawType;

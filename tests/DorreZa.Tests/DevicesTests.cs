@@ -41,8 +41,11 @@ namespace DorreZa.Tests
         // and a player that logs in by itself and opens the room in the 2D editor.
         sealed class Session : PlayerSession
         {
-            public Session(string plan = null, int gateways = 1)
+            // missingIcon: a device type whose plan icon the cloud does not have.
+            public Session(string plan = null, int gateways = 1, string missingIcon = null)
             {
+                if (missingIcon != null)
+                    Server.State.ImageAssets.Remove("UI_" + missingIcon + "T.png");
                 AddAccount(gateways);
                 AddRoom("客厅", plan ?? Plan(), "2D", Gw);
                 StartPlayer();
@@ -211,6 +214,26 @@ namespace DorreZa.Tests
                 Assert.Equal(new[] { "D40001000101", "D40001000102" }, devices.Select(d => (string)d["deviceID"]));
                 Assert.Equal(new object[] { 175f, 20f, true }, new object[] { (float)devices[0]["Pos2D"]["x"], (float)devices[0]["Pos2D"]["y"], (bool)devices[0]["show"] });
                 Assert.False((bool)devices[1]["show"]);
+            }
+        }
+
+        // A saved dimmer whose plan icon the cloud lacks is drawn as a stand-in picture: the room opens with its desk lamp, whose
+        // light holds the bulb; the lamp deleted gives the bulb back, 100 below it, and the plan is saved with the dimmer.
+        [Fact]
+        public void ADeviceWithNoIconKeepsItsPlaceInTheRoom()
+        {
+            string lamp = "{\"modelType\":0,\"name\":\"lamp_desk\",\"Pos2D\":{\"x\":-100,\"y\":0},\"Angle\":0.0,\"Label\":\"\",\"powerLightData\":{\"ep\":\"14\","
+                + "\"epType\":\"90\",\"gwID\":\"" + Gw + "\",\"device_childId\":\"D40001000102\"}}";
+            string devices = "{\"deviceID\":\"D40001000104\",\"Pos2D\":{\"x\":100.0,\"y\":100.0},\"gwID\":\"" + Gw + "\",\"configid\":\"12\",\"show\":true},"
+                + "{\"deviceID\":\"D40001000102\",\"Pos2D\":{\"x\":0.0,\"y\":0.0},\"gwID\":\"" + Gw + "\",\"configid\":\"90\",\"show\":false}";
+            using (Session s = new Session(Plan(lamp, devices), missingIcon: "12"))
+            {
+                s.Run("touch down 860 540", "touch up 860 540", "wait 0.2", "click BtnDelete");
+                JObject plan = s.SavedPlan();
+                Assert.Empty(plan["saveItem"]);
+                Assert.Equal(new[] { "D40001000104", "D40001000102" }, plan["saveDevice"].Select(d => (string)d["deviceID"]));
+                JToken bulb = plan["saveDevice"][1];
+                Assert.Equal(new object[] { -100f, -100f, true }, new object[] { (float)bulb["Pos2D"]["x"], (float)bulb["Pos2D"]["y"], (bool)bulb["show"] });
             }
         }
 

@@ -100,6 +100,16 @@ namespace DorreZa.Tests
                 tree = s.Run("touch up 1300 500");
                 Assert.Contains("imageMesh1 [RawImage, ImageMesh]", tree);
                 Assert.Contains("LabelArea [UILabel] text=\"13.00㎡\"", tree);
+
+                // Its left wall dragged left until its lower end lands on P3, then (the wall tool) its top wall dragged up until
+                // its left end lands on P4: each end is merged into the point (P6 and P9 go), the rooms share a wall.
+                s.Tap(1200, 450);
+                s.Run("touch down 1200 450", "touch move 1150 450", "touch move 1100 450", "touch up 1100 450");
+                s.Run("click BtnWall");
+                s.Tap(1200, 500);
+                tree = s.Run("touch down 1200 500", "touch move 1200 600", "touch move 1200 700", "touch up 1200 700");
+                Assert.Contains("LabelArea [UILabel] text=\"18.00㎡\"", tree);
+                Assert.Equal("P2,P3 P3,P4 P3,P7 P4,P5 P5,P2 P7,P8 P8,P4", Walls(s.SavedPlan()));
             }
         }
 
