@@ -37,6 +37,10 @@ namespace DorreZa.Tests
         const string Switch = "{\"deviceID\":\"D40001000101\",\"Pos2D\":{\"x\":175.0,\"y\":20.0},\"isLock\":false,\"gwID\":\"" + Gw
             + "\",\"configid\":\"11\",\"angle\":90.0,\"show\":true}";
 
+        // The dimmer D40001000104 at (0, -100).
+        const string Dimmer = "{\"deviceID\":\"D40001000104\",\"Pos2D\":{\"x\":0.0,\"y\":-100.0},\"isLock\":false,\"gwID\":\"" + Gw
+            + "\",\"configid\":\"12\",\"angle\":0.0,\"show\":true}";
+
         // A server with the account "tester1" (the first gateways of gateways.json bound, A1B2C3D40001 first) and its room "客厅" on it,
         // and a player that logs in by itself and opens the room in the 2D editor.
         sealed class Session : PlayerSession
@@ -121,8 +125,10 @@ namespace DorreZa.Tests
                 Assert.Empty(Tiles(s.Run("click GwView/3")));
                 Assert.Equal(4, Tiles(s.Run("click GwView/0")).Count);
 
-                // Search keeps the devices whose name has any character asked for.
+                // Search keeps the devices whose name has any character asked for; a new search starts from the tab again.
                 Assert.Equal(new[] { "照明开关", "LED炫彩灯", "调光开关" }, Tiles(s.Run("input serchLabel 彩开", "click serchButton")));
+                Assert.Equal(new[] { "LED炫彩灯" }, Tiles(s.Run("input serchLabel 彩", "click serchButton")));
+                Assert.Equal(new[] { "照明开关", "调光开关" }, Tiles(s.Run("input serchLabel 开", "click serchButton")));
 
                 // Refresh reads the gateway again: a name given elsewhere, a device gone offline (hidden until the filter is on).
                 s.Locked(() => s.Server.State.FindGateway(Gw).device_childs[0].deviceName = "走廊开关");
@@ -137,6 +143,18 @@ namespace DorreZa.Tests
                 s.Run("click currentGw", "click A1B2C3D40002");
                 tree = s.WaitFor("text=\"指纹门锁\"");
                 Assert.Equal(new[] { "照明开关 offline", "指纹门锁", "温湿度检测器" }, Tiles(tree));
+            }
+            using (Session s = new Session())
+            {
+                // The cloud refuses the gateway's devices: a tab taken meanwhile filters them once a refresh brings them.
+                GatewayRecord gw = s.Locked(() => s.Server.State.FindGateway(Gw));
+                s.Locked(() => s.Server.State.Gateways.Remove(gw));
+                Assert.DoesNotContain("Exception", s.Log(() => s.Run("click buttonPlus", "wait 0.5", "click DeviceView/2", "click GwView/1",
+                    "click lixianDeviceButton", "click serchButton")));
+                lock (s.Server.State)
+                    s.Server.State.Gateways.Add(gw);
+                s.Run("click updateButton");
+                Assert.Equal(new[] { "LED炫彩灯", "无线智能调色温调光LED灯", "调光开关" }, Tiles(s.WaitFor("[UIDeviceButton")));
             }
         }
 
@@ -240,7 +258,7 @@ namespace DorreZa.Tests
         [Fact]
         public void DeviceDetailsRenameFindLockAndUnlinkAndTheNewNameComesBackOverMqtt()
         {
-            using (Session s = new Session(Plan(Lamp(true), Switch)))
+            using (Session s = new Session(Plan(Lamp(true), Switch + "," + Dimmer)))
             {
                 // The saved switch is on the plan; selected, its details show its type's name, its port and the linked lamp.
                 string tree = s.Run("touch down 1135 560", "touch up 1135 560", "wait 0.5", "click BtnDeviceInfo", "wait 0.5");
@@ -261,14 +279,21 @@ namespace DorreZa.Tests
                 Assert.Equal("D40001000101", s.Locked(() => Assert.Single(s.Server.State.Blinks)).deviceID);
                 s.Run("click rightButton");
 
-                // Locked and unlinked from the lamp; a locked device does not move.
-                tree = s.Run("click lockButton", "click Device1/DeviceBtn");
+                // Locked, unlinked from the lamp and given a skin, as it shows when opened again; a locked device does not move.
+                tree = s.Run("click lockButton", "click Device1/DeviceBtn", "click DeviceInfoView/texture", "click skinRoot/0");
                 Assert.Contains("DeviceBtnNames 0 [UILabel] text=\"未连接\"", tree);
-                s.Run("click closeButton", "wait 0.5");
+                tree = s.Run("click closeButton", "wait 0.5", "click BtnDeviceInfo", "wait 0.5");
+                Assert.Contains("DeviceBtnNames 0 [UILabel] text=\"未连接\"", tree);
+                Assert.Contains("texture [UITexture, UIEventListener] texture=switch_1 4x4", tree);
+                // The dimmer's details opened and closed give it no skin; the switch's skin deleted is gone.
+                s.Run("click closeButton", "wait 0.5", "touch down 960 440", "touch up 960 440", "wait 0.5", "click BtnDeviceInfo", "wait 0.5",
+                    "click closeButton", "wait 0.5", "touch down 1135 560", "touch up 1135 560", "wait 0.5", "click BtnDeviceInfo", "wait 0.5",
+                    "click deleteButton", "click closeButton", "wait 0.5");
                 tree = s.Drag((1135, 560), (1100, 500), (1000, 450));
                 Assert.Contains("    0 [Image, Furniture] at=(175,20)\n", tree);
                 JObject plan = s.SavedPlan();
                 Assert.True((bool)plan["saveDevice"][0]["isLock"]);
+                Assert.All(plan["saveDevice"], d => Assert.Equal(JTokenType.Null, d["skin"].Type));
                 Assert.Equal(JTokenType.Null, plan["saveItem"][0]["portData"].Type);
 
                 // The list has the new name; a rename from another phone reaches it over MQTT, with no refresh.

@@ -384,6 +384,10 @@ namespace DorreZa.Tests
                 Assert.False((bool)desk["isLock"]);
                 tree = s.Drag((960, 540), (1000, 540), (960, 400));
                 Assert.Equal("0,-140", Placed(tree)["0"]);
+                // An angle left empty keeps the one it had.
+                s.Tap(960, 400);
+                Assert.DoesNotContain("FurnitureInfoView", s.Run("click BtnInfo", "input angleLabel \"\"", "click closeButton"));
+                Assert.Equal(30f, (float)((JObject)s.SavedPlan()["saveItem"].First(i => (string)i["Label"] == "写字台"))["Angle"]);
 
                 // Deleted: gone from the plan.
                 s.Tap(1080, 540);

@@ -196,11 +196,11 @@ namespace DorreZa.Core.View
                 texture = LoadModelImageResources.GetTexture("UI_000");
             }
 
-            // A saved skin overrides the type image and is kept as the current choice.
+            // The saved skin, or none, is the current choice; a saved skin overrides the type image.
+            skinName = furniture.deviceData.skin;
             if (!string.IsNullOrEmpty(furniture.deviceData.skin))
             {
                 texture = LoadModelImageResources.GetTexture(furniture.deviceData.skin);
-                skinName = furniture.deviceData.skin;
             }
 
             mView.UpdateInfo(name, texture, furniture.deviceData.isLock);
@@ -255,6 +255,7 @@ namespace DorreZa.Core.View
         private void onClickDeleteButton(GameObject go)
         {
             mView.SkinObjActive(false);
+            skinName = null;
         }
 
         private void onClickFindDeviceButton(GameObject go)
@@ -358,7 +359,7 @@ namespace DorreZa.Core.View
                 },
                 failedCallBack = (webServiceErrorCode error) =>
                 {
-
+                    mView.SetPortName(index, device_childs.data[index].epName);
                 }
             }.StartServiceDelegte();
         }
@@ -395,9 +396,10 @@ namespace DorreZa.Core.View
                 GameObject itemNewGo = Make2D.m_Instance.ItemDic[furnitureArrayList[num][i]];
                 Furniture itemfur = itemNewGo.GetComponent<Furniture>();
                 // Unlinking resets the first power image to the default sprite and clears its port
-                // data; the list itself is not emptied.
+                // data and the item's link; the list itself is not emptied.
                 itemfur.powerImages[0].sprite = Make2D.m_Instance.GetPowerImage()[0];
                 itemfur.powerImages[0].GetComponent<FurniturePort>().portData = null;
+                itemfur.itemData.portData = null;
             }
         }
     }

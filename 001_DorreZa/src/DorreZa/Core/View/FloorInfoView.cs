@@ -115,12 +115,15 @@ namespace DorreZa.Core.View
 
 		private void BtnCloseOnPress(GameObject go, bool press)
 		{
-			// On press down, the input text is written into the mesh. float.Parse throws on empty
-			// or non-numeric input. On release, closing is deferred.
+			// On press down, the input text is written into the mesh; empty or non-numeric input
+			// keeps the value it had. On release, closing is deferred.
 			if (press)
 			{
-				BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].angel = float.Parse(mView.GetInputRotate());
-				BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].scale = float.Parse(mView.GetInputScale());
+				float angel, scale;
+				if (float.TryParse(mView.GetInputRotate(), out angel))
+					BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].angel = angel;
+				if (float.TryParse(mView.GetInputScale(), out scale))
+					BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].scale = scale;
 				return;
 			}
 			// Waits for the end of the frame before clearing useNGUI and closing, so the release

@@ -152,9 +152,10 @@ namespace DorreZa.Core.View
                 var curItem = itemGO.GetComponent<Furniture>();
                 curItem.itemData.isLock = mView.GetIsLock();
                 curItem.itemData.Label = mView.GetText();
-                // float.Parse throws on text that is not a number. In that case UpdateItem and
-                // CloseView below are never reached.
-                curItem.itemData.Angle = float.Parse(mView.GetAngle());
+                // Text that is not a number keeps the angle the item had.
+                float angle;
+                if (float.TryParse(mView.GetAngle(), out angle))
+                    curItem.itemData.Angle = angle;
                 Make2D.m_Instance.UpdateItem();
             }
 			CloseView (true);
@@ -171,6 +172,7 @@ namespace DorreZa.Core.View
                 // same image the unbound state uses for slot 1.
                 curFurniture.powerImages[0].sprite = Make2D.m_Instance.GetPowerImage()[0];
                 curFurniture.powerImages[0].GetComponent<FurniturePort>().portData = null;
+                curFurniture.itemData.portData = null;
                 mView.SetDeviceBtnName(0, "未绑定");
                 mView.SetDeviceName(0, "未绑定");
             }

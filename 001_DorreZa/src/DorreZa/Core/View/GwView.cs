@@ -220,6 +220,7 @@ namespace DorreZa.Core.View
                 },
                 failedCallBack = (error) =>
                 {
+                    mView.PanelAlpha(true);
                 }
             }.StartServiceDelegte();
         }
@@ -958,7 +959,11 @@ namespace DorreZa.Core.View
         {
             int index = int.Parse(go.name);
             mView.SelectToggleKuang(go);
-            mView.OnClickTabButton(deviceData.device_childs, buttonList, index);
+            // With no devices loaded yet, the load applies the selected tab.
+            if (deviceData != null)
+            {
+                mView.OnClickTabButton(deviceData.device_childs, buttonList, index);
+            }
             mView.SerchValueNull();
         }
         /// <summary>
@@ -967,11 +972,14 @@ namespace DorreZa.Core.View
         /// </summary>
         private void onClickLixianDeviceButton(GameObject go)
         {
-            mView.OnClickTabButton(deviceData.device_childs, buttonList);
+            if (deviceData != null)
+            {
+                mView.OnClickTabButton(deviceData.device_childs, buttonList);
+            }
         }
         /// <summary>
-        /// The panel is hidden while the reload runs; YieldShow shows it again only when the
-        /// request succeeds.
+        /// The panel is hidden while the reload runs; YieldShow shows it again when the request
+        /// succeeds, and a failed request shows it as it was.
         /// </summary>
         private void onClickUpdateButton(GameObject go)
         {
@@ -1053,7 +1061,12 @@ namespace DorreZa.Core.View
         }
         private void onClickSerchButton(GameObject go)
         {
-            mView.SerchDataList(deviceData.device_childs, buttonList);
+            // Each search starts again from the selected tab, not from the last search.
+            if (deviceData != null)
+            {
+                mView.OnClickTabButton(deviceData.device_childs, buttonList);
+                mView.SerchDataList(deviceData.device_childs, buttonList);
+            }
         }
     }
 }

@@ -86,11 +86,15 @@ namespace DorreZa.Core.View
 		public override void RegisterUpdateHandler ()
 		{
 			UIMessageManager.AddListener (UIMessageType.UI_TopView_UpdateTitle, GetMsg_UI_TopView);
+			UIMessageManager.AddListener (UIMessageType.UI_TopView_Hide, GetMsg_UI_TopView);
+			UIMessageManager.AddListener (UIMessageType.UI_TopView_Show, GetMsg_UI_TopView);
 			UIMessageManager.AddListener (UIMessageType.UI_TopView_CloseSettingButton, GetMsg_CloseSettingButton);
 		}
 		public override void CancelUpdateHandler ()
 		{
 			UIMessageManager.RemoveListener (UIMessageType.UI_TopView_UpdateTitle, GetMsg_UI_TopView);
+			UIMessageManager.RemoveListener (UIMessageType.UI_TopView_Hide, GetMsg_UI_TopView);
+			UIMessageManager.RemoveListener (UIMessageType.UI_TopView_Show, GetMsg_UI_TopView);
 			UIMessageManager.RemoveListener (UIMessageType.UI_TopView_CloseSettingButton, GetMsg_CloseSettingButton);
 		}
 		private UITopView mView;

@@ -54,31 +54,25 @@ namespace DorreZa.Core.View
         //先渐变再调用回调函数
         public void StartTweenAlpha(EventDelegate.Callback callback = null)
         {
-            // Fades from 0 to 1 over one second. AddOnFinished adds to the tween's finished list,
-            // so callbacks from earlier calls stay registered and fire as well.
+            // Fades from 0 to 1 over one second. SetOnFinished replaces the tween's finished list,
+            // so only this call's callback, if any, fires.
             mTweenAlpha.from = 0;
             mTweenAlpha.to = 1;
             mTweenAlpha.duration = 1f;
             mTweenAlpha.Begin();
-            if (callback != null)
-            {
-                mTweenAlpha.AddOnFinished(callback);
-            }
+            mTweenAlpha.SetOnFinished(callback);
         }
 
         //先渐变再调用回调函数
         public void EndTweenAlpha(EventDelegate.Callback callback = null)
         {
-            // Same as StartTweenAlpha but from 1 to 0, with the same stacking of finished
-            // callbacks.
+            // Same as StartTweenAlpha but from 1 to 0, with the same replacing of the finished
+            // callback.
             mTweenAlpha.from = 1;
             mTweenAlpha.to = 0;
             mTweenAlpha.duration = 1f;
             mTweenAlpha.Begin();
-            if (callback != null)
-            {
-                mTweenAlpha.AddOnFinished(callback);
-            }
+            mTweenAlpha.SetOnFinished(callback);
         }
     }
 }
