@@ -109,12 +109,14 @@ public class ControlLight : MonoBehaviour {
        
         MeshRenderer meshRen = gameObject.GetComponent<MeshRenderer>();
         var mats = meshRen.materials;
+        var shared = meshRen.sharedMaterials;
         for (int i = 0; i < mats.Length; i++)
         {
             if (mats[i].name.Contains(gameObject.name))
             {
-                meshRen.sharedMaterials[i] = lampsMaterial;
+                shared[i] = lampsMaterial;
             }
         }
+        meshRen.sharedMaterials = shared;
     }
 }

@@ -143,7 +143,12 @@ public class Make3D : MonoBehaviour {
                 RM itemAttr =LineTools.GetItemAttr(str);
 				Debug.LogWarning (itemAttr.GoodsName+"LevelType:"+itemAttr.LevelType);
 
-				GameObject iteamModel= Instantiate(LoadModelImageResources.GetModel(itemAttr.ModelFileName));
+				// As with the devices below, an item whose model fails to load is skipped.
+				GameObject iteamPrefab = LoadModelImageResources.GetModel(itemAttr.ModelFileName);
+				if (iteamPrefab == null) {
+					continue;
+				}
+				GameObject iteamModel= Instantiate(iteamPrefab);
 				if (itemAttr.LevelType == 0) {
 					//立式的物件在地面
 					Debug.LogWarning(itemAttr.GoodsName+"Pos3D_Y===>"+item.Pos3D_Y);
@@ -373,13 +378,15 @@ public class Make3D : MonoBehaviour {
 				}
 				CameraRoot.localEulerAngles = new Vector3(xDegree,cameraRootStart.y + (Input.mousePosition.x-mouseStart.x)*0.12f, CameraRoot.localEulerAngles.z);
 				// Below 290 degrees the view is close to straight down, so the walls fade out.
-				// Otherwise they fade back in. The opposite coroutine is stopped first so that
-				// both never run on the shared material at once.
+				// Otherwise they fade back in. Both fades are stopped first so that only one
+				// runs on the shared material at once.
 				if (xDegree < 290) {
 					StopCoroutine ("SetAllWallTransparentTrue");
+					StopCoroutine ("SetAllWallTransparentFlase");
 					StartCoroutine ("SetAllWallTransparentFlase");
 				} else {
 					StopCoroutine ("SetAllWallTransparentFlase");
+					StopCoroutine ("SetAllWallTransparentTrue");
 					StartCoroutine ("SetAllWallTransparentTrue");
 				}
 			}

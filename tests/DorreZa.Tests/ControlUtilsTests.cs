@@ -48,6 +48,7 @@ namespace DorreZa.Tests
             Assert.True(d._bool);
             Assert.Equal("16", (string)d.jos["power"]);
             Assert.Equal("10", (string)d.jos["Electricity"]);
+            Assert.Equal("16_10", d._string);
             Assert.False(ControlUtils.GetEpData("77", "0900", "14")._bool);
         }
 

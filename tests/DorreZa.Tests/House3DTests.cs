@@ -106,9 +106,12 @@ namespace DorreZa.Tests
             string light = "{\"deviceID\":\"D40001000101\",\"Pos2D\":{\"x\":196.0,\"y\":0.0},\"gwID\":\"A1B2C3D40001\",\"configid\":\"11\","
                 + "\"angle\":90.0,\"switchRealPos\":{\"x\":196.0,\"y\":0.0},\"show\":true}";
             string lamp = Item("lamp_ceiling", 0, 0, "A1B2C3D40001", "D40001000101", "11");
-            using (Session s = new Session(PlanWith(light, Item("door_single", 0, -150), lamp), "3D"))
+            // An armchair whose model is not in the bundle is left out; the rest of the house is built.
+            using (Session s = new Session(PlanWith(light, Item("sofa_single", 100, 0), Item("door_single", 0, -150), lamp), "3D",
+                server => server.State.ModelAssets.Remove("sofa_single.prefab")))
             {
                 string tree = s.Open();
+                Assert.DoesNotContain("sofa_single [", tree);
                 // The walls (length + thickness, height, thickness), the door's opening cut out of its wall, the floor, the door.
                 Assert.Contains("Wall_P2,P3 [MeshFilter, MeshRenderer, BoxCollider, BooleanRT] pos=(0,5,-1.5) scale=(4.08,2.8,0.08)\n", tree);
                 Assert.Contains("Wall_P3,P4 [MeshFilter, MeshRenderer, BoxCollider] pos=(2,5,0) rot=(0,270,0) scale=(3.08,2.8,0.08)\n", tree);
@@ -229,9 +232,9 @@ namespace DorreZa.Tests
             using (Session s = new Session(Plan(Item("lamp_ceiling", 0, 0, "A1B2C3D40001", "D40001000104", "12")), "3D"))
             {
                 s.Open();
-                // (This panel names the device by its own name only, empty here: UpdateUI passes deviceData.deviceName on.)
+                // A device with no name of its own is named by its type.
                 string tree = s.Tap(0, 6.2, 0);
-                Assert.Contains("UI_2 [UIControl_UI2View]\n          deviceName [UILabel] text=\"\"\n"
+                Assert.Contains("UI_2 [UIControl_UI2View]\n          deviceName [UILabel] text=\"调光开关\"\n"
                     + "          ButtonOn [UIToggle, UIButton, UIEventListener] value=off\n"
                     + "          ButtonOff [UIToggle, UIButton, UIEventListener] value=on\n"
                     + "          percentLable [UILabel] text=\"0\"\n", tree);
@@ -247,6 +250,11 @@ namespace DorreZa.Tests
                 tree = s.WaitFor("percentLable [UILabel] text=\"50\"");
                 Assert.Equal("50", Report(s, "A1B2C3D40001", "D40001000104"));
                 Assert.Contains("  light [Light]\n", tree);
+                // The finger down and to the right, outside the quarter turn: the dial stays, and so does the brightness.
+                int reports = s.Locked(() => s.Server.State.History.Count);
+                s.Run("touch down 1110 390", "press UI_2/button", "wait 0.2", "release UI_2/button", "touch up 1110 390");
+                s.Until(() => s.Server.State.History.Count > reports);
+                Assert.Equal("50", Report(s, "A1B2C3D40001", "D40001000104"));
 
                 // Off, and the lamp goes out.
                 s.Run("click ButtonOff");
@@ -310,6 +318,12 @@ namespace DorreZa.Tests
                 Assert.Equal("03008080", Report(s, "A1B2C3D40001", "D40001000103"));
                 Assert.Contains("slider [UISlider, BoxCollider, UIEventListener] value=0.25\n", tree);
                 Assert.Contains("liangduPercentLable [UILabel] text=\"50\"", tree);
+
+                // The finger on the dial outside its quarter turn: the brightness shown (50, 128 of 255) is kept.
+                int reports = s.Locked(() => s.Server.State.History.Count);
+                s.Run("touch down 1110 390", "press UI_4/button", "wait 0.2", "release UI_4/button", "touch up 1110 390");
+                s.Until(() => s.Server.State.History.Count > reports);
+                Assert.Equal("03008080", Report(s, "A1B2C3D40001", "D40001000103"));
             }
         }
 

@@ -454,12 +454,11 @@ namespace DorreZa.Utils
                             epData._bool = true;
                             string s1 = data[4] + "" + data[5] + "" + data[6] + "" + data[7];
                             string s2 = data[8] + "" + data[9] + "" + data[10] + "" + data[11] + "" + data[12] + "" + data[13];
-                            // s1 and s2 are converted from hex to decimal strings, then each is
-                            // parsed as hex a second time for _string. Example: "0010" gives 16 in
-                            // jos and 22 in _string.
+                            // s1 and s2 are converted from hex to decimal strings for both _string
+                            // and jos. Example: "0010" gives 16.
                             s1 = (Convert.ToInt32(s1, 16)).ToString();
                             s2 = (Convert.ToInt32(s2, 16)).ToString();
-                            epData._string = Convert.ToInt32(s1, 16) +"_"+ Convert.ToInt32(s2, 16);
+                            epData._string = s1 +"_"+ s2;
                             epData._value = 1;
 
                             JObject jo = new JObject();

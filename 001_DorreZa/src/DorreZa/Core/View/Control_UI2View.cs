@@ -153,9 +153,10 @@ namespace DorreZa.Core.View {
             //亮度大小
                 percent = ControlUtils.GetEpData(deviceData.deviceType, portData.epData, portData.ep)._value*100;
            
-            // Passes the raw deviceName, not _name, so the type-name fallback above does not reach
-            // the view.
-            mView.UpdateUI(deviceData.deviceName, _status,_ioDO, percent);
+            mView.UpdateUI(_name, _status,_ioDO, percent);
+            // Back on the dial's 0-1 scale that dragging sets and the release reads (1 - percent / 100); the half step makes
+            // the release's floor give the percent shown.
+            percent = (100.5f - percent) / 100;
         }
 
         private void onClickTabButton(GameObject go) {
@@ -190,6 +191,7 @@ namespace DorreZa.Core.View {
                     this.Update();
                 },
                 failedCallBack = delegate(webServiceErrorCode error) {
+                    this.Update();
                 }
             }.StartServiceDelegte();
         }

@@ -169,7 +169,7 @@ namespace DorreZa.Core.View {
                 _IO = false;
                 _PWM = false;
             }
-            mView.UpdateUI(deviceData.deviceName, _status, _IO, _PWM);
+            mView.UpdateUI(_name, _status, _IO, _PWM);
         }
 
         private void onClickTabButton(GameObject go) {
@@ -218,6 +218,7 @@ namespace DorreZa.Core.View {
                     this.Update();
                 },
                 failedCallBack = delegate(webServiceErrorCode error) {
+                    this.Update();
                 }
             }.StartServiceDelegte();
         }
@@ -236,6 +237,7 @@ namespace DorreZa.Core.View {
                     this.Update();
                 },
                 failedCallBack = delegate (webServiceErrorCode error) {
+                    this.Update();
                 }
             }.StartServiceDelegte();
         }
@@ -246,17 +248,20 @@ namespace DorreZa.Core.View {
 
         bool onPress;
         Color color;
+        // Whether this press has picked a colour on the colour surface.
+        bool picked;
         private void onPressButton(GameObject go, bool _onPress) {
             onPress = _onPress;
 
             if (onPress)
             {
+                picked = false;
                 mCoroutineManager.StartCoroutine(onPressBall(), true);
 
-            }else
+            }else if (picked)
             {
-                // Sends the last colour picked while dragging; if no hit landed on the colour
-                // surface, the field keeps its previous or default value.
+                // Sends the last colour picked while dragging; a press that picked none sends
+                // nothing.
                 string _epData = ControlUtils.SetChangeColor(color);
 
                 new DeviceControl(deviceData.gwID, deviceId, deviceData.deviceType, portData.ep, portData.epType, _epData) {
@@ -301,6 +306,7 @@ namespace DorreZa.Core.View {
                         mView.OnPressState(true, _color, pos);
 
                         color = _color;
+                        picked = true;
 
                     }
                 }

@@ -153,7 +153,10 @@ namespace DorreZa.Core.View {
             sewenPercent = Mathf.InverseLerp(1, 0, sewenPercent) * 100;
             sewenPercent = Mathf.RoundToInt(sewenPercent);
 
-            mView.UpdateUI(deviceData.deviceName, _status, _ioDO, liangduPercent,sewenPercent);
+            mView.UpdateUI(_name, _status, _ioDO, liangduPercent,sewenPercent);
+            // Back on the dial's 0-1 scale that dragging sets and the release reads (1 - percent / 100); the half step makes
+            // the release's floor give the rounded percent shown.
+            liangduPercent = (100.5f - liangduPercent) / 100;
         }
 
         private void onClickTabButton(GameObject go) {
@@ -186,6 +189,7 @@ namespace DorreZa.Core.View {
                     this.Update();
                 },
                 failedCallBack = delegate(webServiceErrorCode error) {
+                    this.Update();
                 }
             }.StartServiceDelegte();
         }
@@ -202,8 +206,8 @@ namespace DorreZa.Core.View {
 
             }else
             {
-                // Expects liangduPercent on the 0-1 scale from dragging; UpdateUI stores it on a
-                // 0-100 scale instead.
+                // liangduPercent is on the dial's 0-1 scale (dragging and UpdateUI set it): 0.25
+                // gives 75.
                 int angle = 100 - Mathf.FloorToInt(liangduPercent * 100);
 
                 // Scales 0-100 to 0-255: 75 becomes 191, sent as "2191" with "2" marking
