@@ -252,9 +252,10 @@ public class LoadModelImageResources : MonoBehaviour
         try
         {
             DirectoryInfo dir = new DirectoryInfo(path);
-            for (int i = 0; i < dir.GetFiles().Count<FileInfo>(); i++)
+            FileInfo[] files = dir.GetFiles();
+            for (int i = 0; i < files.Length; i++)
             {
-                FileInfo temp = dir.GetFiles()[i];
+                FileInfo temp = files[i];
                 if (name.Contains("Model"))
                 {
                     if (temp.Name.Contains("Model"))

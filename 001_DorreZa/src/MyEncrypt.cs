@@ -3,8 +3,8 @@ using System.Security.Cryptography;
 using System.Text;
 
 /// <summary>
-/// Encrypts text written by IOTools.WriteEncryptStringToFile: AES with a key made from the device id,
-/// the random IV in front of the cipher bytes, all as Base64.
+/// Encrypts text written by IOTools.WriteEncryptStringToFile and the remembered password: AES with a key made from the
+/// device id, the random IV in front of the cipher bytes, all as Base64.
 /// </summary>
 public static class MyEncrypt
 {
@@ -12,7 +12,7 @@ public static class MyEncrypt
     {
         using (Aes aes = Aes.Create())
         {
-            aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes(IOTools.GetDeviceID()));
+            aes.Key = Key();
             aes.GenerateIV();
             byte[] plain = Encoding.UTF8.GetBytes(text);
             byte[] cipher = aes.EncryptCbc(plain, aes.IV);
@@ -21,5 +21,30 @@ public static class MyEncrypt
             Buffer.BlockCopy(cipher, 0, all, aes.IV.Length, cipher.Length);
             return Convert.ToBase64String(all);
         }
+    }
+
+    /// <summary>
+    /// The text that Encrypt gave on this device; empty for anything else (nothing saved, or saved in another form).
+    /// </summary>
+    public static string Decrypt(string text)
+    {
+        try
+        {
+            byte[] all = Convert.FromBase64String(text);
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = Key();
+                return Encoding.UTF8.GetString(aes.DecryptCbc(all.AsSpan(16), all.AsSpan(0, 16)));
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is ArgumentException || e is CryptographicException)
+        {
+            return string.Empty;
+        }
+    }
+
+    static byte[] Key()
+    {
+        return SHA256.HashData(Encoding.UTF8.GetBytes(IOTools.GetDeviceID()));
     }
 }

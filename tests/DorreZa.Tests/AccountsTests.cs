@@ -37,6 +37,15 @@ namespace DorreZa.Tests
                     prefs += Uri.UnescapeDataString(line.Split('\t')[1]) + "=" + Uri.UnescapeDataString(line.Split('\t')[2]) + "\n";
                 return prefs;
             }
+
+            // The remembered password, as the app reads it back.
+            public string Password()
+            {
+                foreach (string line in Prefs().Split('\n'))
+                    if (line.StartsWith("accountPassword="))
+                        return MyEncrypt.Decrypt(line.Substring("accountPassword=".Length));
+                return null;
+            }
         }
 
         static string Tip(string text)
@@ -118,7 +127,8 @@ namespace DorreZa.Tests
                 string prefs = s.Prefs();
                 Assert.Contains("roleId=1\n", prefs);
                 Assert.Contains("accountName=tester1\n", prefs);
-                Assert.Contains("accountPassword=secret1\n", prefs);
+                Assert.DoesNotContain("secret1", prefs);
+                Assert.Equal("secret1", s.Password());
                 Assert.Contains("isRemeberPassword=1\n", prefs);
 
                 s.Start();
@@ -137,7 +147,8 @@ namespace DorreZa.Tests
                 s.Run("input oldPassword secret1", "input newPassword newpass1", "input againPassword newpass1", "click modifyButton");
                 s.WaitFor("oldPassword [BoxCollider, UIInput] value=\"\"");
                 Assert.Equal("newpass1", s.Server.State.FindAccount("tester1").IdPassword);
-                Assert.Contains("accountPassword=newpass1\n", s.Prefs());
+                Assert.DoesNotContain("newpass1", s.Prefs());
+                Assert.Equal("newpass1", s.Password());
 
                 // The gateway tab: the list has the bound gateway.
                 s.Run("click SettingView/backButton", "click TopView/accountButton", "click wangguanButton", "wait 0.2", "click gatewayObj/Toggle2");
@@ -153,7 +164,9 @@ namespace DorreZa.Tests
                 Assert.Contains("deviceTime [UILabel] text=\"网关:A1B2C3D40001\"", tree);
                 Assert.Equal("新家", s.Server.State.FindAccount("tester1").FindBinding("A1B2C3D40003").houseName);
 
-                // Delete the first after confirming: the list shrinks.
+                // A tick is undone by leaving the list. Delete the first after confirming: the list shrinks.
+                s.Run("click itemRoot/1", "click gatewayObj/Toggle1", "wait 0.2", "click gatewayObj/Toggle2");
+                s.WaitFor("deviceTime [UILabel] text=\"网关:A1B2C3D40003\"");
                 tree = s.Run("click itemRoot/0", "click gatewayDeleteButton", "wait 0.2");
                 Assert.Contains("contentLabel [UILabel] text=\"确定删除网关吗？\"", tree);
                 s.Run("click rightButton");
@@ -161,6 +174,7 @@ namespace DorreZa.Tests
                 Assert.Contains("网关:A1B2C3D40003", tree);
                 Assert.DoesNotContain("PopView", tree);
                 Assert.Null(s.Server.State.FindAccount("tester1").FindBinding("A1B2C3D40001"));
+                Assert.NotNull(s.Server.State.FindAccount("tester1").FindBinding("A1B2C3D40003"));
             }
         }
 
@@ -220,6 +234,11 @@ namespace DorreZa.Tests
                 s.Run("input gatewayId a1b2c3d40001", "input gatewayPassword 123456", "click gatewayAddButton");
                 s.WaitFor(Tip("网关注册存在"));
                 Assert.Single(s.Server.State.FindAccount("tester1").Bindings);
+
+                // With the cloud gone, a request fails and its object goes with it.
+                s.Server.Stop();
+                s.Run("click gatewayAddButton");
+                s.WaitFor("[WebServiceTools]", true);
             }
         }
     }

@@ -14,17 +14,24 @@ namespace DorreZa.Tests
     class PlayerSession : IDisposable
     {
         // The saved settings (PlayerPrefs.txt, type, name and value a line) of a player past its first run (no guide), and of one
-        // that logs in as "tester1" / "secret1" by itself.
+        // that logs in as "tester1" / "secret1" by itself (the password kept encrypted, as the app keeps it).
         public const string FirstRunDone = "i\tfirstLogin\t1\n";
-        public const string Remembered = "s\taccountName\ttester1\ns\taccountPassword\tsecret1\ni\tisRemeberPassword\t1\n";
+        public static readonly string Remembered = "s\taccountName\ttester1\ns\taccountPassword\t" + Uri.EscapeDataString(MyEncrypt.Encrypt("secret1"))
+            + "\ni\tisRemeberPassword\t1\n";
 
         public readonly CloudServer Server = new CloudServer();
         public Account Account;
         public Func<string, string> Player;
         public readonly string Data = Path.Combine(Path.GetTempPath(), "dorreza-test-" + Guid.NewGuid().ToString("N"));
 
+        // A player past its first run that logs in by itself.
+        public PlayerSession()
+            : this(Remembered + FirstRunDone)
+        {
+        }
+
         // With prefs as the saved settings; null leaves the data folder to the app (a first run).
-        public PlayerSession(string prefs = Remembered + FirstRunDone)
+        public PlayerSession(string prefs)
         {
             Server.Start(0);
             foreach (KeyValuePair<string, string> setting in Server.Environment)

@@ -177,7 +177,6 @@ namespace DorreZa.Net
                     }
                     UIMessageManager.SendMsg(UIMessageType.UI_WaitingView_WebRequest_End, success_text, 0);
                 }
-                ReleaseSelf();
             }
             else
             {
@@ -198,6 +197,8 @@ namespace DorreZa.Net
                     UIMessageManager.SendMsg(UIMessageType.UI_WaitingView_WebRequest_Error, this, 0);
                 }
             }
+            www.Dispose();
+            ReleaseSelf();
         }
 
         private IEnumerator YieldService(string serviceUrl, string jstring)
@@ -252,6 +253,7 @@ namespace DorreZa.Net
                 }
             }
 
+            www.Dispose();
             ReleaseSelf();
         }
 

@@ -12,8 +12,8 @@ namespace DorreZa.Resource
         /// </summary>
         public static string GenerateMd5Code(string filePathName)
         {
-            MD5CryptoServiceProvider m5 = new MD5CryptoServiceProvider();
-            FileStream file = new FileStream(filePathName, FileMode.Open, FileAccess.Read, FileShare.Read);
+            using MD5CryptoServiceProvider m5 = new MD5CryptoServiceProvider();
+            using FileStream file = new FileStream(filePathName, FileMode.Open, FileAccess.Read, FileShare.Read);
             byte[] md5Hash = m5.ComputeHash(file);
             string md5_str = System.BitConverter.ToString(md5Hash);
             file.Close();

@@ -72,7 +72,7 @@ namespace DorreZa.Core.View
 
             roleId = PlayerPrefs.GetInt(TempData.roleId);
             accountName = PlayerPrefs.GetString(TempData.accountName);
-            accountPassword = PlayerPrefs.GetString(TempData.accountPassword);
+            accountPassword = MyEncrypt.Decrypt(PlayerPrefs.GetString(TempData.accountPassword));
             isRemeberPassword = PlayerPrefs.GetInt(TempData.isRemeberPassword) == 0 ? false : true;
 
             isXinshouyindao = PlayerPrefs.GetInt(TempData.firstLogin) == 0 ? true : false;
@@ -270,7 +270,7 @@ namespace DorreZa.Core.View
                     if (isRemeberPassword)
                     {
                         PlayerPrefs.SetInt(TempData.isRemeberPassword, 1);
-                        PlayerPrefs.SetString(TempData.accountPassword, mView.GetLoginPasswordLabel());
+                        PlayerPrefs.SetString(TempData.accountPassword, MyEncrypt.Encrypt(mView.GetLoginPasswordLabel()));
                     }
                     else
                     {
@@ -301,7 +301,7 @@ namespace DorreZa.Core.View
             if(isRemeberPassword && !string.IsNullOrEmpty(mView.GetLoginLabel()) && !string.IsNullOrEmpty(mView.GetLoginPasswordLabel()))
             {
                 PlayerPrefs.SetString(TempData.accountName, mView.GetLoginLabel());
-                PlayerPrefs.SetString(TempData.accountPassword, mView.GetLoginPasswordLabel());
+                PlayerPrefs.SetString(TempData.accountPassword, MyEncrypt.Encrypt(mView.GetLoginPasswordLabel()));
                 PlayerPrefs.SetInt(TempData.isRemeberPassword, 1);
                 PlayerPrefs.Save();
             }

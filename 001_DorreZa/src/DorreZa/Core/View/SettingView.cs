@@ -163,6 +163,8 @@ namespace DorreZa.Core.View
 			case "Toggle1":
 				mView.SetGatewayTabStatus(1);
 				mView.Destroy(deleteObjs);
+				deleteList.Clear();
+				mView.SetDeleteGatewayButtonActive(false);
 				onclickName = name;
 				break;
 			case "Toggle2":
@@ -228,7 +230,7 @@ namespace DorreZa.Core.View
 				{
 						if(isRemeberPassword)
 						{
-	                   		PlayerPrefs.SetString(TempData.accountPassword,mView.GetNewPassword());	
+	                   		PlayerPrefs.SetString(TempData.accountPassword,MyEncrypt.Encrypt(mView.GetNewPassword()));	
 						}
 						PlayerPrefs.Save();
 						mView.SetModifyNull();
@@ -248,11 +250,12 @@ namespace DorreZa.Core.View
 				return;
 			}
 
-			new BindGatewayTest(mView.GetGatewayId(),mView.GetGatewayPassword())
+			string gatewayId = mView.GetGatewayId(), gatewayPassword = mView.GetGatewayPassword();
+			new BindGatewayTest(gatewayId,gatewayPassword)
             {
                 successCallBack = delegate (bool backObj1) {
 
-                    new BindGateway(roleId, mView.GetGatewayName(), mView.GetGatewayId(), mView.GetGatewayPassword())
+                    new BindGateway(roleId, mView.GetGatewayName(), gatewayId, gatewayPassword)
                     {
                         successCallBack = delegate (bool backObj) {
                             mView.SetGatewayNull();

@@ -89,6 +89,7 @@ namespace DorreZa.Core.View
 					roomTex.mainTexture = www.texture;
 				}
 			}
+			www.Dispose();
 		}
 		public void PlayAni(bool isTrue)
 		{

@@ -39,11 +39,8 @@ namespace DorreZa.Core.View
             mTweenAlpha.to = 1;
             mTweenAlpha.duration = 1f;
             mTweenAlpha.Begin();
-            if (callback != null)
-            {
-                // Added alongside any finish callbacks already on the tween.
-                mTweenAlpha.AddOnFinished(callback);
-            }
+            // Replaces the finish callback of an earlier fade (none when callback is null).
+            mTweenAlpha.SetOnFinished(callback);
         }
 
         public void EndTweenAlpha(EventDelegate.Callback callback = null)
@@ -53,10 +50,7 @@ namespace DorreZa.Core.View
             // Fade-out takes 2 seconds, twice the fade-in.
             mTweenAlpha.duration = 2f;
             mTweenAlpha.Begin();
-            if (callback != null)
-            {
-                mTweenAlpha.AddOnFinished(callback);
-            }
+            mTweenAlpha.SetOnFinished(callback);
         }
 
 

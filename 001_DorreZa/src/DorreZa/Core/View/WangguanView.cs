@@ -145,14 +145,13 @@ namespace DorreZa.Core.View
             else
             {
                 // The binding is tested first; the save request is sent only after the test
-                // succeeds.
-                new BindGatewayTest(mView.GetIdLabel(), mView.GetPasswordLabel())
+                // succeeds, with the id and password that were tested.
+                string id = mView.GetIdLabel(), password = mView.GetPasswordLabel();
+                new BindGatewayTest(id, password)
                 {
                     successCallBack = (backObj1) =>
                     {
-                        // Inputs are read again here, so edits made while the test was pending go
-                        // into the save.
-                        new BindGateway(roleId, string.Empty, mView.GetIdLabel(), mView.GetPasswordLabel())
+                        new BindGateway(roleId, string.Empty, id, password)
                         {
                             successCallBack = (backObj) =>
                             {

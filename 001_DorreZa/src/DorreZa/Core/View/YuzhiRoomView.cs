@@ -132,10 +132,7 @@ namespace DorreZa.Core.View
         private void sort(List<PT>data)
         {
             data.Sort((PT x, PT y)=>{
-                if (x.type >= y.type) {
-                    return 1;
-                }
-                return -1;
+                return x.type.CompareTo(y.type);
             });
         }
 
