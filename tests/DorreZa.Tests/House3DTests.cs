@@ -282,6 +282,10 @@ namespace DorreZa.Tests
                 Assert.DoesNotContain("          point\n", tree);
                 s.WaitFor("  light [Light]\n");
                 Assert.Equal("0100000000", Report(s, "A1B2C3D40001", "D40001000102"));
+                // The on/off button shows the light on: a click turns it off.
+                s.Run("click ButtonOnOff");
+                s.WaitFor("  light [Light]\n", true);
+                Assert.Equal("0200", Report(s, "A1B2C3D40001", "D40001000102"));
 
                 // Colour cycling on, then off.
                 s.Run("click ButtonXuanCai");

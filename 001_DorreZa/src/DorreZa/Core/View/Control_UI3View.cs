@@ -178,9 +178,9 @@ namespace DorreZa.Core.View {
             switch (_labelname) {
                 case "ButtonOnOff":
 
-                    // Reads the toggle state after the click, so it sends the state the button now
-                    // shows.
-                    if (mView.GetButtonOnOffState())
+                    // The button shows the light's state (UpdateUI), so a click asks for the other
+                    // one.
+                    if (!mView.GetButtonOnOffState())
                     {
                         DeviceControl(true);
                     }else
