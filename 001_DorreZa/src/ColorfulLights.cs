@@ -187,7 +187,7 @@ public class ColorfulLights : MonoBehaviour
 		Debug.Log("return color:r:"+r+"g:"+g+"b:"+b+"a:"+a);
 		curCol=new Color(r/255.0f, g/255.0f, b/255.0f, a/255.0f);
 		Debug.Log("curCol:"+curCol);
-		bool ano=false;
+		bool found=false;
 		// Scans 300x300 pixels for an exact colour match; the first hit places the marker. With no
 		// hit the marker stays put.
 		for(int i=0;i<300;i++)
@@ -205,11 +205,11 @@ public class ColorfulLights : MonoBehaviour
 		 int y=Mathf.FloorToInt(j*2-400);
 		v1=new Vector3(x,y,0);
 		updatePosition(v1);
-		ano=true;
+		found=true;
 		break;
 		}
 		}
-		if(ano)
+		if(found)
 		{
 		break;
 		}

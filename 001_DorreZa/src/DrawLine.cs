@@ -46,7 +46,7 @@ public class DrawLine : MonoBehaviour
     List<Vector2> LinePoints;
 
     public LineManager lineManager;
-    private bool isCancer;
+    private bool isCancel;
 
     [SerializeField] private GameObject ctrlPoint;
     private List<GameObject> ctrlObjList;
@@ -207,7 +207,7 @@ public class DrawLine : MonoBehaviour
             // Collapses the preview to a zero-size rectangle at the last press point.
             selectLine.MakeRect(originPos, originPos);
             selectLine.Draw();
-            isCancer = true;
+            isCancel = true;
         }
     }
     private void MakeGrid()

@@ -206,9 +206,9 @@ public partial class Make2D : MonoBehaviour
 
 						RectTransform r1 = pointDic [names [0]].GetComponent<RectTransform> ();
 						RectTransform r2 = pointDic [names [1]].GetComponent<RectTransform> ();
-						Vector2 a123 = r1.anchoredPosition;
-						Vector2 b123 = r2.anchoredPosition;
-						Vector2 pos2 = LineTools.CalcPointToLine (a123, b123, ScreenToUGUI (pos));
+						Vector2 linePos1 = r1.anchoredPosition;
+						Vector2 linePos2 = r2.anchoredPosition;
+						Vector2 pos2 = LineTools.CalcPointToLine (linePos1, linePos2, ScreenToUGUI (pos));
 						Vector2[] drawPoints = LineTools.GetVerticalPos (pos2, d_Width, angle * Mathf.Deg2Rad);
 						Vector2[] switchDrawPoints = LineTools.GetVerticalPos (pos2, LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).Height / 2, angle * Mathf.Deg2Rad);
 

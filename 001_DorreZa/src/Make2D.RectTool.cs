@@ -387,10 +387,9 @@ public partial class Make2D : MonoBehaviour
 
                     else//移动选中的线
                     {
-                        // The names are swapped: originY holds the x span and originX holds the y
-                        // span. Each one restores the far end's offset after the near end snaps.
-                        float originY = Mathf.Abs(origin.x - end.x);
-                        float originX = Mathf.Abs(origin.y - end.y);
+                        // Each span restores the far end's offset after the near end snaps.
+                        float originX = Mathf.Abs(origin.x - end.x);
+                        float originY = Mathf.Abs(origin.y - end.y);
 
                         float ScaleX = 1.0f;
                         float ScaleY = 1.0f;
@@ -424,14 +423,14 @@ public partial class Make2D : MonoBehaviour
                         {
                             done = true;
                             rect1.anchoredPosition = new Vector2(rect1.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y);
-                            rect2.anchoredPosition = new Vector2(rect2.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y + (ScaleY) * originX);
+                            rect2.anchoredPosition = new Vector2(rect2.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y + (ScaleY) * originY);
                         }
 
                         if (!done)
                         {
                             if ((otherKey = CheckMagneticForceX(key2)) != string.Empty)//磁力吸力X
                             {
-                                rect1.anchoredPosition = new Vector2(rect1.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y - (ScaleY) * originX);
+                                rect1.anchoredPosition = new Vector2(rect1.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y - (ScaleY) * originY);
                                 rect2.anchoredPosition = new Vector2(rect2.anchoredPosition.x, pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.y);
                             }
                         }
@@ -440,11 +439,11 @@ public partial class Make2D : MonoBehaviour
                         if ((otherKey = CheckMagneticForceY(key1)) != string.Empty)//磁力吸力Y
                         {
                             rect1.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x, rect1.anchoredPosition.y);
-                            rect2.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x + (ScaleX) * originY, rect2.anchoredPosition.y);
+                            rect2.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x + (ScaleX) * originX, rect2.anchoredPosition.y);
                         }
                         else if ((otherKey = CheckMagneticForceY(key2)) != string.Empty)//磁力吸力Y
                         {
-                            rect1.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x - (ScaleX) * originY, rect1.anchoredPosition.y);
+                            rect1.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x - (ScaleX) * originX, rect1.anchoredPosition.y);
                             rect2.anchoredPosition = new Vector2(pointDic[otherKey].GetComponent<RectTransform>().anchoredPosition.x, rect2.anchoredPosition.y);
                         }
 

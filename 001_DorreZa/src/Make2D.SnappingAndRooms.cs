@@ -854,12 +854,12 @@ public partial class Make2D : MonoBehaviour
 
         for (int i = 0; i < pointVertext_List.Count; i++)
         {
-            Vector2[] gemgy = new Vector2[pointVertext_List[i].Count];
+            Vector2[] vertices = new Vector2[pointVertext_List[i].Count];
             for (int j = 0; j < pointVertext_List[i].Count; j++)
             {
-                gemgy[j] = pointDic[pointVertext_List[i][j]].GetComponent<RectTransform>().anchoredPosition;
+                vertices[j] = pointDic[pointVertext_List[i][j]].GetComponent<RectTransform>().anchoredPosition;
             }
-            meshVertextList.Add(gemgy);
+            meshVertextList.Add(vertices);
         }
 
         // The loops run backwards so that RemoveAt(i) on both parallel lists does not shift the

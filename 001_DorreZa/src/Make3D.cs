@@ -11,7 +11,7 @@ public class Make3D : MonoBehaviour {
 
 	private float cameraDis = 10;
 
-	private float lastCameraDic=10;
+	private float lastCameraDis=10;
 
     [SerializeField]
     Transform wallRoot;
@@ -568,7 +568,7 @@ public class Make3D : MonoBehaviour {
 				// camera zooms out.
 				if (selectDevice == false) {//未选中设备 进入镜头拉伸
 					selectDevice = true;
-					lastCameraDic = cameraDis;
+					lastCameraDis = cameraDis;
 					PortData portdata = hit.transform.GetComponent<PortData> ();
 					var array = new List<Data> ();
 					if (portdata != null) {

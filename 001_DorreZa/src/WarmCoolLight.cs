@@ -89,11 +89,11 @@ public class WarmCoolLight : MonoBehaviour
         // epData needs at least 8 characters or Substring throws. Characters 2–5 are hex
         // temperature and 6–7 hex brightness, e.g. "01F4" gives 500, slider 1.0.
         int temp = System.Convert.ToInt32(data.epData.Substring(2, 4),16);
-        int cold = System.Convert.ToInt32(data.epData.Substring(6, 2),16);
-        Debug.Log("temprature:"+temp+"litval:"+cold);
+        int brightness = System.Convert.ToInt32(data.epData.Substring(6, 2),16);
+        Debug.Log("temprature:"+temp+"litval:"+brightness);
 
         // Brightness 255 gives pctToFmt(1) ≈ 0.889, so fill ≈ 0.111.
-        float fillvaamt = 1.0f - LannotecUtils.pctToFmt(cold / 255.0f);
+        float fillvaamt = 1.0f - LannotecUtils.pctToFmt(brightness / 255.0f);
         float sliderval = temp / 500.0f;
         Debug.Log("fillvaamt:"+ fillvaamt+"sliderval:"+ sliderval);
 

@@ -181,8 +181,8 @@ namespace DorreZa.Utils
                 case "17":
                     string WD = string.Empty;
                     char ch;
-                    int wuda = 0;
-                    // Everything before the comma becomes the temperature with ℃ appended. wuda
+                    int wdLength = 0;
+                    // Everything before the comma becomes the temperature with ℃ appended. wdLength
                     // records its length so the humidity can be cut off after it. Example: "25,60"
                     // gives "25℃" and "60%".
                     for (int i = 0; i < data.Length; i++)
@@ -192,16 +192,16 @@ namespace DorreZa.Utils
                         {
                             WD += "℃";
                             epData._wendu = WD;
-                            wuda = WD.Length;
+                            wdLength = WD.Length;
                             continue;
                         }
                         WD += ch;
                     }
 
                     data = WD + "%";
-                    // With no comma, wuda stays 0 and _wendu is never set, so the whole string
+                    // With no comma, wdLength stays 0 and _wendu is never set, so the whole string
                     // plus "%" becomes the humidity.
-                    epData._shidu = data.Substring(wuda);
+                    epData._shidu = data.Substring(wdLength);
                     break;
 
                 //调光灯

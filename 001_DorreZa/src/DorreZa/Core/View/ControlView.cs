@@ -101,7 +101,7 @@ namespace DorreZa.Core.View
             mView.SetBtnDeviceInfoOnPress(BtnDeviceInfoOnPress);
             mView.SetBtnDeviceDelOnPress(BtnDeviceDelOnPress);
             mView.SetBtnDeviceLockPress(BtnDeviceLockPress);
-            mView.SetBtnFloorInfoPress(SetBtnFloorInfoPress);
+            mView.SetBtnFloorInfoPress(BtnFloorInfoOnPress);
         }
 
         protected override void HandleAfterOpenView()
@@ -313,7 +313,7 @@ namespace DorreZa.Core.View
             }
         }
 
-        private void SetBtnFloorInfoPress(GameObject go, bool press)
+        private void BtnFloorInfoOnPress(GameObject go, bool press)
         {
             if (press)
             {

@@ -187,8 +187,7 @@ namespace DorreZa.Core.View
                 name = Singleton<GwView>.Instance.setTypeName(device_childs.deviceType);
             }
 
-            string id = device_childs.deviceType;
-            Texture2D texture = LoadModelImageResources.GetTexture(string.Format("UI_{0}", id));
+            Texture2D texture = LoadModelImageResources.GetTexture(string.Format("UI_{0}", device_childs.deviceType));
 
             // Falls back to the UI_000 image when the type has no image of its own.
             if (texture == null)

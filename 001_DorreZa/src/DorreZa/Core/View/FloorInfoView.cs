@@ -17,7 +17,7 @@ namespace DorreZa.Core.View
 
 		CoroutineManager mCoroutineManager = new CoroutineManager();
 
-		string meshIndex;
+		string styleIndex;
 
 		// 层级 
 		public override ViewLayer layerType
@@ -140,13 +140,13 @@ namespace DorreZa.Core.View
 		{
 			// The button's name must be the numeric style index, because it is parsed with
 			// int.Parse.
-			meshIndex = go.name;
+			styleIndex = go.name;
 			Vector3 pos = go.transform.localPosition;
 			// Moves the tag marker next to the clicked colour button, offset by -390 in x and +8
 			// in y.
 			mView.SetTagTF(new Vector3(pos.x - 390f, pos.y + 8f, pos.z));
 
-			BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].style = int.Parse(meshIndex);
+			BlackBoard.meshDataList[Make2D.m_Instance.meshIndex].style = int.Parse(styleIndex);
 			// Shallow copy, so MeshData items are shared between both lists.
 			BlackBoard.lastMeshDataList = new System.Collections.Generic.List<MeshData>(BlackBoard.meshDataList);
 			Make2D.m_Instance.DrawMesh();

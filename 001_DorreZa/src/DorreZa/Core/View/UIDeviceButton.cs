@@ -51,7 +51,7 @@ namespace DorreZa.Core.View
         /// Null arguments leave that part of the tile unchanged; a status of "1" hides the offline
         /// marker and any other value shows it.
         /// </summary>
-        public void UpdateFurniture(string _name, string _status, Texture _spriteName)
+        public void UpdateFurniture(string _name, string _status, Texture _texture)
         {
             if (_name != null)
             {
@@ -68,9 +68,9 @@ namespace DorreZa.Core.View
                     status.SetActive(true);
                 }
             }
-            if (_spriteName != null)
+            if (_texture != null)
             {
-                sprite.mainTexture = _spriteName;
+                sprite.mainTexture = _texture;
             }
         }
 

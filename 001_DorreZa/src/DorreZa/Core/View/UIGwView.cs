@@ -346,13 +346,13 @@ namespace DorreZa.Core.View
 						var script = obj.GetComponent<UIDeviceButton>();
 
 						var id = data.device_childs[i].device_childId;
-						var iType = data.device_childs[i].deviceName;
+						var deviceName = data.device_childs[i].deviceName;
 						var status = data.device_childs[i].status;
 						Texture2D iTex = LoadModelImageResources.GetTexture(string.Format("UI_{0}",data.device_childs[i].deviceType));
 						// Falls back to the "UI_000" texture when the device type has no image of
 						// its own.
 						if(iTex == null) iTex = LoadModelImageResources.GetTexture("UI_000");
-						script.UpdateFurniture(iType, status, iTex);
+						script.UpdateFurniture(deviceName, status, iTex);
 						script.SetItemOnPress(CallBack, id);
 						script.SetFindDeviceButton(CallBack1, id);
 						// The same script goes into both the caller's list and this view's own
