@@ -48,7 +48,7 @@ public partial class Make2D : MonoBehaviour {
 
 	public void UpdateItem()
 	{
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;
@@ -120,7 +120,7 @@ public partial class Make2D : MonoBehaviour {
 		float maxX = -20000;
 		float maxY = -20000;
 
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)pointDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = pointDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject point = enumerator.Value as GameObject;
@@ -143,7 +143,7 @@ public partial class Make2D : MonoBehaviour {
 	//获得当前点到贴合的线
 	private string FindForceLine(Vector2 C, float minDis, ref Vector2[] matchLine)
 	{
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)lineDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = lineDic.GetEnumerator();
 		
 		string lineKey = string.Empty;
 
@@ -233,7 +233,7 @@ public partial class Make2D : MonoBehaviour {
 		float minBack = 5000;
 		Vector2 BackCrossPos = new Vector2(-5000, -5000);
 
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)lineDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = lineDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			VectorLine line = enumerator.Value as VectorLine;
@@ -393,7 +393,7 @@ public partial class Make2D : MonoBehaviour {
 		for (int i = 0; i < list_data.Count; i++)
 		{
 			powerObject[i] = new List<int>();
-			IDictionaryEnumerator enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+			IDictionaryEnumerator enumerator = ItemDic.GetEnumerator();
 			while (enumerator.MoveNext())
 			{
 				GameObject obj = enumerator.Value as GameObject;
@@ -492,7 +492,7 @@ public partial class Make2D : MonoBehaviour {
 	public void Save3D_Data()
 	{
 		LineTools.lineDic_3D.Clear();
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)lineDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = lineDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			VectorLine line = enumerator.Value as VectorLine;
@@ -512,7 +512,7 @@ public partial class Make2D : MonoBehaviour {
 		}
 
 		LineTools.itemList_3D.Clear();
-		enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;
@@ -612,7 +612,7 @@ public partial class Make2D : MonoBehaviour {
 		// The lamp is moved 100 units below the currently selected item, so selectItem must point
 		// at the furniture that owns the port.
 		Furniture f = ItemDic[selectItem].GetComponent<Furniture>();
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject go = enumerator.Value as GameObject;
@@ -646,7 +646,7 @@ public partial class Make2D : MonoBehaviour {
 
 		//K点数据
 		d.savePoint = new Dictionary<string, Vector2>();
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)pointDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = pointDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject point = enumerator.Value as GameObject;
@@ -655,7 +655,7 @@ public partial class Make2D : MonoBehaviour {
 
 		//墙数据
 		d.saveLine = new Dictionary<string, float>();
-		enumerator = (IDictionaryEnumerator)lineDic.GetEnumerator();
+		enumerator = lineDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			VectorLine line = enumerator.Value as VectorLine;
@@ -668,7 +668,7 @@ public partial class Make2D : MonoBehaviour {
 
 		d.saveItem = new List<ItemData>();
         d.saveDevice =new List<MdeviceData>();
-        enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+        enumerator = ItemDic.GetEnumerator();
         while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;
@@ -768,7 +768,7 @@ public partial class Make2D : MonoBehaviour {
 		d.pointMax = pointNum + 1;
 		//K点数据
 		d.savePoint = new Dictionary<string, Vector2>();
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)pointDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = pointDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject point = enumerator.Value as GameObject;
@@ -776,7 +776,7 @@ public partial class Make2D : MonoBehaviour {
 		}
 		//墙数据
 		d.saveLine = new Dictionary<string, float>();
-		enumerator = (IDictionaryEnumerator)lineDic.GetEnumerator();
+		enumerator = lineDic.GetEnumerator();
 
 		while (enumerator.MoveNext())
 		{
@@ -787,7 +787,7 @@ public partial class Make2D : MonoBehaviour {
 
 		d.saveItem = new List<ItemData>();
 		d.saveDevice = new List<MdeviceData>();
-		enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;
@@ -825,7 +825,7 @@ public partial class Make2D : MonoBehaviour {
 		// The dictionary only removes duplicate gateway ids; the stored value is never read.
 		Dictionary<string, int> gwIdDic = new Dictionary<string, int>();
 
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;
@@ -850,7 +850,7 @@ public partial class Make2D : MonoBehaviour {
 	public List<string> GetDeviceIDList()
 	{
 		List<string> deviceIDList = new List<string>();
-		IDictionaryEnumerator enumerator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+		IDictionaryEnumerator enumerator = ItemDic.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			GameObject obj = enumerator.Value as GameObject;

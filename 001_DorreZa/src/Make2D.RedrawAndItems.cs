@@ -79,11 +79,11 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
+                        Vectrosity.VectorLine vectorLine = item.Value;
                         // Each line key encodes its two endpoint names. Both must exist in
                         // pointDic, or the lookup throws. The staff update reads listdot[0] and
                         // listdot[1], so it needs at least two points.
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -102,9 +102,9 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             // 64 is the normal point size and 80 is the highlighted size. Every
                             // branch below keeps this pair.
@@ -112,7 +112,7 @@ public partial class Make2D : MonoBehaviour {
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -120,9 +120,9 @@ public partial class Make2D : MonoBehaviour {
                         // The previous selection stays highlighted even after selectPointKey moves
                         // on. This step runs last, so it overrides the normal styling set just
                         // above.
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -152,8 +152,8 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -169,22 +169,22 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -211,22 +211,22 @@ public partial class Make2D : MonoBehaviour {
                     //更新point
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -253,8 +253,8 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -272,22 +272,22 @@ public partial class Make2D : MonoBehaviour {
                     //更新point
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -308,22 +308,22 @@ public partial class Make2D : MonoBehaviour {
                     //更新point
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -344,8 +344,8 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -380,8 +380,8 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -397,22 +397,22 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -440,8 +440,8 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -457,22 +457,22 @@ public partial class Make2D : MonoBehaviour {
 
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
-                        if (item.Key.ToString() != selectPointKey)
+                        if (item.Key != selectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointNormal);
                             go.GetComponent<PointControl>().SetSize(64f);
                         }
                         else
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
 
-                        if (item.Key.ToString() == lastSelectPointKey)
+                        if (item.Key == lastSelectPointKey)
                         {
-                            GameObject go = item.Value as GameObject;
+                            GameObject go = item.Value;
                             go.GetComponent<PointControl>().SetImage(pointSelect);
                             go.GetComponent<PointControl>().SetSize(80f);
                         }
@@ -496,7 +496,7 @@ public partial class Make2D : MonoBehaviour {
                     foreach (KeyValuePair<string, GameObject> item in pointDic)
                     {
 
-                        GameObject go = item.Value as GameObject;
+                        GameObject go = item.Value;
                         go.GetComponent<PointControl>().SetImage(pointNormal);
                         go.GetComponent<PointControl>().SetSize(64f);
 
@@ -511,8 +511,8 @@ public partial class Make2D : MonoBehaviour {
                     //更新line
                     foreach (KeyValuePair<string, Vectrosity.VectorLine> item in lineDic)
                     {
-                        Vectrosity.VectorLine vectorLine = item.Value as Vectrosity.VectorLine;
-                        string[] points = LineTools.GetLineTwoPointNames(item.Key + string.Empty);
+                        Vectrosity.VectorLine vectorLine = item.Value;
+                        string[] points = LineTools.GetLineTwoPointNames(item.Key);
                         List<Vector2> listdot = new List<Vector2>();
                         for (int i = 0; i < points.Length; i++)
                         {
@@ -808,7 +808,7 @@ public partial class Make2D : MonoBehaviour {
             {
 
                 //消除该主机所连接的开关颜色（删除）
-                IDictionaryEnumerator dictItrator = (IDictionaryEnumerator)ItemDic.GetEnumerator();
+                IDictionaryEnumerator dictItrator = ItemDic.GetEnumerator();
                 while (dictItrator.MoveNext())
                 {
                     GameObject go = dictItrator.Value as GameObject;

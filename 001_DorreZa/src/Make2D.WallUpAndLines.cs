@@ -856,7 +856,7 @@ public partial class Make2D : MonoBehaviour
     private GameObject AddPoint(string name, Vector2 value)
     {
         // Unlike AddPointToDic, this point is not registered in pointDic and carries no pointKey.
-        GameObject go = GameObject.Instantiate(prefabPoint, value, Quaternion.identity) as GameObject;
+        GameObject go = GameObject.Instantiate(prefabPoint, value, Quaternion.identity);
         go.name = name;
         go.GetComponent<PointControl>().controlObject = go;
         go.GetComponent<PointControl>().point = value;
@@ -871,7 +871,7 @@ public partial class Make2D : MonoBehaviour
         // new object.
         if (!pointDic.ContainsKey(key))
         {
-            GameObject go = GameObject.Instantiate(prefabPoint, value, Quaternion.identity) as GameObject;
+            GameObject go = GameObject.Instantiate(prefabPoint, value, Quaternion.identity);
             go.GetComponent<PointControl>().pointKey = key;
             go.name = key;
             go.GetComponent<PointControl>().controlObject = go;
@@ -922,7 +922,7 @@ public partial class Make2D : MonoBehaviour
 
             // Each wall carries a Staff child that is set from the same two endpoints and shown
             // according to showStaff.
-            GameObject go = GameObject.Instantiate(StaffPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = GameObject.Instantiate(StaffPrefab, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(line.rectTransform, false);
             go.GetComponent<RectTransform>().SetSiblingIndex(10);
             Staff staff = go.GetComponentInChildren<Staff>();
@@ -958,7 +958,7 @@ public partial class Make2D : MonoBehaviour
             line.rectTransform.GetComponent<Line>().SetLine(p1, p2, 0);
             line.Draw();
 
-            GameObject go = GameObject.Instantiate(StaffPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = GameObject.Instantiate(StaffPrefab, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(line.rectTransform, false);
             go.GetComponent<RectTransform>().SetSiblingIndex(10);
             Staff staff = go.GetComponentInChildren<Staff>();

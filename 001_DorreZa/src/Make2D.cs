@@ -304,7 +304,7 @@ public partial class Make2D : MonoBehaviour
         {
             if (selectStaff[i] == null)
             {
-                selectStaff[i] = Instantiate(StaffPrefab, hidePos, Quaternion.identity) as GameObject;
+                selectStaff[i] = Instantiate(StaffPrefab, hidePos, Quaternion.identity);
                 selectStaff[i].transform.SetParent(selectLine.rectTransform, false);
                 selectStaff[i].GetComponent<RectTransform>().SetSiblingIndex(10);
                 selectStaff[i].gameObject.SetActive(false);
@@ -314,7 +314,7 @@ public partial class Make2D : MonoBehaviour
         {
             if (furnitureStaff[i] == null)
             {
-                furnitureStaff[i] = Instantiate(furnitureStaff_prefab, hidePos, Quaternion.identity) as GameObject;
+                furnitureStaff[i] = Instantiate(furnitureStaff_prefab, hidePos, Quaternion.identity);
                 furnitureStaff[i].transform.SetParent(UIRoot, false);
                 furnitureStaff[i].GetComponent<RectTransform>().SetSiblingIndex(20);
                 furnitureStaff[i].gameObject.SetActive(false);
@@ -328,7 +328,7 @@ public partial class Make2D : MonoBehaviour
         dottedLine.rectTransform.SetSiblingIndex(5);
         dottedLine.textureScale = textureSacle;
         dottedLine.SetColor(Color.grey);
-        GameObject staff = Instantiate(StaffPrefab, hidePos, Quaternion.identity) as GameObject;
+        GameObject staff = Instantiate(StaffPrefab, hidePos, Quaternion.identity);
         staff.transform.SetParent(dottedLine.rectTransform, false);
         staff.GetComponent<RectTransform>().SetSiblingIndex(10);
         // The two dotted-line end markers take point numbers from the same counter as real points,
@@ -594,7 +594,7 @@ public partial class Make2D : MonoBehaviour
 
         for (int i = 0; i < meshVertextList.Count; i++)
         {
-            var go = Instantiate(m_ImageMesh, Vector3.zero, Quaternion.identity) as GameObject;
+            var go = Instantiate(m_ImageMesh, Vector3.zero, Quaternion.identity);
             go.transform.SetParent(this.UIRoot.transform, false);
             var imageMesh = go.GetComponent<ImageMesh>();
             go.name = "imageMesh" + i;
@@ -623,7 +623,7 @@ public partial class Make2D : MonoBehaviour
 
             if (showArea)
             {
-                GameObject obj = Instantiate(areaPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject obj = Instantiate(areaPrefab, Vector3.zero, Quaternion.identity);
                 obj.GetComponentInChildren<Text>().text = meshArea.ToString("F2") + "㎡";
                 obj.transform.SetParent(this.UIRoot.transform, false);
                 obj.GetComponent<RectTransform>().anchoredPosition = TriangleSubdivisionForArea.CalcAreaCore(meshVertextList[i]);
