@@ -105,7 +105,7 @@ public partial class Make2D : MonoBehaviour
 								AllDeviceData deviceAttr = LineTools.GetDeviceAttr (device.deviceData.configid);
 								// LevelType 6 devices leave the furniture ports visible while
 								// dragging, so they can be dropped onto a light port.
-								if (deviceAttr.LevelType == 6) {
+								if (deviceAttr.LevelType == DeviceType.EMPTY) {
 								} else {
 									ShowAllFurniturePort (false);
 								}
@@ -174,11 +174,11 @@ public partial class Make2D : MonoBehaviour
 					float d_Height = furnitureRect.sizeDelta.y / 2;
 					string line = string.Empty;
 
-					if (LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == 4) {
+					if (LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == DeviceType.FACE) {
 						line = FindForceLine (ScreenToUGUI (pos), 2000, ref vector2);
-					} else if (LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == 5) {
+					} else if (LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == DeviceType.ALLSWITCH) {
 						line = FindForceLine (ScreenToUGUI (pos), 50, ref vector2);
-					} else if(LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == 6){
+					} else if(LineTools.GetDeviceAttr (furnitureObj.deviceData.configid).LevelType == DeviceType.EMPTY){
 						line = FindForceLine (ScreenToUGUI (pos), 50, ref vector2);
 					} else {
 						line = FindForceLine (ScreenToUGUI (pos), 50, ref vector2);
@@ -556,7 +556,7 @@ public partial class Make2D : MonoBehaviour
 								foreach (KeyValuePair<int, GameObject> keys in ItemDic) {
 									if (keys.Value.tag == "device") {
 										Furniture ft = keys.Value.GetComponent<Furniture> ();
-										if (LineTools.GetDeviceAttr (ft.deviceData.configid).LevelType == 6 && gos [i].GetComponent<FurniturePort> ().Equal (ft.portDataList [0])) {
+										if (LineTools.GetDeviceAttr (ft.deviceData.configid).LevelType == DeviceType.EMPTY && gos [i].GetComponent<FurniturePort> ().Equal (ft.portDataList [0])) {
 											ft.deviceData.show = true;
 											ft.deviceData.Pos2D = new Vector2 (item.itemData.Pos2D.x, item.itemData.Pos2D.y - 100);
 											gos [i].GetComponent<FurniturePort> ().portData = null;

@@ -537,12 +537,12 @@ public partial class Make2D : MonoBehaviour {
 
 						// LevelType 4 devices are exported at switchRealPos instead of their drawn
 						// position, and LevelType 6 devices are never exported.
-						if (deviceData.LevelType == 4)
+						if (deviceData.LevelType == DorreZa.Utils.DeviceType.FACE)
 						{
 							itemData.Pos2D = p.deviceData.switchRealPos;
 							LineTools.itemList_3D.Add(itemData);
 						}
-						else if (deviceData.LevelType != 6) //床头灯不添加
+						else if (deviceData.LevelType != DorreZa.Utils.DeviceType.EMPTY) //床头灯不添加
 						{
 							LineTools.itemList_3D.Add(itemData);
 						}
@@ -621,7 +621,7 @@ public partial class Make2D : MonoBehaviour {
 				continue;
 			}
 			Furniture f2 = go.GetComponent<Furniture>();
-			if (LineTools.GetDeviceAttr(f2.deviceData.configid).LevelType == 6 && obj.GetComponent<FurniturePort>().Equal(f2.portDataList[0]))
+			if (LineTools.GetDeviceAttr(f2.deviceData.configid).LevelType == DorreZa.Utils.DeviceType.EMPTY && obj.GetComponent<FurniturePort>().Equal(f2.portDataList[0]))
 			{
 				f2.deviceData.show = true;
 

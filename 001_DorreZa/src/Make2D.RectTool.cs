@@ -491,7 +491,7 @@ public partial class Make2D : MonoBehaviour
                         Debug.LogWarning("LevelType =========> " + deviceData.LevelType);
                         // Devices of level type 6 show light ports with the icon hidden. Other
                         // devices show furniture ports with the icon visible.
-                        if (deviceData.LevelType == 6)
+                        if (deviceData.LevelType == DorreZa.Utils.DeviceType.EMPTY)
                         {
                             furniture.ShowImage(false);
                             ShowAllLightPort(true);

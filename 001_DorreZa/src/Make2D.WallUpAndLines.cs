@@ -59,7 +59,7 @@ public partial class Make2D : MonoBehaviour
                         // The device attribute's LevelType decides which port set is shown. Value
                         // 6 shows the light ports; any other value shows the item's own image and
                         // the furniture ports.
-                        if (ad.LevelType == 6)
+                        if (ad.LevelType == DeviceType.EMPTY)
                         {
                             ShowAllLightPort(true);
                         }
