@@ -13,13 +13,7 @@ public class LannotecUtils : MonoBehaviour
     {
         float sin = vector1.x * vector2.y - vector2.x * vector1.y;
         float cros = vector1.x * vector2.x + vector1.y * vector2.y;
-        float angle = Mathf.Atan2(sin, cros) * (180f / Mathf.PI);
-
-        if (angle < 0)
-        {
-            angle = angle;
-        }
-        return angle;
+        return Mathf.Atan2(sin, cros) * (180f / Mathf.PI);
     }
 
     /// <summary>
@@ -29,10 +23,7 @@ public class LannotecUtils : MonoBehaviour
     public static float pctToFmt(float value)
     {
         float r = value * 275.0f - 135;
-        float k = 0;
-        k = r + 180.0f;
-        float v = k / 360;
-        return v;
+        return (r + 180.0f) / 360;
     }
 
     public static float fmtToPct(float value)

@@ -117,8 +117,7 @@ public class LoadModelImageResources : MonoBehaviour
             if (ALLImageAssetBundle.Contains(TexName))
             {
 
-                Texture2D T2d = ALLImageAssetBundle.LoadAsset<Texture2D>(TexName);
-                return T2d;
+                return ALLImageAssetBundle.LoadAsset<Texture2D>(TexName);
             }
             Debug.LogWarning("没有的 贴图 的名称" + TexName);
             TipView.Instance.Show("没有的 贴图 的名称" + TexName, 2.0f);

@@ -701,9 +701,7 @@ public partial class Make2D : MonoBehaviour {
 
 		d.saveMesh = new List<MeshData>();
 		d.saveMesh = BlackBoard.meshDataList;
-		string json = Json.Serialize(d);
-
-		return json;
+		return Json.Serialize(d);
 	}
 
 	//保存参数设置

@@ -654,7 +654,6 @@ public partial class Make2D : MonoBehaviour
     //X轴为0
     private float CalcAngle(Vector2 startPos, Vector2 endPos)
     {
-        float angle = 0;
         if (endPos.y > startPos.y)
         {
             // Vector2.Angle gives an unsigned 0–180° angle, so the y-sign is used to widen the
@@ -690,7 +689,6 @@ public partial class Make2D : MonoBehaviour
     /// </summary>
     private float CalcAngle(Vector2 startPos, Vector2 endPos, Vector2 dir)
     {
-        float angle = 0;
         if (endPos.y > startPos.y)
         {
             // Same widening as the two-argument overload, but measured against dir instead of the
@@ -800,7 +798,6 @@ public partial class Make2D : MonoBehaviour
         IDictionaryEnumerator enumerator = lineDic.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            VectorLine tempLine = enumerator.Value as VectorLine;
             string[] tempKeys = LineTools.GetLineTwoPointNames(enumerator.Key.ToString());
             if (tempKeys[0] == pointKey || tempKeys[1] == pointKey)
             {

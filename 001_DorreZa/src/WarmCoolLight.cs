@@ -84,7 +84,6 @@ public class WarmCoolLight : MonoBehaviour
     {
         DEVICEDATA = data;
         Debug.Log("return epdata:"+ data.epData);
-        string s = data.epData;
 
         // epData needs at least 8 characters or Substring throws. Characters 2–5 are hex
         // temperature and 6–7 hex brightness, e.g. "01F4" gives 500, slider 1.0.

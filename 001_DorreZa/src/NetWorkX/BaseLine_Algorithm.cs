@@ -337,8 +337,7 @@ namespace NetWorkX
 
             // Assumes the symmetric difference forms at least one cycle; an empty result would
             // throw at [0].
-            int[] foundGraph = GraphCycleFinder.FindGraph(xorList)[0];
-            return foundGraph;
+            return GraphCycleFinder.FindGraph(xorList)[0];
         }
         /// <summary>
         /// 将符合条件的做进行排序

@@ -961,14 +961,12 @@ namespace DorreZa.Utils
         /// </summary>
         public static string SetChangeColor(Color color)
         {
-            Color color2 = color;
             // FloorToInt truncates, so 0.999 × 255 = 254.7 gives 254.
-            string r = string.Format("{0:000}", Mathf.FloorToInt(color2.r * 255));
-            string g = string.Format("{0:000}", Mathf.FloorToInt(color2.g * 255));
-            string b = string.Format("{0:000}", Mathf.FloorToInt(color2.b * 255));
-            string a = string.Format("{0:000}", Mathf.FloorToInt(color2.a * 255));
-            string _epdata = "1" + r + g + b + a;
-            return _epdata;
+            string r = string.Format("{0:000}", Mathf.FloorToInt(color.r * 255));
+            string g = string.Format("{0:000}", Mathf.FloorToInt(color.g * 255));
+            string b = string.Format("{0:000}", Mathf.FloorToInt(color.b * 255));
+            string a = string.Format("{0:000}", Mathf.FloorToInt(color.a * 255));
+            return "1" + r + g + b + a;
         }
         /// <summary>
         /// 平台1 变色功能的 选择 91代表翻面 

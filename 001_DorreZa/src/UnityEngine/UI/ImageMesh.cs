@@ -48,7 +48,6 @@ namespace UnityEngine.UI
                     vh.AddVert(Vertices[i], color, _MeshUVs[i]);
                 }
 
-                int pos = count - 2;
                 for (int j = 0; j < tris.Length / 3; ++j)
                 {
                     vh.AddTriangle(tris[3 * j], tris[3 * j + 1], tris[3 * j + 2]);

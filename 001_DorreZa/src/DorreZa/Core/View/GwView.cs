@@ -1024,8 +1024,7 @@ namespace DorreZa.Core.View
         /// </summary>
         private void onClickFindDeviceButton(GameObject go)
         {
-            string did = UIEventListener.Get(go).parameter as string;
-            deviceId = did;
+            deviceId = UIEventListener.Get(go).parameter as string;
             new FindDevice(currentGwID, deviceId)
             {
                 successCallBack = (bool backObj) =>

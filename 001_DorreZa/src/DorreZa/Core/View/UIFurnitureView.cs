@@ -245,7 +245,6 @@ namespace DorreZa.Core.View
             }
             for (int i = 0; i < posList.Count; i++)
             {
-                float start = Mathf.Abs(posList[i].y);
                 if (i == posList.Count - 1)
                 {
                     if (x >= Mathf.Abs(posList[i].y))

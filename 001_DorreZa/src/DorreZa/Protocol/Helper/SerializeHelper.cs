@@ -14,16 +14,12 @@ namespace DorreZa.Protocol.Helper
         /// </summary>
         public static byte[] Serialize<T>(T data)
         {
-            byte[] array = null;
-
-            return array;
+            return null;
         }
 
         public static byte[] Serialize(object data)
         {
-            byte[] array = null;
-
-            return array;
+            return null;
         }
 
         /// <summary>
