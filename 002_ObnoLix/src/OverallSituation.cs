@@ -85,11 +85,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("Email", Email);
 		json.Add("Del", Del);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_WL_Registered);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_WL_Registered(object ob)
@@ -114,11 +112,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("IDName",IDName);
 		json.Add ("IDpassword", IDpassword);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_WL_login);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_WL_login(object ob)
@@ -148,11 +144,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("RoomName", RoomName);
 		json.Add ("HouseName", HouseName);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_WL_binding);
-		th.Start(ob);
+		th.Start(json);
 
 	}
 
@@ -177,10 +171,9 @@ public class OverallSituation : MonoBehaviour {
 		JObject json = new JObject();
 		json.Add ("IDName",IDName);
 		json.Add ("gwID", gwID);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_WL_unbind_binding);
-		th.Start(ob);
+		th.Start(json);
 	}
 
 	private static void Thread_WL_unbind_binding(object ob)
@@ -200,10 +193,9 @@ public class OverallSituation : MonoBehaviour {
 		OverallSituation.GW_DEVICES = new GW_DEVICE();
 		JObject json = new JObject();
 		json.Add ("IDName",IDName);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_GetGwidDevices);
-		th.Start(ob);
+		th.Start(json);
 
 	}
 
@@ -246,10 +238,9 @@ public class OverallSituation : MonoBehaviour {
 		JObject json = new JObject();
 		json.Add ("IdName",IdName);
 		json.Add ("ScenesName", ScenesName);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_DownloadData);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_DownloadData(object ob)
@@ -272,10 +263,9 @@ public class OverallSituation : MonoBehaviour {
 		JObject json = new JObject();
 		json.Add ("IdName",IdName);
 		json.Add ("ScenesName", ScenesName);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_DeleteScenesData);
-		th.Start(ob);		
+		th.Start(json);		
 	}
 	
 	private static void Thread_DeleteScenesData(object ob)
@@ -312,11 +302,9 @@ public class OverallSituation : MonoBehaviour {
 		map.ScenseName = ScenseName;
 		map.mt = mt;
 		
-		object ob = map;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_ROOM_MAPUPLOAD);
-		th.Start(ob);
+		th.Start(map);
 	}
 	
 	
@@ -327,15 +315,9 @@ public class OverallSituation : MonoBehaviour {
 		Debug.Log(map.IdName);
 		Debug.Log(map.mt);
 		Debug.Log(map.ScenseName);
-		 byte[] Texturebytes = map.Texturebytes;
-		string fileName = map.fileName;
-		string IdName = map.IdName;
-		string ScenseName = map.ScenseName;
-		MapType mt = map.mt;
-		
 		// The upload reply is not kept in any static field, so callers have nothing to poll for
 		// this call.
-		ValnerexMember.ROOM_MAPUPLOAD (Texturebytes, fileName, IdName, ScenseName, mt);
+		ValnerexMember.ROOM_MAPUPLOAD (map.Texturebytes, map.fileName, map.IdName, map.ScenseName, map.mt);
 	}
 
 	#endregion
@@ -373,11 +355,9 @@ public class OverallSituation : MonoBehaviour {
 	{
 		OverallSituation.ROOM_RM = new ROOM_TYPEDW();
 		
-		object ob = TopType;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_RoomTypeRM);
-		th.Start(ob);
+		th.Start(TopType);
 	}
 
 	private static void Thread_RoomTypeRM(object ob)
@@ -399,11 +379,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("type", type);
 		json.Add ("ep", ep);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_UniversalControlOpen);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_UniversalControlOpen(object ob)
@@ -429,11 +407,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("type", type);
 		json.Add ("ep", ep);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_UniversalControlClose);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_UniversalControlClose(object ob)
@@ -458,11 +434,9 @@ public class OverallSituation : MonoBehaviour {
 		json.Add ("ep", ep);
 		json.Add ("epData", epData);
 		
-		object ob = json;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_DeviceConnector);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_DeviceConnector(object ob)
@@ -486,11 +460,9 @@ public class OverallSituation : MonoBehaviour {
 		// returns.
 		OverallSituation.GW_DC.debug = null;
 		
-		object ob = GwID;
-		
 		//开启线程
 		System.Threading.Thread th = new System.Threading.Thread(Thread_GwRefreshDevice);
-		th.Start(ob);
+		th.Start(GwID);
 	}
 	
 	private static void Thread_GwRefreshDevice(object ob)
@@ -513,10 +485,9 @@ public class OverallSituation : MonoBehaviour {
 		
 		JObject json = new JObject();
 		json.Add ("type",type);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_devicemodel);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_devicemodel(object ob)
@@ -537,10 +508,9 @@ public class OverallSituation : MonoBehaviour {
 		JObject json = new JObject();
 		json.Add ("deviceId",deviceId);
 		json.Add ("type",type);
-		object ob=json;
 		
 		Thread th = new Thread(Thread_GetHistoryData);
-		th.Start(ob);
+		th.Start(json);
 	}
 	
 	private static void Thread_GetHistoryData(object ob)

@@ -186,8 +186,7 @@ namespace ObnoLix
             Dictionary<string, string> ret =
                 (Dictionary<string, string>)JsonConvert.DeserializeObject(back, typeof(Dictionary<string, string>));
             // A reply with no "status" key throws KeyNotFoundException from the indexer.
-            string ss = ret["status"].ToString();
-            return ss;
+            return ret["status"].ToString();
         }
 
 

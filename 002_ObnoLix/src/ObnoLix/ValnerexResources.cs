@@ -70,7 +70,7 @@ namespace ObnoLix
             {
                 // Drops the first character and the suffix. For example, "/house.assetbundle" (18
                 // chars) gives Substring(1, 18-12-1=5), which is "house".
-                ALLMODELNAME = ALLModel.Substring(1, ALLModel.Length - SRTALLNAME.ToCharArray().Length - 1);
+                ALLMODELNAME = ALLModel.Substring(1, ALLModel.Length - SRTALLNAME.Length - 1);
                 // Runs on the worker thread. It blocks on the network, and it returns 0 when the
                 // lookup fails.
                 VERSION_MODEL = AssetBundleControl(ALLMODELNAME);
@@ -85,7 +85,7 @@ namespace ObnoLix
             }
             if (ALLImage.Contains(SRTALLNAME))
             {
-                ALLIMAGENAME = ALLImage.Substring(1, ALLImage.Length - SRTALLNAME.ToCharArray().Length - 1);
+                ALLIMAGENAME = ALLImage.Substring(1, ALLImage.Length - SRTALLNAME.Length - 1);
                 VERSION_IMAGE = AssetBundleControl(ALLIMAGENAME);
                 if (VERSION_IMAGE == 0)
                 {

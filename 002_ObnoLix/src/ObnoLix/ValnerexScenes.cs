@@ -98,7 +98,7 @@ namespace ObnoLix
             header.Add("Type", "SL");
             try
             {
-                string s = Valnerex_DATA.JsonPost_Cloudinit(json, header, ASD_URL);
+                Valnerex_DATA.JsonPost_Cloudinit(json, header, ASD_URL);
                 // "Complete" only means no exception was thrown. The server reply is not checked.
                 return "Complete";
             }
@@ -153,12 +153,9 @@ namespace ObnoLix
                 foreach (OBJDATA ol in eeL.OBJDATA)
                 {
                     OBJ oj = new OBJ();
-                    Vector3 v1 = new Vector3(ol.position_x, ol.position_y, ol.position_z);
-                    Vector3 v2 = new Vector3(ol.localEulerAngles_x, ol.localEulerAngles_y, ol.localEulerAngles_z);
-                    Vector3 v3 = new Vector3(ol.localScale_x, ol.localScale_y, ol.localScale_z);
-                    oj.position = v1;
-                    oj.localEulerAngles = v2;
-                    oj.localScale = v3;
+                    oj.position = new Vector3(ol.position_x, ol.position_y, ol.position_z);
+                    oj.localEulerAngles = new Vector3(ol.localEulerAngles_x, ol.localEulerAngles_y, ol.localEulerAngles_z);
+                    oj.localScale = new Vector3(ol.localScale_x, ol.localScale_y, ol.localScale_z);
                     oj.name_ = ol.name_;
                     obs.Add(oj);
                 }
@@ -281,7 +278,7 @@ namespace ObnoLix
                 WebHeaderCollection header = new WebHeaderCollection();
                 header.Add("cmd", "binary");
                 header.Add("Type", "ResolveDel");
-                string ss = Valnerex_DATA.JsonPost_Cloudinit(jb, header, ASD_URL);
+                Valnerex_DATA.JsonPost_Cloudinit(jb, header, ASD_URL);
                 // "Complete" is returned without looking at the reply.
                 return "Complete";
             }

@@ -79,8 +79,8 @@ namespace ObnoLix
             string result = JsonPost_cloudinit(submitData, head, BASE_URL + AMScloud);
             if (result.Contains("token"))
             {
-                JObject wituphidid = (JObject)JsonConvert.DeserializeObject(result);
-                result = (string)wituphidid["token"];
+                JObject json = (JObject)JsonConvert.DeserializeObject(result);
+                result = (string)json["token"];
                 this.TOKEN = result;
             }
             return result;
@@ -587,7 +587,7 @@ namespace ObnoLix
             try
             {
                 string resualt = Valnerex_DATA.JsonPost_Cloudinit(submitData, head, Valnerex_DATA.ASD_URL);
-                model = (GOODS_DEVICEMODEL)JsonConvert.DeserializeObject<GOODS_DEVICEMODEL>(resualt);
+                model = JsonConvert.DeserializeObject<GOODS_DEVICEMODEL>(resualt);
                 model.status = 0;
             }
             catch (Exception)
@@ -630,7 +630,7 @@ namespace ObnoLix
                 head.Add("cmd", "room");
                 head.Add("Type", "gwidpassword");
                 string resualt = Valnerex_DATA.JsonPost_Cloudinit(submitData, head, Valnerex_DATA.ASD_URL);
-                gw_device = (GW_DEVICE)JsonConvert.DeserializeObject<GW_DEVICE>(resualt);
+                gw_device = JsonConvert.DeserializeObject<GW_DEVICE>(resualt);
 
             }
             catch
